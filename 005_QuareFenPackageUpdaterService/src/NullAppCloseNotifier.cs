@@ -1,0 +1,11 @@
+/*
+ * Satisfies IAppCloseNotifier with a method that does nothing.
+ */
+namespace QuareFen.PackageUpdater.Service;
+
+public class NullAppCloseNotifier : IAppCloseNotifier
+{
+    public void NotifyAppClose()
+    {
+    }
+}

@@ -1,0 +1,54 @@
+using PDFEditorApp.Dialogs;
+using PDFEditorApp.Dialogs.Results;
+using PDFCommon;
+using PDFCommon.CommandLine.Commands;
+using System.Threading.Tasks;
+using QuareFen.LockedFeatures;
+using QuareFen.Utils.Analytics;
+using System.Windows;
+
+namespace PDFEditorApp.CommandLine.Commands
+{
+    public class CreateNewFileWithBlankPageCommand : CreateNewFileCommand
+    {
+        private readonly double width;
+        private readonly double height;
+        private readonly ILockedFeatureDialogService lockedFeatureDialogService;
+
+        public CreateNewFileWithBlankPageCommand(PDFMainWindow window, double width, double height, ILockedFeatureDialogService lockedFeatureDialogService)
+          : base(window)
+        {
+            this.width = width;
+            this.height = height;
+            this.lockedFeatureDialogService = lockedFeatureDialogService;
+        }
+
+        protected override Task Create()
+        {
+            var lockedFeatureResult = lockedFeatureDialogService.ShowLockedFeatureDialogIfNeeded("Create Blank Document", null, TriggeredBySource.Welcome);
+           
+            // The page is created only when no locked-feature dialog appeared, even if the user
+            // chose to continue in it.
+            if(!lockedFeatureResult.IsDisplayed)
+            {
+                this.Create(this.width, this.height);
+            }
+            
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// This is async void, so Create returns before the page exists and any exception here
+        /// escapes the returned task.
+        /// </summary>
+        private async void Create(double width, double height)
+        {
+            var result = await PDFApplication.MainWindow.CreateWithBlankPage(width, height);
+
+            if (!result)
+            {
+                this.window.Close();
+            }
+        }
+    }
+}

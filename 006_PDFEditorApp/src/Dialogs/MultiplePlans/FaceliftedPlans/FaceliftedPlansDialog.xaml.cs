@@ -1,0 +1,20 @@
+using MSAppNS;
+using QuareFen.Framework.Wpf.DialogService;
+
+namespace PDFEditorApp.Dialogs.MultiplePlans.FaceliftedPlans
+{
+    /// <summary>
+    /// Interaction logic for FaceliftedPlansDialog.xaml
+    /// </summary>
+    public partial class FaceliftedPlansDialog : TileWindow, IDialogWindow
+    {
+        /// <summary>
+        /// The window's code-behind only loads its XAML; its state and behaviour live in the view
+        /// model.
+        /// </summary>
+        public FaceliftedPlansDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

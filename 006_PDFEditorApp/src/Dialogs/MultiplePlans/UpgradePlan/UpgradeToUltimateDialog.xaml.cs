@@ -1,0 +1,15 @@
+using System.Windows;
+using MSAppNS;
+using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.Controls;
+
+namespace PDFEditorApp.Dialogs.MultiplePlans.UpgradePlan;
+
+public partial class UpgradeToUltimateDialog : TileWindow, IDialogWindow
+{
+    /// <summary>
+    /// Window shell; content and commands come from UpgradeToUltimateDialogViewModel.
+    /// </summary>
+    public UpgradeToUltimateDialog() =>
+        InitializeComponent();
+}
