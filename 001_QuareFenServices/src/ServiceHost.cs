@@ -31,7 +31,8 @@ namespace QuareFen.Services
             IInstallConfigurationManager installConfigurationManager)
         {
             this.telemetry = telemetry;
-            this.serviceRunners = serviceRunners;
+            // Taken once, so that Start and Stop reach the same runners.
+            this.serviceRunners = serviceRunners.ToList();
             this.processRegistry = processRegistry;
 
             if (logger is null)

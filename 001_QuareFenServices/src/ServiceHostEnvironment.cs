@@ -76,7 +76,7 @@ namespace QuareFen.Services
 
             if (lockTaken)
             {
-                ILogger logger = loggerFactory();
+                logger = loggerFactory();
 
                 try
                 {

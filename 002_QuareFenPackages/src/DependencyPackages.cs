@@ -130,7 +130,7 @@ public class DependencyPackages(ILogger logger)
             // architecture and are filtered in the loop below.
             var pkgs = packageManager.FindPackagesForUserWithPackageTypes(string.Empty, name, publisher, (PackageTypes)(PackageTypes.Main | PackageTypes.Framework | PackageTypes.Resource | PackageTypes.Bundle | PackageTypes.Xap | PackageTypes.Optional));
 
-            var packagesList = pkgs.Select(p => $"Name: '{p.Id.Name}', Version: '{p.Id.Version}', Architecture: '{p.Id.Architecture}'").ToList();
+            var packagesList = pkgs.Select(p => $"Name: '{p.Id.Name}', Version: '{p.Id.Version.ToSystemVersion()}', Architecture: '{p.Id.Architecture}'").ToList();
 
             if (packagesList.Any())
             {
@@ -155,7 +155,7 @@ public class DependencyPackages(ILogger logger)
 
                 if (pkg.Id.Version.ToSystemVersion() >= dependency.MinVersion)
                 {
-                    logger.LogDebug($"Package '{pkg.Id.Name}' with version '{pkg.Id.Version}' satisfies the MinVersion requirement.");
+                    logger.LogDebug($"Package '{pkg.Id.Name}' with version '{pkg.Id.Version.ToSystemVersion()}' satisfies the MinVersion requirement.");
                     packageFoundWithRequiredMinVersion = true;
                     break;
                 }

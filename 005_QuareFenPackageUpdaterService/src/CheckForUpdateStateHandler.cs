@@ -20,10 +20,10 @@ class CheckForUpdateStateHandler : ICheckForUpdateStateHandler
         var result = packageUpdateManager.TryUpdateStagingArea(context.CurrentVersion, context.StagedVersion,
             cancellationToken);
 
-        // A pending result moves to registering the staged update. A failure caused by deprecated
+        // A successful staging moves to registering the staged update. A failure caused by deprecated
         // optional packages moves to uninstalling them. Any other outcome leaves the checking
         // state in place, so the next Handle call checks again.
-        if (result.UpdateResultType == UpdateResultType.Pending)
+        if (result.UpdateResultType == UpdateResultType.Success)
         {
             context.SetRegisterStagedUpdateState(result.Version, result.FirstAttempToShutdownPackageContainerDateTime);
         }

@@ -10,7 +10,6 @@
 using Windows.Management.Deployment;
 
 using QuareFen.Packages;
-using QuareFen.PackageUpdater.Service.Helpers;
 using QuareFen.Telemetry;
 
 namespace QuareFen.PackageUpdater.Service;

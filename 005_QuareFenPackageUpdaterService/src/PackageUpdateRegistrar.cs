@@ -5,7 +5,6 @@
  */
 using System.Runtime.InteropServices;
 using Windows.Management.Deployment;
-using QuareFen.PackageUpdater.Service.Helpers;
 using QuareFen.Telemetry;
 
 namespace QuareFen.PackageUpdater.Service;
@@ -28,6 +27,7 @@ internal class PackageUpdateRegistrar : IPackageUpdateRegistrar
         PackageManager packageManager = new();
         DeploymentResult? deploymentResult = null;
         bool operationSucceeded = false;
+        bool operationFaulted = false;
 
         try
         {
@@ -50,11 +50,13 @@ internal class PackageUpdateRegistrar : IPackageUpdateRegistrar
         catch (OperationCanceledException) { }
         catch (COMException ex)
         {
+            operationFaulted = true;
             logger.LogError(ex);
             telemetry.SendComException(ex);
         }
         catch (Exception ex)
         {
+            operationFaulted = true;
             this.logger.LogError(ex);
             this.telemetry.SendException(ex);
         }
@@ -62,7 +64,9 @@ internal class PackageUpdateRegistrar : IPackageUpdateRegistrar
         {
             if (deploymentResult == null)
             {
-                operationSucceeded = true;
+                // A forced registration that succeeds ends this process, so no result comes back;
+                // an exception or time-out is no success.
+                operationSucceeded = !operationFaulted;
             }
             else
             {

@@ -7,7 +7,6 @@
  */
 using QuareFen.Core;
 using QuareFen.Packages;
-using QuareFen.PackageUpdater.Service.Contracts.PackageUpdateOperations;
 using QuareFen.Services;
 
 namespace QuareFen.PackageUpdater.Service;

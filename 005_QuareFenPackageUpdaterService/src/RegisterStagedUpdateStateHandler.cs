@@ -3,7 +3,6 @@
  * guard allows it, the update is registered and the context moves on, and otherwise, at most once
  * per check interval, any newer update is re-staged and the result picks the next state.
  */
-using QuareFen.PackageUpdater.Service.Helpers;
 using QuareFen.Windows;
 
 namespace QuareFen.PackageUpdater.Service;

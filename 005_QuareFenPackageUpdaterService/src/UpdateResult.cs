@@ -10,3 +10,20 @@ internal record UpdateResult(
     Version Version,
     DateTimeOffset FirstAttempToShutdownPackageContainerDateTime,
     UpdateFailedReason UpdateFailedReason);
+
+/*
+ * Outcome kinds and failure reasons for an update attempt; Success and Unknown are the zero values
+ * of their enums.
+ */
+public enum UpdateResultType
+{
+    Success,
+    Failed
+}
+
+public enum UpdateFailedReason
+{
+    Unknown,
+    UpdateStagingFailed,
+    DeprecatedOptionalPackagesAreFound // Server returns packages for uninstall.
+}

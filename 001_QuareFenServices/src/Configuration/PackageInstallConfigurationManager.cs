@@ -5,7 +5,6 @@
  * ServiceHost goes on to start its services.
  */
 using Windows.ApplicationModel;
-using Windows.Storage;
 
 using QuareFen.Configuration.Installer;
 using QuareFen.Core.Configuration;

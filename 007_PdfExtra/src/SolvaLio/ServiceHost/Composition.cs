@@ -45,26 +45,26 @@ partial class Composition
         .Bind<IReadOnlyConfiguration>().As(Lifetime.Singleton).To<ServiceHostConfiguration>()
         .Bind<BackgroundTaskDefinition>("DisasterRecoveryBackgroundTaskDefinition").To<DisasterRecoveryBackgroundTaskDefinition>()
         // Startup steps
-        .Bind<Func<IStartupStep>>().To<Func<IStartupStep>>(c => { var step = c.Inject<QuareFen.Services.StartupSteps.CreateConfigurationData>(); return () => step; })
-        .Bind<Func<IStartupStep>>(1).To<Func<IStartupStep>>(c => { var step = c.Inject<QuareFen.Services.StartupSteps.RaiseInitializationCompletedEvent>(); return () => step; })
-        .Bind<Func<IStartupStep>>(2).To<Func<IStartupStep>>(c => { var step = c.Inject<QuareFen.Services.StartupSteps.RaiseMsixMigrationFinishedEvent>(); return () => step; })
+        .Bind<Func<IStartupStep>>().To<Func<IStartupStep>>(c => { c.Inject(out QuareFen.Services.StartupSteps.CreateConfigurationData step); return () => step; })
+        .Bind<Func<IStartupStep>>(1).To<Func<IStartupStep>>(c => { c.Inject(out QuareFen.Services.StartupSteps.RaiseInitializationCompletedEvent step); return () => step; })
+        .Bind<Func<IStartupStep>>(2).To<Func<IStartupStep>>(c => { c.Inject(out QuareFen.Services.StartupSteps.RaiseMsixMigrationFinishedEvent step); return () => step; })
         // Product-specific registry pair and analytics identity
         .Bind<ProductRegistryPair>().As(Lifetime.Singleton)
-        .To(c => c.Inject<IDeploymentContext>().DeploymentType == DeploymentType.MicrosoftStore
+        .To(c => { c.Inject(out IDeploymentContext deploymentContext); return deploymentContext.DeploymentType == DeploymentType.MicrosoftStore
             ? WindowsRegistryConstants.GalleTraPairMicrosoftStore
-            : WindowsRegistryConstants.GalleTraPair)
+            : WindowsRegistryConstants.GalleTraPair; })
         .Bind<DefaultAnalyticsConfiguration>().As(Lifetime.Singleton)
         .To(_ => DefaultAnalyticsConfigurations.SolvaLio)
-        .Bind<ServiceHostAnalyticsSettings>().As(Lifetime.Singleton).To(c => new ServiceHostAnalyticsSettings(c.Inject<MsConnectAppInfo>().AppId))
+        .Bind<ServiceHostAnalyticsSettings>().As(Lifetime.Singleton).To(c => { c.Inject(out MsConnectAppInfo appInfo); return new ServiceHostAnalyticsSettings(appInfo.AppId); })
         // App identity of the package
-        .Bind<IAppInfoProvider>().As(Lifetime.Singleton).To(_ => new AppInfoProvider("com.quarefen.windows.appx.galletra", "GalleTra.Package"))
+        .Bind<IAppInfoProvider>().As(Lifetime.Singleton).To<AppInfoProvider>()
         // Docked-modules rollout
         .Bind<DockedModulesRolloutConfiguration>().As(Lifetime.Singleton).To(_ => new DockedModulesRolloutConfiguration("Software\\QuareFen\\GalleTra", "tabsModeNewUsers", "tabsModeExistingUsers", [15, 3]))
         .Bind<DockedModulesRolloutRecorder>().As(Lifetime.Singleton).To<DockedModulesRolloutRecorder>()
         .Bind<DockedModulesRolloutService>().To<DockedModulesRolloutService>()
-        .Bind("DockedModulesRolloutServiceDescriptor").To<ServiceDescriptor>(c => new ServiceDescriptor(nameof(DockedModulesRolloutService), c.Inject<Func<DockedModulesRolloutService>>()))
-        .Bind("DockedModulesRolloutServiceExecutionWorker").To<IServiceExecutionWorker>(c => new ServiceExecutionWorker(c.Inject<ILogger>(), c.Inject<IServiceOperationExecutor>(), c.Inject<IServiceFaultHandlerFactory>(), c.Inject<ServiceDescriptor>("DockedModulesRolloutServiceDescriptor")))
-        .Bind(10).To<IServiceRunner>(c => new ServiceRunner(c.Inject<ILogger>(), c.Inject<IServiceExecutionWorker>("DockedModulesRolloutServiceExecutionWorker"), c.Inject<ServiceDescriptor>("DockedModulesRolloutServiceDescriptor")))
+        .Bind("DockedModulesRolloutServiceDescriptor").To<ServiceDescriptor>(c => { c.Inject(out Func<DockedModulesRolloutService> factory); return new ServiceDescriptor(nameof(DockedModulesRolloutService), factory); })
+        .Bind("DockedModulesRolloutServiceExecutionWorker").To<IServiceExecutionWorker>(c => { c.Inject(out ILogger logger); c.Inject(out IServiceOperationExecutor executor); c.Inject(out IServiceFaultHandlerFactory faultHandlerFactory); c.Inject("DockedModulesRolloutServiceDescriptor", out ServiceDescriptor descriptor); return new ServiceExecutionWorker(logger, executor, faultHandlerFactory, descriptor); })
+        .Bind(10).To<IServiceRunner>(c => { c.Inject(out ILogger logger); c.Inject("DockedModulesRolloutServiceExecutionWorker", out IServiceExecutionWorker worker); c.Inject("DockedModulesRolloutServiceDescriptor", out ServiceDescriptor descriptor); return new ServiceRunner(logger, worker, descriptor); })
         // Microsoft Office add-in removal
         .Bind<MicrosoftOfficeAddinDeploymentOptions>().As(Lifetime.Singleton).To(_ => new MicrosoftOfficeAddinDeploymentOptions(
             "GalleTra.OfficeAddinManager.exe",
@@ -73,33 +73,49 @@ partial class Composition
             new[] { "QuareFen.GalleTra", "QuareFen.SolvaLioTest", "QuareFen.GalleTra", "QuareFen.GalleTra" },
             null))
         .Bind<MicrosoftOfficeAddinRemovalService>().To<MicrosoftOfficeAddinRemovalService>()
-        .Bind("MicrosoftOfficeAddinRemovalServiceDescriptor").To<ServiceDescriptor>(c => new ServiceDescriptor(nameof(MicrosoftOfficeAddinRemovalService), c.Inject<IDeploymentContext>().DeploymentType
+        .Bind("MicrosoftOfficeAddinRemovalServiceDescriptor").To<ServiceDescriptor>(c => { c.Inject(out IDeploymentContext deploymentContext); c.Inject(out Func<MicrosoftOfficeAddinRemovalService> removalService); c.Inject(out Func<NullService> nullService); return new ServiceDescriptor(nameof(MicrosoftOfficeAddinRemovalService), deploymentContext.DeploymentType
             == DeploymentType.Msix
-            ? (Func<IService>)c.Inject<Func<MicrosoftOfficeAddinRemovalService>>()
-            : c.Inject<Func<NullService>>()))
-        .Bind("MicrosoftOfficeAddinRemovalServiceExecutionWorker").To<IServiceExecutionWorker>(c => new ServiceExecutionWorker(c.Inject<ILogger>(), c.Inject<IServiceOperationExecutor>(), c.Inject<IServiceFaultHandlerFactory>(), c.Inject<ServiceDescriptor>("MicrosoftOfficeAddinRemovalServiceDescriptor")))
-        .Bind("MicrosoftOfficeAddinRemovalServiceRunner").To<IServiceRunner>(c => new ServiceRunner(c.Inject<ILogger>(), c.Inject<IServiceExecutionWorker>("MicrosoftOfficeAddinRemovalServiceExecutionWorker"), c.Inject<ServiceDescriptor>("MicrosoftOfficeAddinRemovalServiceDescriptor")))
+            ? (Func<IService>)removalService
+            : nullService); })
+        .Bind("MicrosoftOfficeAddinRemovalServiceExecutionWorker").To<IServiceExecutionWorker>(c => { c.Inject(out ILogger logger); c.Inject(out IServiceOperationExecutor executor); c.Inject(out IServiceFaultHandlerFactory faultHandlerFactory); c.Inject("MicrosoftOfficeAddinRemovalServiceDescriptor", out ServiceDescriptor descriptor); return new ServiceExecutionWorker(logger, executor, faultHandlerFactory, descriptor); })
+        .Bind("MicrosoftOfficeAddinRemovalServiceRunner").To<IServiceRunner>(c => { c.Inject(out ILogger logger); c.Inject("MicrosoftOfficeAddinRemovalServiceExecutionWorker", out IServiceExecutionWorker worker); c.Inject("MicrosoftOfficeAddinRemovalServiceDescriptor", out ServiceDescriptor descriptor); return new ServiceRunner(logger, worker, descriptor); })
         // Tag manager
         .Bind<QuareFen.Core.Contracts.Owned<OfficeSuite.TagManager.MsTagManager.Types.ITagManagerProxy>>()
-        .To(c => Ownership.Transfer<OfficeSuite.TagManager.MsTagManager.Types.ITagManagerProxy>(c.Inject<TagManagerProxyFactory>().Create(MSEnvironment.GetProductDirectory(c.Inject<IReadOnlyConfiguration>()["Product:SettingsDirectoryName"]))))
+        .To(c => { c.Inject(out TagManagerProxyFactory factory); c.Inject(out IReadOnlyConfiguration configuration); return Ownership.Transfer<OfficeSuite.TagManager.MsTagManager.Types.ITagManagerProxy>(factory.Create(MSEnvironment.GetProductDirectory(configuration["Product:SettingsDirectoryName"]))); })
         .Bind<TagManagerProxyFactory>().To<TagManagerProxyFactory>()
         // Display language
-        .Bind<IFourLetterLanguageProvider>().To<DisplayLanguageProvider>(c => new DisplayLanguageProvider(c.Inject<ISharedSettingsRepository>().Read<IUILanguageDetails>(DataLoadingMode.Immediately).LangCode))
+        .Bind<IFourLetterLanguageProvider>().To<DisplayLanguageProvider>(c => { c.Inject(out ISharedSettingsRepository settings); return new DisplayLanguageProvider(settings.Read<IUILanguageDetails>(DataLoadingMode.Immediately).LangCode); })
         // MS Connect app info and device identification
-        .Bind<MsConnectAppInfo>().As(Lifetime.Singleton).To(c => GalleTraDeployment.ChooseMsConnectAppInfo(c.Inject<IDeploymentContext>().DeploymentType))
+        .Bind<MsConnectAppInfo>().As(Lifetime.Singleton).To(c => { c.Inject(out IDeploymentContext deploymentContext); return GalleTraDeployment.ChooseMsConnectAppInfo(deploymentContext.DeploymentType); })
         .Bind<IDeviceIdProvider>().As(Lifetime.Singleton).To<DeviceIdProvider>()
         .Bind<IDeviceIdService>().As(Lifetime.Singleton).To<DeviceIdService>()
-        .Bind<string>(Tag.OnConstructorArg<DeviceIdService>("appId")).To(c => c.Inject<MsConnectAppInfo>().AppId)
+        .Bind<string>(Tag.OnConstructorArg<DeviceIdService>("appId")).To(c => { c.Inject(out MsConnectAppInfo appInfo); return appInfo.AppId; })
         // Product registries
-        .Bind<IQuarefenRegistries>().As(Lifetime.Singleton).To(c => GalleTraDeployment.CreateRegistries(c.Inject<IDeploymentContext>().DeploymentType))
+        .Bind<IQuarefenRegistries>().As(Lifetime.Singleton).To(c => { c.Inject(out IDeploymentContext deploymentContext); return GalleTraDeployment.CreateRegistries(deploymentContext.DeploymentType); })
         // Partner provider
-        .Bind<MSAppNS.Partners.IPartnerProvider>().As(Lifetime.Singleton).To<MSAppNS.Partners.IPartnerProvider>(c => GalleTraDeployment.ReadsPartnerFromRegistry(c.Inject<IDeploymentContext>().DeploymentType)
-            ? c.Inject<MSAppNS.Partners.PartnerRegistryProvider>()
-            : new MSAppNS.Partners.NullUwpPartnerProvider())
+        .Bind<MSAppNS.Partners.IPartnerProvider>().As(Lifetime.Singleton).To<MSAppNS.Partners.IPartnerProvider>(c =>
+        {
+            c.Inject(out IDeploymentContext deploymentContext);
+            if (GalleTraDeployment.ReadsPartnerFromRegistry(deploymentContext.DeploymentType))
+            {
+                c.Inject(out MSAppNS.Partners.PartnerRegistryProvider registryProvider);
+                return registryProvider;
+            }
+
+            return new MSAppNS.Partners.NullUwpPartnerProvider();
+        })
         // Single-app installation checker
-        .Bind<MSAppNS.Installations.ISingleAppChecker>().As(Lifetime.Singleton).To<MSAppNS.Installations.ISingleAppChecker>(c => GalleTraDeployment.ChecksSideloadingSingleApp(c.Inject<IDeploymentContext>().DeploymentType)
-            ? c.Inject<MSAppNS.Installations.DraraTorSideloadingSingleAppChecker>()
-            : new MSAppNS.Installations.NullSingleAppChecker())
+        .Bind<MSAppNS.Installations.ISingleAppChecker>().As(Lifetime.Singleton).To<MSAppNS.Installations.ISingleAppChecker>(c =>
+        {
+            c.Inject(out IDeploymentContext deploymentContext);
+            if (GalleTraDeployment.ChecksSideloadingSingleApp(deploymentContext.DeploymentType))
+            {
+                c.Inject(out MSAppNS.Installations.DraraTorSideloadingSingleAppChecker checker);
+                return checker;
+            }
+
+            return new MSAppNS.Installations.NullSingleAppChecker();
+        })
         // Uninstall analytics, for package deployments only
         .Bind<IPackageUninstallConsumer>("UninstallAnalyticsPackageUninstallConsumer").As(Lifetime.Singleton).To<IPackageUninstallConsumer>(c =>
         {
@@ -107,12 +123,15 @@ partial class Composition
             // deployment type gets a consumer that does nothing, so resolving this tag never
             // fails. The result is a singleton, so the deployment type is checked only on first
             // resolution.
-            if (c.Inject<IDeploymentContext>().DeploymentType.IsPackage())
+            c.Inject(out IDeploymentContext deploymentContext);
+            if (deploymentContext.DeploymentType.IsPackage())
             {
-                return c.Inject<UninstallAnalyticsEventSender>();
+                c.Inject(out UninstallAnalyticsEventSender sender);
+                return sender;
             }
 
-            return c.Inject<NullPackageUninstallConsumer>();
+            c.Inject(out NullPackageUninstallConsumer consumer);
+            return consumer;
         })
         ;
 }

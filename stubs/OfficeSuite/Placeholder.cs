@@ -1,0 +1,1 @@
+namespace MSAppNS; internal static class Placeholder { }

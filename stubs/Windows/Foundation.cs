@@ -1,0 +1,30 @@
+/*
+ * Stand-in for the Windows Runtime async types (Windows.Foundation): an operation wraps a Task, so
+ * AsTask and awaiting it behave as on Windows.
+ */
+using System.Runtime.CompilerServices;
+
+namespace Windows.Foundation
+{
+    public interface IAsyncOperation<TResult>
+    {
+        Task<TResult> AsTask(CancellationToken cancellationToken = default);
+    }
+
+    public interface IAsyncOperationWithProgress<TResult, TProgress> : IAsyncOperation<TResult>
+    {
+    }
+
+    internal sealed class AsyncOperation<TResult, TProgress>(Func<CancellationToken, Task<TResult>> start) : IAsyncOperationWithProgress<TResult, TProgress>
+    {
+        public Task<TResult> AsTask(CancellationToken cancellationToken = default) => start(cancellationToken);
+    }
+}
+
+namespace System
+{
+    public static class WindowsRuntimeSystemExtensions
+    {
+        public static TaskAwaiter<TResult> GetAwaiter<TResult>(this global::Windows.Foundation.IAsyncOperation<TResult> operation) => operation.AsTask().GetAwaiter();
+    }
+}
