@@ -31,7 +31,7 @@ namespace PDFCommon.Utils
                             // This field is static, so it is shared by every outline collection.
                             lastRemoved = item;
                             children.Remove(model);
-                            model.UnSubscribe();
+                            model?.UnSubscribe();
                         }
                     }
                     break;
@@ -67,12 +67,13 @@ namespace PDFCommon.Utils
                     break;
                 case NotifyCollectionChangedAction.Move:
                     {
-                        foreach (Item item in e.OldItems)
+                        // Each item moves from where it stands to its place in the new range; a
+                        // move forward goes last item first, so no move shifts a later target.
+                        var items = e.OldItems.Cast<Item>().ToList();
+                        foreach (Item item in e.NewStartingIndex > e.OldStartingIndex ? Enumerable.Reverse(items) : items)
                         {
                             var model = children.FirstOrDefault(x => x.Item == item);
-                            // Moves by the event's starting indexes, which matches the item's
-                            // position only when one item is moved.
-                            children.Move(e.OldStartingIndex, e.NewStartingIndex);
+                            children.Move(children.IndexOf(model), e.NewStartingIndex + items.IndexOf(item));
                             model.IsSelected = true;
                         }
                     }

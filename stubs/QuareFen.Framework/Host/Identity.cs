@@ -47,11 +47,6 @@ namespace QuareFen.Services.Analytics
 
 namespace QuareFen.Core.Contracts
 {
-    public sealed class Owned<T>(T value)
-    {
-        public T Value { get; } = value;
-    }
-
     public static class Ownership
     {
         public static Owned<T> Transfer<T>(T value) => new(value);
@@ -61,10 +56,6 @@ namespace QuareFen.Core.Contracts
 namespace QuareFen.Core.Contracts.DeviceIdentification
 {
     public interface IDeviceIdProvider
-    {
-    }
-
-    public interface IDeviceIdService
     {
     }
 }
@@ -94,14 +85,6 @@ namespace QuareFen.Platform
     }
 }
 
-namespace QuareFen.Configuration.LocalStorageSettings
-{
-    public enum DataLoadingMode
-    {
-        Immediately,
-    }
-}
-
 namespace OfficeSuite.Settings
 {
     public interface IUILanguageDetails
@@ -109,9 +92,34 @@ namespace OfficeSuite.Settings
         string LangCode { get; }
     }
 
-    public interface ISharedSettingsRepository
+    /// <summary>
+    /// The UI language setting, stored under the category "IUILanguageDetails"; English until set.
+    /// </summary>
+    public static class IUILanguageDetailsExtensions
     {
-        T Read<T>(DataLoadingMode dataLoadingMode);
+        private sealed class Factory : ISettingsFactory<IUILanguageDetails>
+        {
+            public IUILanguageDetails CreateSettings() => new Details();
+        }
+
+        private sealed class Details : QuareFen.Configuration.LocalStorageSettings.Settings, IUILanguageDetails
+        {
+            private static readonly QuareFen.LocalStorage.Key LangCodeKey = new(nameof(LangCode), nameof(IUILanguageDetails));
+
+            public string LangCode => GetProperty<string>(nameof(LangCode));
+
+            protected override T GetDefaultValue<T>(string propertyName) => (T)(object)"en-US";
+
+            protected override IReadOnlyCollection<QuareFen.LocalStorage.Key> GetKeys() => [LangCodeKey];
+
+            protected override QuareFen.LocalStorage.Key GetKey(string propertyName) => LangCodeKey;
+        }
+
+        public static T Read<T>(this ISettingsRepository repository, DataLoadingMode dataLoadingMode)
+            where T : class, IUILanguageDetails
+        {
+            return repository.Load<IUILanguageDetails>(new Factory(), dataLoadingMode) as T;
+        }
     }
 }
 
@@ -191,19 +199,36 @@ namespace QuareFen.Services.StartupSteps
     }
 }
 
-namespace OfficeSuite.TagManager.MsTagManager.Types
-{
-    public interface ITagManagerProxy
-    {
-    }
-}
-
 namespace QuareFen.Windows.TagManager
 {
+    using System.Text.Json;
     using OfficeSuite.TagManager.MsTagManager.Types;
 
+    /// <summary>
+    /// The tag values last downloaded into the product's folder (TagManager.json); none until then.
+    /// </summary>
     public class TagManagerProxy(string productDirectory) : ITagManagerProxy
     {
+        public event EventHandler ValuesUpdated;
+
+        private bool TryGet<T>(string key, out T value)
+        {
+            var path = Path.Combine(productDirectory, "TagManager.json");
+            value = default!;
+            if (!File.Exists(path) || !JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(path))!.TryGetValue(key, out var element))
+            {
+                return false;
+            }
+
+            value = element.Deserialize<T>()!;
+            return true;
+        }
+
+        public bool TryGetString(string key, out string value) => TryGet(key, out value);
+
+        public bool TryGetBool(string key, out bool value) => TryGet(key, out value);
+
+        public bool TryGetInt(string key, out int value) => TryGet(key, out value);
     }
 }
 

@@ -14,30 +14,28 @@ namespace QuareFen.Windows.Registries
         public static readonly ProductRegistryPair GalleTraPairMicrosoftStore = new("Software\\QuareFen\\GalleTraStore", "Software\\QuareFen\\GalleTraStore");
     }
 
-    public interface IQuarefenRegistries
-    {
-        ProductRegistryPair Pair { get; }
-    }
-
-    public class QuarefenRegistries(ProductRegistryPair pair) : IQuarefenRegistries
-    {
-        public ProductRegistryPair Pair { get; } = pair;
-    }
-
     public class RegistryKey(string keyPath)
     {
-        private string FilePath => Path.Combine(global::Windows.StandIn.Folder, "Registry", keyPath.Replace('\\', '_') + ".json");
+        internal static string FileOf(string keyPath) => Path.Combine(global::Windows.StandIn.Folder, "Registry", keyPath.Replace('\\', '_') + ".json");
+
+        private string FilePath => FileOf(keyPath);
 
         public bool TryGetValue(string name, out int value)
         {
             value = 0;
-            return File.Exists(FilePath) && JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath))!.TryGetValue(name, out value);
+            if (!File.Exists(FilePath) || !JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath))!.TryGetValue(name, out var element))
+            {
+                return false;
+            }
+
+            value = element.GetInt32();
+            return true;
         }
 
         public void SetValue(string name, int value)
         {
-            var values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath))! : [];
-            values[name] = value;
+            var values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath))! : [];
+            values[name] = JsonSerializer.SerializeToElement(value);
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath)!);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         }

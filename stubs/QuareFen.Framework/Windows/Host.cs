@@ -96,6 +96,12 @@ namespace QuareFen.Windows
     public static class DeploymentTypeExtensions
     {
         public static bool IsPackage(this DeploymentType deploymentType) => deploymentType != DeploymentType.Desktop;
+
+        public static bool IsDesktop(this DeploymentType deploymentType) => deploymentType == DeploymentType.Desktop;
+
+        public static bool IsSideLoading(this DeploymentType deploymentType) => deploymentType == DeploymentType.Sideloading;
+
+        public static bool IsMicrosoftStore(this DeploymentType deploymentType) => deploymentType == DeploymentType.MicrosoftStore;
     }
 
     public interface IDeploymentContext

@@ -8,7 +8,7 @@ namespace PDFEditor.Apps.Common.Utils
         /// <summary>
         /// Any state other than oldest or older, noPromo included, gets the first design.
         /// </summary>
-        public LongTermFreeUserPromoDesignParameters(LongTermFreeUserPromoState state, bool isDialog)
+        public LongTermFreeUserPromoDesignParameters(LongTermFreeUserPromoState state, bool isDialog = false)
         {
             if (state == LongTermFreeUserPromoState.oldest)
             {

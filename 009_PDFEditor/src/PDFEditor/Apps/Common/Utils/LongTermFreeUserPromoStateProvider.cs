@@ -2,6 +2,7 @@ using MSAppNS.AppMode;
 using MSAppNS.Utils;
 using PDFEditor.Apps.Common.Settings;
 using PDFEditor.Apps.Common.TagManager.Configurations;
+using QuareFen.Windows;
 using System;
 
 namespace PDFEditor.Apps.Common.Utils
@@ -65,6 +66,28 @@ namespace PDFEditor.Apps.Common.Utils
             return daysSinceInstall >= ltfConfiguration.DaysSinceInstallThresholdOlder
                 ? LongTermFreeUserPromoState.older
                 : LongTermFreeUserPromoState.old;
+        }
+
+        /// <summary>
+        /// Counts a display of the promo now into the counters GetState caps: the first view of a
+        /// day adds a day shown this month (restarting at a new month) and in all.
+        /// </summary>
+        public static void RegisterDisplay(ILongTermFreeUserPromoSettings settings)
+        {
+            var now = DateTime.UtcNow;
+            if (settings.LastDisplayed.Date == now.Date)
+            {
+                settings.ViewsToday++;
+            }
+            else
+            {
+                var isThisMonth = settings.LastDisplayed.Month == now.Month && settings.LastDisplayed.Year == now.Year;
+                settings.ViewsToday = 1;
+                settings.DaysShownCurrentMonth = isThisMonth ? settings.DaysShownCurrentMonth + 1 : 1;
+                settings.TotalDaysShown++;
+            }
+
+            settings.LastDisplayed = now;
         }
     }
 }

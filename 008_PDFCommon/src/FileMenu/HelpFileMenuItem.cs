@@ -4,7 +4,7 @@
  */
 using System.Windows;
 
-namespace PDFEditorApp.FileMenu
+namespace PDFCommon.FileMenu
 {
     public class HelpFileMenuItem : MSAppNS.Controls.FileMenuWindow.ViewModels.DropDownFileMenuItem
     {

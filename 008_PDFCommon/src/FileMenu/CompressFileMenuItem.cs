@@ -1,0 +1,38 @@
+/*
+ * File-menu entry that saves a compressed copy of the document: it closes the menu and sends
+ * CompressAndSaveAs to the main window, whose command binding does the saving.
+ */
+using System.Windows;
+using System.Windows.Input;
+using MSAppNS.Controls.FileMenuWindow;
+using MSAppNS.Controls.FileMenuWindow.ViewModels;
+
+namespace PDFCommon.FileMenu
+{
+    public class CompressFileMenuItem : FileMenuItem
+    {
+        public static readonly RoutedUICommand CompressAndSaveAs = new RoutedUICommand("Compress", nameof(CompressAndSaveAs), typeof(CompressFileMenuItem));
+
+        private readonly IFileMenu fileMenu;
+
+        public CompressFileMenuItem(IFileMenu fileMenu)
+            : base("Compress", "menuFileCompress", "miStartFileMenuCompress", "FileMenuItemCompress")
+        {
+            this.fileMenu = fileMenu;
+        }
+
+        /// <summary>
+        /// As for printing, the menu closes first and the command runs in a later dispatcher pass.
+        /// </summary>
+        protected override void OnActivate()
+        {
+            fileMenu.Close();
+            Application.Current.Dispatcher.InvokeAsync(() =>
+            {
+                var window = Application.Current.MainWindow;
+                if (CompressAndSaveAs.CanExecute(null, window))
+                    CompressAndSaveAs.Execute(null, window);
+            });
+        }
+    }
+}

@@ -1,0 +1,262 @@
+/*
+ * Stand-in for the maker's backstage file menu (MSAppNS.Controls.FileMenuWindow.*): the menu and
+ * item contracts, and the stock pages. Activating a page shows its content (Content); the pages
+ * draw nothing here.
+ */
+using System.Windows;
+using MSAppNS.AppMode;
+using MSAppNS.AutoUpdate;
+using MSAppNS.Cloud;
+using MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport;
+using MSAppNS.Controls.FileMenuWindow;
+using MSAppNS.Controls.FileMenuWindow.Account.ViewModels;
+using MSAppNS.Controls.FileMenuWindow.Home;
+using MSAppNS.Controls.FileMenuWindow.Info;
+using MSAppNS.Controls.FileMenuWindow.SaveAs.ViewModels;
+using MSAppNS.Controls.FileMenuWindow.Settings.ViewModels;
+using MSAppNS.DialogServices;
+using MSAppNS.FileOpening;
+using MSAppNS.MSConnect;
+using MSAppNS.OfficeSuiteUrl;
+using MSAppNS.Partners;
+using MSAppNS.RecentFiles.RecentFileStorages.LocalStorage;
+using MSAppNS.Services;
+using MSAppNS.TagManager.Providers.LoyaltyPromo;
+using MSAppNS.Utils;
+using MSAppNS.Utils.Analytics;
+using MSAppNS.ViewModels;
+using OfficeSuite.Settings;
+using Prism.Events;
+using QuareFen.Core.Contracts.Interfaces;
+using QuareFen.MSConnect;
+using QuareFen.MSConnect.DeviceIdentification;
+
+namespace MSAppNS
+{
+    public class FileMenuPrintViewModel
+    {
+    }
+
+    public interface IFileMenuHomeScreenNew
+    {
+    }
+}
+
+namespace MSAppNS.Controls.FileMenuWindow
+{
+    public interface IFileMenu
+    {
+        void Close();
+    }
+
+    public interface IFileMenuItem
+    {
+        string Key { get; }
+
+        void Activate();
+    }
+
+    /// <summary>
+    /// Gives the menu its pages by key, and the order to show them in.
+    /// </summary>
+    public interface IFileMenuItemsFactory
+    {
+        List<string> Arrange();
+
+        Dictionary<string, Func<IFileMenuItem>> Get(IFileMenu fileMenu);
+    }
+}
+
+namespace MSAppNS.Controls.FileMenuWindow.ViewModels
+{
+    public abstract class FileMenuItem(string key, string automationId, string titleResourceKey, string imageResourceKey = null) : IFileMenuItem
+    {
+        public string Key { get; } = key;
+
+        public string AutomationId { get; } = automationId;
+
+        public string TitleResourceKey { get; } = titleResourceKey;
+
+        public virtual string ImageResourceKey { get; } = imageResourceKey;
+
+        /// <summary>
+        /// What the page shows once activated.
+        /// </summary>
+        public object Content { get; protected set; }
+
+        public void Activate() => OnActivate();
+
+        protected virtual void OnActivate()
+        {
+        }
+    }
+
+    public abstract class DropDownFileMenuItem(string key, string automationId, string titleResourceKey) : FileMenuItem(key, automationId, titleResourceKey)
+    {
+        public virtual FrameworkElement DropDownContent => null;
+    }
+
+    public class RecentFilesViewModel
+    {
+        public IFileMenu FileMenu { get; set; }
+    }
+
+    public class FileMenuAboutViewModel() : FileMenuItem("About", "menuFileAbout", "miStartFileMenuAbout");
+
+    public class SeparatorFileMenuItem() : FileMenuItem("Separator", null, null);
+
+    public class SaveFileMenuItem(IFileMenu fileMenu, INavigationAnalyticsTracker navigationAnalyticsTracker)
+        : FileMenuItem("Save", "menuFileSave", "miStartFileMenuSave");
+
+    public class SaveAsFileMenuItem(Func<FileMenuSaveAsViewModel> saveAsFactory, INavigationAnalyticsTracker navigationAnalyticsTracker)
+        : FileMenuItem("SaveAs", "menuFileSaveAs", "miStartFileMenuSaveAs")
+    {
+        protected override void OnActivate() => Content = saveAsFactory();
+    }
+
+    public class PrintFileMenuItem(IFileMenu fileMenu, IApplicationMode applicationMode, INavigationAnalyticsTracker navigationAnalyticsTracker,
+        Func<FileMenuPrintViewModel> fileMenuPrintFactory) : FileMenuItem("Print", "menuFilePrint", "miStartFileMenuPrint")
+    {
+        protected readonly IFileMenu fileMenu = fileMenu;
+
+        protected override void OnActivate() => Content = fileMenuPrintFactory();
+    }
+
+    public class ExportToPdfFileMenuItem(IFileMenu fileMenu, IApplicationMode applicationMode, IFunctionalitySupport functionalitySupport,
+        INavigationAnalyticsTracker navigationAnalyticsTracker) : FileMenuItem("ExportToPDF", "menuFileExportToPdf", "miStartFileMenuExportToPdf");
+
+    public class CloseFileMenuItem(IFileMenu fileMenu, string titleResourceKey) : FileMenuItem("Close", "menuFileClose", titleResourceKey)
+    {
+        protected override void OnActivate() => fileMenu.Close();
+    }
+
+    public class OpenFileMenuItem(IFileMenu fileMenu, IRecoveryFilesManager recoveryFilesManager, IOfficeSuiteUrlBuilder urlBuilder,
+        RecentFilesViewModel recentFilesViewModel, Action<string> openFileFromDirectory, string fileFilter, IMobiDriveIntegration mobiDriveIntegration,
+        IMSConnectService msConnect, IFunctionalitySupport functionalitySupport, IEventAggregator messenger,
+        INavigationAnalyticsTracker navigationAnalyticsTracker, string imageResourceKey)
+        : FileMenuItem("Open", "menuFileOpen", "miStartFileMenuOpen", imageResourceKey)
+    {
+        protected override void OnActivate() => Content = recentFilesViewModel;
+    }
+
+    public class HomeFileMenuItem(RecentFilesViewModel recentFilesViewModel, IFileMenuHomeScreenNew newFileViewModel,
+        Top10SharedWithMeFilesViewModel sharedWithMeFilesViewModel, IDialogsService dialogsService, IMSConnectService msConnect,
+        IDispatcher dispatcher, Action<string> openFileFromDirectory, FileDialogStore lastUsedDocumentStore, IFileMenu fileMenu,
+        IGA4Analytics ga4Analytics, IApplicationMode applicationMode, IOfficeSuiteUrlBuilder urlBuilder,
+        ILoyaltyPromoConfigProvider loyaltyPromoConfigProvider, IUriOpener uriOpener, LoyaltyPromoStateManager loyaltyPromoStateManager,
+        string appId, Func<UserInfo> currentUserFactory, IDeviceIdService deviceIdService)
+        : FileMenuItem("Home", "menuFileHome", "miStartFileMenuHome")
+    {
+        public RecentFilesViewModel RecentFiles { get; } = recentFilesViewModel;
+
+        public IFileMenuHomeScreenNew NewFile { get; } = newFileViewModel;
+    }
+
+    /// <summary>
+    /// The document's info page; the base builds its InfoViewModel with file versions shown.
+    /// </summary>
+    public class InfoFileMenuItem(IFileMenu fileMenu, IMSConnectService msConnect, IRecoveryFilesManager recoveryFilesManager,
+        IOfficeSuiteUrlBuilder urlBuilder, IEventAggregator messenger, ProfileImages profileImages, IApplicationMode applicationMode,
+        INavigationAnalyticsTracker navigationAnalyticsTracker, IDialogsService dialogsService)
+        : FileMenuItem("Info", "menuFileInfo", "miStartFileMenuInfo")
+    {
+        protected readonly IEventAggregator messenger = messenger;
+        protected readonly IFileLocationFactory fileLocationFactory = new FileLocationFactory();
+        protected readonly IMSConnectService msConnect = msConnect;
+        protected readonly IRecoveryFilesManager recoveryFilesManager = recoveryFilesManager;
+        protected readonly ProfileImages profileImages = profileImages;
+        protected readonly IApplicationMode applicationMode = applicationMode;
+        protected readonly IDialogsService dialogsService = dialogsService;
+
+        protected override void OnActivate() => Content = CreateInfoViewModel(() => (MSApplication.Current?.MainWindow?.DataContext as OfficeWindowViewModel)?.Document);
+
+        protected virtual InfoViewModel CreateInfoViewModel(Func<OfficeDocumentViewModel> documentVmFactory)
+        {
+            return new InfoViewModel(messenger, fileLocationFactory, msConnect, recoveryFilesManager, profileImages, applicationMode, dialogsService, documentVmFactory);
+        }
+    }
+}
+
+namespace MSAppNS.Controls.FileMenuWindow.Info
+{
+    public interface IFileLocationFactory
+    {
+    }
+
+    public class FileLocationFactory : IFileLocationFactory
+    {
+    }
+
+    /// <summary>
+    /// The info page's content: the current document, read through the factory when asked.
+    /// </summary>
+    public class InfoViewModel(IEventAggregator messenger, IFileLocationFactory fileLocationFactory, IMSConnectService msConnect,
+        IRecoveryFilesManager recoveryFilesManager, IProfileImages profileImages, IApplicationMode applicationMode,
+        IShowFileVersionsDialog showFileVersionsDialog, Func<OfficeDocumentViewModel> documentVmFactory, bool showFileVersions = true)
+    {
+        public OfficeDocumentViewModel Document => documentVmFactory();
+
+        public bool ShowFileVersions { get; } = showFileVersions;
+    }
+}
+
+namespace MSAppNS.Controls.FileMenuWindow.Home
+{
+    public class Top10SharedWithMeFilesViewModel(IFileMenu fileMenu, IMSConnectService msConnect, ISupportedExtensions supportedExtensions,
+        IDialogsService dialogsService, Action<DriveFile> openDriveFile)
+    {
+    }
+}
+
+namespace MSAppNS.Controls.FileMenuWindow.SaveAs.ViewModels
+{
+    public interface ISaveExtension
+    {
+    }
+
+    public class FileMenuSaveAsViewModel(IFileMenu fileMenu, IOfficeSuiteUrlBuilder urlBuilder, string initialFolder, ISaveExtension saveExtension,
+        IRecoveryFilesManager recoveryFilesManager, IGA4Analytics ga4Analytics, ISharedSettingsRepository sharedSettingsRepository,
+        IMobiDriveIntegration mobiDriveIntegration, IMSConnectService msConnect, IRecentFoldersStorage recentFoldersStorage,
+        IFunctionalitySupport functionalitySupport, IEventAggregator messenger)
+    {
+    }
+}
+
+namespace MSAppNS.Controls.FileMenuWindow.Share.ViewModels
+{
+    using MSAppNS.Controls.FileMenuWindow.ViewModels;
+
+    public class FileShareViewModel(IApplicationMode applicationMode, INavigationAnalyticsTracker navigationAnalyticsTracker)
+        : FileMenuItem("Share", "menuFileShare", "miStartFileMenuShare");
+}
+
+namespace MSAppNS.Controls.FileMenuWindow.Account.ViewModels
+{
+    using MSAppNS.Controls.FileMenuWindow.ViewModels;
+    using MSAppNS.MSConnect.AppInfo;
+
+    public interface IBetaChannelViewModel
+    {
+    }
+
+    public class AccountFileMenuItem(IMSConnectService msConnect, IApplicationMode applicationMode, IAppInfo appInfo, IDialogsService dialogsService,
+        IUpdateChannelStore updateChannelStore, Func<IBetaChannelViewModel> betaChannelFactory, IPartnerProvider partnerProvider,
+        Func<UserInfo> currentUserFactory, IFunctionalitySupport functionalitySupport, INavigationAnalyticsTracker navigationAnalyticsTracker)
+        : FileMenuItem("Account", "menuFileAccount", "miStartFileMenuAccount");
+}
+
+namespace MSAppNS.Controls.FileMenuWindow.Settings.ViewModels
+{
+    using MSAppNS.Controls.FileMenuWindow.ViewModels;
+
+    public class FileMenuSettingsViewModel(bool enableReceiveNotificationsOption)
+    {
+        public bool EnableReceiveNotificationsOption { get; } = enableReceiveNotificationsOption;
+    }
+
+    public class FileMenuSettingsItem(Func<FileMenuSettingsViewModel> settingsFactory, INavigationAnalyticsTracker navigationAnalyticsTracker,
+        string automationId, string titleResourceKey) : FileMenuItem("Settings", automationId, titleResourceKey)
+    {
+        protected override void OnActivate() => Content = settingsFactory();
+    }
+}

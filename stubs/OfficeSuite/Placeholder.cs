@@ -1,1 +1,0 @@
-namespace MSAppNS; internal static class Placeholder { }

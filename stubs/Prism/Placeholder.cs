@@ -1,1 +1,0 @@
-namespace Prism; internal static class Placeholder { }

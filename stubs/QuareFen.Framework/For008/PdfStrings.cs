@@ -1,0 +1,54 @@
+/*
+ * Stand-in for the maker's PDF string resources (Pdf.Localization.Resources.PdfStrings) and the
+ * resource-manager base the apps register for localization: strings read from the embedded
+ * PdfStrings.resx in the culture set on the class.
+ */
+using System.Globalization;
+using System.Resources;
+
+namespace Pdf.Localization.Resources
+{
+    public static class PdfStrings
+    {
+        public static ResourceManager ResourceManager { get; } = new ResourceManager("Pdf.Localization.Resources.PdfStrings", typeof(PdfStrings).Assembly);
+
+        public static CultureInfo Culture { get; set; }
+
+        public static string LongTermFreeUsersPromoTitle1 => Get();
+        public static string LongTermFreeUsersPromoTitle1Dialog => Get();
+        public static string LongTermFreeUsersPromoSubTitle1 => Get();
+        public static string LongTermFreeUsersPromoSubTitle1Dialog => Get();
+        public static string LongTermFreeUsersPromoTitle2 => Get();
+        public static string LongTermFreeUsersPromoTitle2Dialog => Get();
+        public static string LongTermFreeUsersPromoSubTitle2 => Get();
+        public static string LongTermFreeUsersPromoSubTitle2Dialog => Get();
+        public static string LongTermFreeUsersPromoTitle3 => Get();
+        public static string LongTermFreeUsersPromoTitle3Dialog => Get();
+        public static string LongTermFreeUsersPromoSubTitle3 => Get();
+        public static string LongTermFreeUsersPromoSubTitle3Dialog => Get();
+
+        private static string Get([System.Runtime.CompilerServices.CallerMemberName] string name = null) => ResourceManager.GetString(name, Culture);
+    }
+}
+
+namespace QuareFen.Core
+{
+    public interface IResourceManager
+    {
+        CultureInfo CultureInfo { get; set; }
+
+        string GetString(string name);
+    }
+
+    /// <summary>
+    /// Looks strings up in the subclass's resources, in the culture the subclass reports.
+    /// </summary>
+    public abstract class ResourceManagerBase : IResourceManager
+    {
+        public abstract CultureInfo CultureInfo { get; set; }
+
+        protected abstract ResourceManager ResourceManager { get; }
+
+        public string GetString(string name) => ResourceManager.GetString(name, CultureInfo);
+    }
+}
