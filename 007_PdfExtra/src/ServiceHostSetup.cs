@@ -34,53 +34,19 @@ internal static class ServiceHostSetup
 
     private static void Setup() => DI.Setup("ServiceHost.SharedComposition", CompositionKind.Internal)
         .Root<ServiceApplication>("Root")
-        .Bind<ServiceApplication>().To(c =>
-        {
-            c.Inject(out IReadOnlyConfiguration configuration);
-            c.Inject(out IServiceHostEnvironmentFactory environmentFactory);
-            return new ServiceApplication(configuration[ProductSettingsConfigKeys.ProductNameKeyName]!, environmentFactory);
-        })
+        .Bind<ServiceApplication>().To((IReadOnlyConfiguration configuration, IServiceHostEnvironmentFactory environmentFactory) => new ServiceApplication(configuration[ProductSettingsConfigKeys.ProductNameKeyName]!, environmentFactory))
         .Bind<IServiceHostEnvironmentFactory>().As(Singleton).To<ServiceHostEnvironmentFactory>()
         .Bind<IServiceHost>().To<QuareFen.Services.ServiceHost>()
         .Bind<IServiceOperationExecutor>().As(Singleton).To<ServiceOperationExecutor>()
         .Bind<IServiceFaultHandlerFactory>().As(Singleton).To<ServiceFaultHandlerFactory>()
         .Bind<IServiceLoggerFactory>().As(Singleton).To<ServiceLoggerFactory>()
-        .Bind<ILogger>().As(Singleton).To(c =>
-        {
-            c.Inject(out IServiceLoggerFactory loggerFactory);
-            c.Inject(out IReadOnlyConfiguration configuration);
-            return ServiceHostSetup.CreateLogger(loggerFactory, configuration, "ServiceHost");
-        })
-        .Bind<ILogger>(Tag.OnConstructorArg<PackageUpdaterLogger>("logger"), Tag.OnConstructorArg<UninstallDeprecatedOptionalPackagesHandler>("logger")).As(Singleton).To(c =>
-        {
-            c.Inject(out IServiceLoggerFactory loggerFactory);
-            c.Inject(out IReadOnlyConfiguration configuration);
-            return ServiceHostSetup.CreateLogger(loggerFactory, configuration, nameof(PackageUpdaterService));
-        })
-        .Bind<ILogger>(Tag.OnConstructorArg<Windows10PackageShortcutsPolyfillService>("logger")).As(Singleton).To(c =>
-        {
-            c.Inject(out IServiceLoggerFactory loggerFactory);
-            c.Inject(out IReadOnlyConfiguration configuration);
-            return ServiceHostSetup.CreateLogger(loggerFactory, configuration, nameof(Windows10PackageShortcutsPolyfillService));
-        })
-        .Bind<ILogger>(Tag.OnConstructorArg<DockedModulesRolloutService>("logger")).As(Singleton).To(c =>
-        {
-            c.Inject(out IServiceLoggerFactory loggerFactory);
-            c.Inject(out IReadOnlyConfiguration configuration);
-            return ServiceHostSetup.CreateLogger(loggerFactory, configuration, nameof(DockedModulesRolloutService));
-        })
-        .Bind<ILogger>(Tag.OnConstructorArg<NullService>("logger"), Tag.OnConstructorArg<MicrosoftOfficeAddinRemovalService>("logger")).As(Singleton).To(c =>
-        {
-            c.Inject(out IServiceLoggerFactory loggerFactory);
-            c.Inject(out IReadOnlyConfiguration configuration);
-            return ServiceHostSetup.CreateLogger(loggerFactory, configuration, nameof(MicrosoftOfficeAddinRemovalService));
-        })
+        .Bind<ILogger>().As(Singleton).To((IServiceLoggerFactory loggerFactory, IReadOnlyConfiguration configuration) => ServiceHostSetup.CreateLogger(loggerFactory, configuration, "ServiceHost"))
+        .Bind<ILogger>(Tag.OnConstructorArg<PackageUpdaterLogger>("logger"), Tag.OnConstructorArg<UninstallDeprecatedOptionalPackagesHandler>("logger")).As(Singleton).To((IServiceLoggerFactory loggerFactory, IReadOnlyConfiguration configuration) => ServiceHostSetup.CreateLogger(loggerFactory, configuration, nameof(PackageUpdaterService)))
+        .Bind<ILogger>(Tag.OnConstructorArg<Windows10PackageShortcutsPolyfillService>("logger")).As(Singleton).To((IServiceLoggerFactory loggerFactory, IReadOnlyConfiguration configuration) => ServiceHostSetup.CreateLogger(loggerFactory, configuration, nameof(Windows10PackageShortcutsPolyfillService)))
+        .Bind<ILogger>(Tag.OnConstructorArg<DockedModulesRolloutService>("logger")).As(Singleton).To((IServiceLoggerFactory loggerFactory, IReadOnlyConfiguration configuration) => ServiceHostSetup.CreateLogger(loggerFactory, configuration, nameof(DockedModulesRolloutService)))
+        .Bind<ILogger>(Tag.OnConstructorArg<NullService>("logger"), Tag.OnConstructorArg<MicrosoftOfficeAddinRemovalService>("logger")).As(Singleton).To((IServiceLoggerFactory loggerFactory, IReadOnlyConfiguration configuration) => ServiceHostSetup.CreateLogger(loggerFactory, configuration, nameof(MicrosoftOfficeAddinRemovalService)))
         // One runner for each service the host runs
-        .Bind("PackageUpdaterServiceDescriptor").To<ServiceDescriptor>(c =>
-        {
-            c.Inject(out Func<PackageUpdaterService> factory);
-            return new ServiceDescriptor(nameof(PackageUpdaterService), factory);
-        })
+        .Bind("PackageUpdaterServiceDescriptor").To((Func<PackageUpdaterService> factory) => new ServiceDescriptor(nameof(PackageUpdaterService), factory))
         .Bind("PackageUpdaterServiceRunner").To<IServiceRunner>(c =>
         {
             c.Inject(out ILogger logger);
@@ -89,11 +55,7 @@ internal static class ServiceHostSetup
             c.Inject("PackageUpdaterServiceDescriptor", out ServiceDescriptor descriptor);
             return new ServiceRunner(logger, new ServiceExecutionWorker(logger, executor, faultHandlerFactory, descriptor), descriptor);
         })
-        .Bind("Windows10PackageShortcutsPolyfillServiceDescriptor").To<ServiceDescriptor>(c =>
-        {
-            c.Inject(out Func<Windows10PackageShortcutsPolyfillService> factory);
-            return new ServiceDescriptor(nameof(Windows10PackageShortcutsPolyfillService), factory);
-        })
+        .Bind("Windows10PackageShortcutsPolyfillServiceDescriptor").To((Func<Windows10PackageShortcutsPolyfillService> factory) => new ServiceDescriptor(nameof(Windows10PackageShortcutsPolyfillService), factory))
         .Bind("Windows10PackageShortcutsPolyfillServiceRunner").To<IServiceRunner>(c =>
         {
             c.Inject(out ILogger logger);
@@ -111,11 +73,7 @@ internal static class ServiceHostSetup
         .Bind<ITelemetry>().As(Singleton).To<LoggerTelemetry>()
         .Bind<IDeploymentContext>().As(Singleton).To<DeploymentContext>()
         .Bind<TimeProvider>().As(Singleton).To(_ => TimeProvider.System)
-        .Bind<ITestConfiguration>().As(Singleton).To(c =>
-        {
-            c.Inject(out IReadOnlyConfiguration configuration);
-            return new TestConfiguration(Path.Combine(ServiceHostSetup.ProductDirectory(configuration), "TestConfiguration.xml"));
-        })
+        .Bind<ITestConfiguration>().As(Singleton).To((IReadOnlyConfiguration configuration) => new TestConfiguration(Path.Combine(ServiceHostSetup.ProductDirectory(configuration), "TestConfiguration.xml")))
         // Install configuration, for package deployments only
         .Bind<IInstallConfigurationDataSourceFactory>().As(Singleton).To<InstallConfigurationDataSourceFactory>()
         .Bind<IInstallConfigurationNonTransientDataStoreFactory>().As(Singleton).To<InstallConfigurationNonTransientDataStoreFactory>()
@@ -135,16 +93,8 @@ internal static class ServiceHostSetup
         .Bind<IPackageUpdaterLogger>().As(Singleton).To<PackageUpdaterLogger>()
         .Bind<IUpdateUriProvider>().As(Singleton).To<UpdateUriProvider>()
         .Bind<IAppInstallerDownloader>().As(Singleton).To<AppInstallerDownloader>()
-        .Bind<IPackageUpdateRepository>().As(Singleton).To(c =>
-        {
-            c.Inject(out IReadOnlyConfiguration configuration);
-            return new PackageUpdateRepository(Path.Combine(ServiceHostSetup.ProductDirectory(configuration), "PackageUpdates.json"));
-        })
-        .Bind<ICriticalProcesses>().As(Singleton).To(c =>
-        {
-            c.Inject(out IReadOnlyConfiguration configuration);
-            return new CriticalProcesses(configuration[ProductSettingsConfigKeys.ProductNameKeyName]!);
-        })
+        .Bind<IPackageUpdateRepository>().As(Singleton).To((IReadOnlyConfiguration configuration) => new PackageUpdateRepository(Path.Combine(ServiceHostSetup.ProductDirectory(configuration), "PackageUpdates.json")))
+        .Bind<ICriticalProcesses>().As(Singleton).To((IReadOnlyConfiguration configuration) => new CriticalProcesses(configuration[ProductSettingsConfigKeys.ProductNameKeyName]!))
         .Bind<INotificationsSender>().To<NotificationsSender>()
         .Bind<IAppLauncher>().To<AppLauncher>()
         .Bind<ICheckForPackageUpdateIntervalProvider>().To<CheckForPackageUpdateIntervalProvider>()
