@@ -61,7 +61,7 @@ namespace QuareFen.Notifications
 
                     // The settings are written atomically before the window is brought to the
                     // front.
-                    settings.ReadWriteAtomic<IActivationProcessSettings>((activationProcessSettings) =>
+                    settings.ReadWriteAtomic((IActivationProcessSettings activationProcessSettings) =>
                     {
                         activationProcessSettings.ActivationType = activationType;
                         activationProcessSettings.ActivatedProcessId = appToActivate.Id;

@@ -24,14 +24,10 @@ using QuareFen.Windows;
 using MSAppNS;
 using MSAppNS.Localization;
 using MSAppNS.MSConnect;
-using MSAppNS.MSConnect.App;
 using MSAppNS.MSConnect.Features;
-using MSAppNS.MSConnect.Marketing;
-using MSAppNS.MSConnect.Response.Campaigns;
 using MSAppNS.Partners;
 using MSAppNS.Settings;
 using MSAppNS.TagManager;
-using MSAppNS.TagManager.Providers;
 using MSAppNS.Utils;
 using MSAppNS.Utils.Analytics;
 using MSAppNS.Utils.Logger;
@@ -39,8 +35,8 @@ using Quarefen.Notifications.PurchaseNotification;
 using Quarefen.Notifications.Promotions;
 using OfficeSuite;
 using OfficeSuite.Localization;
-using OfficeSuite.Notifier;
 using OfficeSuite.Settings;
+using OfficeSuite.TagManager.Firebase;
 using OfficeSuite.TagManager.MsTagManager.Fetch;
 using System;
 using System.Collections.Generic;
@@ -186,7 +182,7 @@ namespace Quarefen.Notifications
 
         protected abstract PurchaseNotificationServiceBase CreatePurchaseNotificationService();
 
-        protected abstract ReceivedFilesNotificationService CreateReceivedFilesNotificationService(string folderPath);
+        protected abstract ReceivedFilesNotificationService CreateReceivedFilesNotificationService(IReadOnlyCollection<string> folderPaths);
 
         /// <summary>
         /// OnStartup never calls this. It resolves the Downloads folder into downloadsFolder and
@@ -199,7 +195,7 @@ namespace Quarefen.Notifications
             {
                 if (GetReceiveNotificationForDownloadedFiles())
                 {
-                    receivedFilesNotificationService = CreateReceivedFilesNotificationService(downloadsFolder);
+                    receivedFilesNotificationService = CreateReceivedFilesNotificationService([downloadsFolder]);
                     await receivedFilesNotificationService.Start();
                     logger.LogInfo($"Received Files Notification Service Started for folder {downloadsFolder}");
                 }
@@ -238,14 +234,14 @@ namespace Quarefen.Notifications
         /// </summary>
         private async void GeneralOfficeSettings_PropertiesChanged(IEnumerable<string> properyNames)
         {
-            if (!properyNames.Any(p => p == nameof(GeneralOfficeSettings.ReceiveNotificationForDownloadedFiles)))
+            if (!properyNames.Any(p => p == nameof(IGeneralOfficeSettings.ReceiveNotificationForDownloadedFiles)))
                 return;
 
-            if (GeneralOfficeSettings.ReceiveNotificationForDownloadedFiles && !string.IsNullOrEmpty(downloadsFolder))
+            if (GetReceiveNotificationForDownloadedFiles() && !string.IsNullOrEmpty(downloadsFolder))
             {
                 if (receivedFilesNotificationService == null)
                 {
-                    receivedFilesNotificationService = CreateReceivedFilesNotificationService(downloadsFolder);
+                    receivedFilesNotificationService = CreateReceivedFilesNotificationService([downloadsFolder]);
                     await receivedFilesNotificationService.Start();
                     logger.LogInfo($"Received Files Notification Service Started for folder {downloadsFolder}");
                 }

@@ -7,15 +7,12 @@
 using QuareFen.Configuration;
 using QuareFen.Core.Contracts.Interfaces;
 using MSAppNS.Utils;
-using MSAppNS.Utils.FileTypes;
 using MSAppNS.Utils.Logger;
-using OfficeSuite.Enums;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using  Quarefen.Notifications;
 using System.IO;
-using QuareFen.Reporting.Enums;
 
 namespace Quarefen.Notifications
 {

@@ -4,7 +4,7 @@
  * method of the same level. An informational entry can also carry an exception.
  */
 using QuareFen.Core.Contracts.Interfaces;
-using OfficeSuite.TagManager;
+using MsTagManager = OfficeSuite.TagManager.MsTagManager;
 using System;
 
 namespace Quarefen.Notifications.Logging

@@ -8,7 +8,7 @@
  */
 using System;
 using Quarefen.Notifications;
-using MSAppNS.MSConnect;
+using QuareFen.MSConnect;
 using Prism.Commands;
 using System.Windows;
 using System.Windows.Threading;

@@ -25,7 +25,7 @@ namespace QuareFen.Notifications.TrialExpiredNotification
 
         protected override void SaveNotificationData(string accountId, TrialExpiredNotificationData notificationData)
         {
-            settingsRepository.ReadWriteAtomic<ITrialExpiredNotificationSettings>((settings) =>
+            settingsRepository.ReadWriteAtomic((ITrialExpiredNotificationSettings settings) =>
             {
                 Dictionary<string, TrialExpiredNotificationData> notificationDataDictionary = null;
                 if (settings.NotificationData != null)

@@ -18,7 +18,7 @@ namespace MSAppNS
         public string LastDirectory { get; set; }
     }
 
-    public static class PathConstants
+    public static partial class PathConstants
     {
         public static string ApplicationDataDirectory { get; } = System.IO.Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "QuareFen", "PDFExtra");

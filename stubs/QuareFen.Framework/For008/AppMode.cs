@@ -4,7 +4,7 @@
  */
 namespace MSAppNS.AppMode
 {
-    public interface IApplicationMode
+    public partial interface IApplicationMode
     {
         /// <summary>
         /// True for a user of the free edition who has never bought.
@@ -19,7 +19,7 @@ namespace QuareFen.MSConnect
     {
     }
 
-    public interface IUserProvider
+    public partial interface IUserProvider
     {
         User User { get; }
     }

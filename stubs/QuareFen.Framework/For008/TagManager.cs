@@ -55,7 +55,7 @@ namespace QuareFen.Core.Contracts.Interfaces
 
 namespace MSAppNS
 {
-    public static class AppConfiguration
+    public static partial class AppConfiguration
     {
         public static bool IsProductionEnvironment { get; set; } = true;
     }

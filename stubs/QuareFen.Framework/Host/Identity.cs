@@ -129,7 +129,7 @@ namespace MSAppNS.Partners
     {
     }
 
-    public class PartnerRegistryProvider : IPartnerProvider
+    public partial class PartnerRegistryProvider : IPartnerProvider
     {
     }
 
