@@ -1,11 +1,23 @@
-using OfficeSuite.Business.Brand;
+using System.ComponentModel;
+using System.IO;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+using MSAppNS.FileSystemIO;
+using MSAppNS.Utils;
+using PDF.Controls;
+using PDF.Controls.Annotations;
+using PDF.Core;
+using PDFCommon;
+using PDFCommon.Dialogs.Evrotrust;
+using PDFCommon.Resources.Annotations;
+using PDFCommon.Utils;
+using PDFCommon.ViewModels;
 
 namespace PDFEditorApp;
 
-using ContextualTabsContext = QuareFen.PdfEditor.Views.RibbonTabHolder.ContextualTabsContext;
-using MSAppNS = QuareFen.PdfEditor;
-using MSApp = QuareFen.PdfEditor.MSApplication;
-using MSWindow = QuareFen.PdfEditor.MSWindow;
+using MSApp = MSAppNS.MSApplication;
+using MSWindow = MSAppNS.MSWindow;
 using OpenFileDialogGen = QuareFen.Windows.GenericFileDialog;
 using TextAlignment = System.Windows.TextAlignment;
 
@@ -470,7 +482,7 @@ public partial class PDFEditorWindow : PDFMainWindow
 		// Drops are taken only in Edit or Forms mode. In other modes the event stays unhandled so
 		// other handlers still see it.
 		if (DocumentView.InteractionMode != DocumentViewInteractionMode.Edit
-		    && DocumentView.InteractionMode != DocumentViewInteractionMode.Forms)
+		    && DocumentView.InteractionMode != DocumentViewInteractionMode.FormEdit)
 			return;
 
 		e.Handled = true;
@@ -513,7 +525,7 @@ public partial class PDFEditorWindow : PDFMainWindow
 	private void OnDocumentViewDragOver(object sender, DragEventArgs e)
 	{
 		if (DocumentView.InteractionMode != DocumentViewInteractionMode.Edit
-		    && DocumentView.InteractionMode != DocumentViewInteractionMode.Forms) 
+		    && DocumentView.InteractionMode != DocumentViewInteractionMode.FormEdit) 
 			return;
 
 		e.Handled = true;

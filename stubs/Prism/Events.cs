@@ -1,6 +1,7 @@
 /*
  * Stand-in for Prism's event aggregator (Prism.Events): one event object per event type, and
- * PubSubEvent that hands each published payload to every subscriber at the time.
+ * PubSubEvent that hands each published payload (none for the plain PubSubEvent) to every
+ * subscriber at the time.
  */
 namespace Prism.Events
 {
@@ -53,6 +54,33 @@ namespace Prism.Events
 
             foreach (var action in current)
                 action(payload);
+        }
+    }
+
+    public class PubSubEvent : EventBase
+    {
+        private readonly List<Action> subscribers = new();
+
+        public void Subscribe(Action action)
+        {
+            lock (subscribers)
+                subscribers.Add(action);
+        }
+
+        public void Unsubscribe(Action action)
+        {
+            lock (subscribers)
+                subscribers.Remove(action);
+        }
+
+        public void Publish()
+        {
+            Action[] current;
+            lock (subscribers)
+                current = subscribers.ToArray();
+
+            foreach (var action in current)
+                action();
         }
     }
 }

@@ -18,11 +18,11 @@ namespace Notifications.Tests
 {
     public class TrialExpiredNotificationTests
     {
-        private sealed class ExpiredTrialMode : IApplicationMode
+        private sealed class ExpiredTrialMode : ApplicationMode
         {
-            public bool IsNonConvertingUser() => true;
+            public override bool IsNonConvertingUser() => true;
 
-            public bool IsTrialWithoutCardExpiredSubscription => true;
+            public override bool IsTrialWithoutCardExpiredSubscription => true;
         }
 
         private sealed class SignedInUser(string account) : IUserProvider

@@ -42,9 +42,9 @@ namespace PDFCommon.Tests
     {
     }
 
-    internal sealed class FakeApplicationMode(bool nonConverting) : IApplicationMode
+    internal sealed class FakeApplicationMode(bool nonConverting) : ApplicationMode
     {
-        public bool IsNonConvertingUser() => nonConverting;
+        public override bool IsNonConvertingUser() => nonConverting;
     }
 
     internal sealed class TempFolder : IDisposable

@@ -1,7 +1,7 @@
-using QuareFen.Banderols.UI.UpdateBanderol;
+using MSAppNS.Banderols.UI.UpdateBanderol;
 using PDFEditorApp.Banderols.LongTermFreeUserBanderol;
 using PDFEditorApp.Banderols.RedactBanderol;
-using PDFEditorApps.Banderols.ExtendLicenseBanderol;
+using PDFEditorApp.Banderols.ExtendLicenseBanderol;
 
 namespace PDFEditorApp.Banderols
 {

@@ -1,26 +1,27 @@
 using PDFEditorApp.Banderols.LongTermFreeUserBanderol;
 using PDFEditorApp.InApps;
-using PDFEditorApps.Banderols.ExtendLicenseBanderol;
-using QuareFen.AutoUpdate;
-using QuareFen.Banderols.UI;
-using QuareFen.Banderols.UI.UpdateBanderol;
-using QuareFen.Controls.Dialogs.Trial;
-using QuareFen.Controls.Dialogs.Trial.TrialAvailability;
+using PDFEditorApp.Banderols.ExtendLicenseBanderol;
+using MSAppNS.AutoUpdate;
+using MSAppNS.Banderols.UI;
+using MSAppNS.Banderols.UI.UpdateBanderol;
+using MSAppNS.Controls.Dialogs.Trial;
+using MSAppNS.Controls.Dialogs.Trial.TrialAvailability;
 using System;
+using System.Linq;
 using System.Windows.Threading;
 using PDFEditor.Apps.Common.Utils;
-using QuareFen.Account;
-using QuareFen.AppMode;
-using QuareFen.DialogServices;
+using MSAppNS.Account;
+using MSAppNS.AppMode;
+using MSAppNS.DialogServices;
 using QuareFen.MSConnect;
-using QuareFen.MSConnect.AppInfo;
-using QuareFen.MSConnect.Upgrade;
-using QuareFen.OfficeSuiteUrl;
-using QuareFen.TagManager.Providers.InApps;
-using QuareFen.TagManager.Providers.ViewMode;
+using MSAppNS.MSConnect.AppInfo;
+using MSAppNS.MSConnect.Upgrade;
+using MSAppNS.OfficeSuiteUrl;
+using MSAppNS.TagManager.Providers.InApps;
+using MSAppNS.TagManager.Providers.ViewMode;
 using PDFEditorApp.Banderols.RedactBanderol;
-using QuareFen.Controls.Dialogs.Winback;
-using QuareFen.Utils.Analytics;
+using MSAppNS.Controls.Dialogs.Winback;
+using MSAppNS.Utils.Analytics;
 
 namespace PDFEditorApp.Banderols
 {
@@ -68,7 +69,7 @@ namespace PDFEditorApp.Banderols
             // When the winback promo stops, its extend-license banner is removed.
             promoAvailability.WinBackStateChanged += delegate (object _, PDFEditorApp.InApps.WinbackState state)
             {
-                if (state == PDFEditorApp.InApps.WinbackState.Stopped)
+                if (state == PDFEditorApp.InApps.WinbackState.noPromo)
                 {
                     RemoveBanderolCore<PdfExtraExtendLicenseBanderolViewModel>();
                 }
@@ -76,7 +77,7 @@ namespace PDFEditorApp.Banderols
 
             promoAvailability.LongTermFreeUserPromoStateChanged += delegate (object _, LongTermFreeUserPromoState state)
             {
-                if (state == LongTermFreeUserPromoState.Stopped)
+                if (state == LongTermFreeUserPromoState.noPromo)
                 {
                     RemoveBanderolCore<LongTermFreeUserBanderolViewModel>();
                 }
@@ -88,7 +89,9 @@ namespace PDFEditorApp.Banderols
         /// </summary>
         public void AddBanderol<T>(T banderol) where T : BanderolViewModel
         {
-            RemoveBanderolCore<T>();
+            // Matched on the banner's own type, since T may be only the declared base type.
+            foreach (var sameType in this.Banderols.Where(b => b.GetType() == banderol.GetType()).ToList())
+                this.Banderols.Remove(sameType);
 
             this.Banderols.Add(banderol);
         }

@@ -1,8 +1,8 @@
 using PDFEditorApp.CommandLine.Commands;
-using QuareFen;
+using MSAppNS;
 using QuareFen.CommandLine.Commands;
 using QuareFen.Core.Contracts.Interfaces;
-using QuareFen.LockedFeatures;
+using MSAppNS.LockedFeatures;
 using QuareFen.MSConnect;
 using PDFCommon;
 using PDFCommon.CommandLine.Commands;
@@ -22,7 +22,7 @@ namespace PDFEditorApp.CommandLine
     {
         private readonly ILockedFeatureDialogService lockedFeatureDialogService;
 
-        public PdfEditorStartupCommandFactory(MSWindow window, IEventAggregator messenger, ILogger logger, IMSConnectService msConnectService, QuareFen.Cloud.ITelreZoIntegration telreZoIntegration, Func<QuareFen.Utils.Analytics.IGA4Analytics> analyticsFactory, ILockedFeatureDialogService lockedFeatureDialogService)
+        public PdfEditorStartupCommandFactory(MSWindow window, IEventAggregator messenger, ILogger logger, IMSConnectService msConnectService, MSAppNS.Cloud.IMobiDriveIntegration telreZoIntegration, Func<MSAppNS.Utils.Analytics.IGA4Analytics> analyticsFactory, ILockedFeatureDialogService lockedFeatureDialogService)
             : base(window, messenger, logger, msConnectService, telreZoIntegration, analyticsFactory)
         {
             this.lockedFeatureDialogService = lockedFeatureDialogService;

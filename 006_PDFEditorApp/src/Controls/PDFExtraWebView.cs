@@ -6,7 +6,7 @@
  * a Host_CartName string. The template's close button reports the close, destroys the browser,
  * then removes the control from its nearest Panel ancestor.
  */
-using QuareFen.Wpf.Controls;
+using QuareFen.WebView;
 using MSAppNS.Utils.Analytics;
 
 using Microsoft.Web.WebView2.Core;
@@ -124,7 +124,7 @@ namespace PDFEditorApp.Controls
             ga4Analytics.TrackWebCardShown(triggeredBy, trackingId);
         }
 
-        private void PdfWebViewControl_WebViewButtonClicked(object sender, QuareFen.Wpf.Controls.WebViewEventArgs e)
+        private void PdfWebViewControl_WebViewButtonClicked(object sender, QuareFen.WebView.WebViewEventArgs e)
         {
             // The command gets the web page's message and the host name; the click is tracked
             // after the command, so a command that throws skips tracking.

@@ -1,4 +1,5 @@
 using CommonServiceLocator;
+using Microsoft.Extensions.DependencyInjection;
 using QuareFen;
 using MSAppNS;
 using MSAppNS.Analytics;
@@ -16,7 +17,7 @@ using MSAppNS.Controls.Dialogs.GoPremium.Features;
 using MSAppNS.Controls.Dialogs.GoPremium.GoPremiumConfigProvider;
 using MSAppNS.Controls.Dialogs.Login.OneOff;
 using MSAppNS.Controls.Dialogs.Login.WebLogin;
-using MSAppNS.Controls.Dialogs.MobiPDFPromo;
+using MSAppNS.Controls.Dialogs.GalleTraPromo;
 using MSAppNS.Controls.Dialogs.MsiToMsixMigration;
 using MSAppNS.Controls.Dialogs.MultiplePlans;
 using MSAppNS.Controls.Dialogs.PersonalPromo;
@@ -66,7 +67,6 @@ using MSAppNS.TagManager.Providers.ViewMode;
 using MSAppNS.Utils;
 using MSAppNS.Utils.Analytics;
 using MSAppNS.Utils.EmailAttachment;
-using MSAppNS.Utils.FirstStartUpDataProvider;
 using MSAppNS.Utils.ProductName;
 using MSAppNS.ViewModels;
 using MSAppNS.WindowsStore;
@@ -81,14 +81,11 @@ using OfficeSuite;
 using OfficeSuite.DependencyInjection;
 using OfficeSuite.DependencyInjection.UnityAdapter;
 using OfficeSuite.Localization;
-using PDF.Core.Projection;
 using PDFCommon;
 using PDFCommon.DIConfig;
 using PDFCommon.Dialogs.Evrotrust;
 using PDFCommon.Document;
-using PDFCommon.ToolBoxSection;
 using PDFCommon.Utils;
-using PDFControls;
 using PDFControls.Common.Resources;
 using PDFEditor.Apps.Common;
 using PDFEditor.Apps.Common.AppMode;
@@ -116,6 +113,7 @@ using QuareFen.Constants.Analytics;
 using QuareFen.Windows;
 using QuareFen.Windows.Diagnostics;
 using QuareFen.Windows.Packages;
+using QuareFen.Windows.Registries;
 using PDFEditorApp.ViewModels;
 using PDFEditorApp.ViewModels.FileMenu;
 using PDFEditorApp.WebLogin;
@@ -126,16 +124,13 @@ using PDFEditorApp.WindowsStore.PurchaseVerifiers;
 using PDFExtra.LockedFeatures;
 using PDFEditorCommon.AppInfo;
 using Prism.Events;
-using MSAppNS.FileSystemInteractions;
 using MSAppNS.TagManager.Providers.ITagManagerProxy;
 using QuareFen.Wpf;
 using QuareFen.Core;
 using QuareFen.Core.Contracts.Interfaces;
-using MSAppNS.ViewHandling;
 using PDFCommon.Utils;
 using OfficeSuite.Settings;
 using Pdf.Localization.Resources;
-using PDFCommon.DocumentFeatures;
 using QuareFen.Core.Contracts;
 using System;
 using System.Collections.Generic;
@@ -172,9 +167,8 @@ public static class DependencyConfig
 
         // Platform registrations run after the common and PDF-common ones and before the rest of
         // this method, so later registrations here for the same service type (for example
-        // IPurchaseVerifier, IGoPremiumConfigurationProvider, IAppLinksConfigProvider) are added
-        // after the platform ones; which entry wins depends on how the container resolves
-        // duplicate registrations.
+        // IGoPremiumConfigurationProvider, IAppLinksConfigProvider) are added after the platform
+        // ones, and the container resolves the later entry.
         RegisterPlatformSpecificDependencies(services);
 
         services.AddTransient<WhatIsNewFeatures, PdfEditorWhatIsNew>();
@@ -213,10 +207,6 @@ public static class DependencyConfig
         // resolved before the application object exists; the null-forgiving operator only silences
         // the compiler and a null current application would throw.
         services.AddTransient<IOpenFileConverter>(sp => sp.GetService<PdfOpenFileConverter>(DependencyOverride.With<ILockedFeatureDialogService>(MSApplication.Current!.LockedFeaturesDialogService)));
-
-        // The platform branches also register IPurchaseVerifier, and this registration comes after
-        // them, so it is the later of the two entries for this type.
-        services.AddTransient<IPurchaseVerifier, PdfEditorPurchaseVerifier>();
 
         services.AddTransient<IRateProductService, PdfExtraDummyRateProductService>();
 
@@ -410,7 +400,7 @@ public static class DependencyConfig
 
             // The registry key for store installs differs from the classic-install key below, so
             // the two installs keep separate registry settings.
-            services.AddSingleton<ProductRegistryPair>("Software\\QuareFenMicrosoftStore\\MobiPDF");
+            services.AddSingleton(WindowsRegistryConstants.MobiPdfPairMicrosoftStore);
         }
         else
         {
@@ -431,10 +421,11 @@ public static class DependencyConfig
             else if (deploymentType.IsDesktop())
             {
                 services.RegisterCommonDesktopDependencies();
-                services.AddSingleton<ProductRegistryPair>("Software\\QuareFen\\MobiPDF");
+                services.AddSingleton(WindowsRegistryConstants.MobiPdfPairUnpacked);
             }
 
             // Everything from here on applies to both sideloaded and classic installs.
+            services.AddTransient<IPurchaseVerifier, PdfEditorPurchaseVerifier>();
             services.AddSingleton<ITrialAvailability, WpfPdfExtraTrialAvailability>();
             services.AddTransient<IAppInfo, SideloadingMobiPDFAppInfo>();
             services.AddTransient<IUpgrader, WpfPdfEditorUpgraderViewModel>();

@@ -1,5 +1,4 @@
 using MSAppNS.Partners.EvdeRel;
-using static MSAppNS.Partners.EvdeRel.EvdeRelSmartpassOffers;
 
 namespace PDFEditorApp.EvdeRel
 {

@@ -16,7 +16,7 @@ namespace PDFEditorApp.GoPremium
     /// Holds the long-lived services so callers provide only the per-checkout values. Create
     /// returns a new view model on every call.
     /// </summary>
-    public class MandatorySignInPaymentCheckoutVMFactory
+    public class MandatorySignInPaymentCheckoutVMFactory : MSAppNS.Controls.Dialogs.Payment.PaymentCheckoutVMFactory
     {
         private readonly IGA4Analytics ga4Analytics;
         private readonly ICartLinksConfigProvider cartLinksConfigProvider;
@@ -46,7 +46,7 @@ namespace PDFEditorApp.GoPremium
         /// The per-checkout values are passed to the view model in the order its constructor
         /// expects. Keep this in step whenever the constructor signature changes.
         /// </summary>
-        public MandatorySignInPaymentCheckoutViewModel Create(IStepTransition stepTransition, string defaultNavigateBackStep,
+        public override MandatorySignInPaymentCheckoutViewModel Create(IStepTransition stepTransition, string defaultNavigateBackStep,
             CartParams cartParams, GA4UserFlowData userFlowData, string abTestGroup, Uri loadingAnimation)
         {
             return new MandatorySignInPaymentCheckoutViewModel(stepTransition, defaultNavigateBackStep, ga4Analytics, cartParams,

@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
 using QuareFen.MSConnect.DeviceIdentification;
-using QuareFen.Wpf.Windows;
+using MSAppNS.Windows;
 using MSAppNS.AppMode;
 using MSAppNS.Cloud;
 using MSAppNS.Controls.Dialogs;
@@ -26,7 +26,7 @@ namespace PDFEditorApp.GoPremium
     /// Create.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    public class MandatorySignInWebCheckoutVMFactory
+    public class MandatorySignInWebCheckoutVMFactory : MSAppNS.Controls.Dialogs.Payment.WebCheckout.Factories.WebCheckoutViewModelFactory
     {
         private readonly IGA4Analytics ga4Analytics;
         private readonly ISharedSettingsRepository sharedSettingsRepository;
@@ -91,7 +91,7 @@ namespace PDFEditorApp.GoPremium
         /// Each call returns a new view model. The web cart links config is read at call time, so a
         /// config change between calls is picked up by the next checkout.
         /// </summary>
-        public MandatorySignInWebCheckoutViewModel Create(
+        public override MandatorySignInWebCheckoutViewModel Create(
             IStepTransition stepTransition,
             string defaultNavigateBackStep,
             CartParams cartParams,

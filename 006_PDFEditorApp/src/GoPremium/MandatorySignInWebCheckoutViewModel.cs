@@ -1,7 +1,7 @@
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
 using QuareFen.MSConnect.DeviceIdentification;
-using QuareFen.Wpf.Windows;
+using MSAppNS.Windows;
 using MSAppNS.AppMode;
 using MSAppNS.Cloud;
 using MSAppNS.Controls.Dialogs;

@@ -1,7 +1,7 @@
 using System.Windows;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
-using QuareFen.Wpf.Windows;
+using MSAppNS.Windows;
 using MSAppNS.AppMode;
 using MSAppNS.Controls.Dialogs;
 using MSAppNS.DialogServices.Parameters;
@@ -9,6 +9,8 @@ using MSAppNS.DialogServices.Results;
 using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.Utils;
 using MSAppNS.Utils.Analytics;
+using PDFEditorApp.Dialogs;
+using MSAppNS.Utils.Threading;
 
 namespace PDFEditorApp.GoPremium
 {

@@ -19,8 +19,8 @@ namespace PDFEditorApp.GoPremium
         private readonly MandatorySignInPaymentCheckoutVMFactory inAppCheckoutVMFactory;
         private readonly MandatorySignInWebCheckoutVMFactory webCheckoutViewModelFactory;
         /// <summary>
-        /// The base receives null for all three checkout factories. This subclass's own fields hold
-        /// the mandatory sign-in factories, so nothing here feeds them to the base.
+        /// The base builds its checkout steps with the mandatory sign-in factories; it gets no
+        /// success factory, since these checkouts end in the mandatory login dialog.
         /// </summary>
         public StripeMandatorySignInPaymentDialogViewModel(
             IUserProvider userProvider,
@@ -37,8 +37,8 @@ namespace PDFEditorApp.GoPremium
                 settingsRepository,
                 abandonedPurchaseConfigProvider,
                 cartLinksConfigProvider,
-                paymentCheckoutVMFactory: null,
-                webCheckoutViewModelFactory: null,
+                paymentCheckoutVMFactory: mandatorySignInPaymentCheckoutVMFactory,
+                webCheckoutViewModelFactory: mandatorySignWebCheckoutViewModelFactory,
                 paymentSuccessVMFactory: null,
                 logger,
                 fallbackPromoAvailability)

@@ -8,7 +8,6 @@ using MSAppNS.AppMode;
 using MSAppNS.Controls.Dialogs.Trial.TrialAvailability;
 using MSAppNS.DialogServices.Parameters;
 using MSAppNS.DialogServices.Results;
-using MSAppNS.Landing;
 using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.TagManager.Providers.AppLinks;
 using MSAppNS.TagManager.Providers.Prepaid;
@@ -19,7 +18,6 @@ using PDFEditor.Apps.Common.Utils;
 using PDFEditorApp.Dialogs;
 using PDFEditorApp.InApps;
 using PDFEditorApp.TagManager.Configurations;
-using PDFUnlockLandingPage.Dialogs;
 using Prism.Mvvm;
 using Prism.Commands;
 using System.Linq;
@@ -75,7 +73,7 @@ namespace PDFEditorApp.GoPremium
             // Plan-to-plan upgrade is offered only when an upgrade is possible and no winback is
             // in progress. Otherwise the general premium offers are shown.
             if (applicationMode.CanUpgradeSubscription
-                && promoAvailability.WinbackState == WinbackState.None)
+                && promoAvailability.WinbackState == WinbackState.noPromo)
             {
                 var stringSource = trigger.ToString();
                 GA4UserFlowData userFlowData = new GA4UserFlowData("no hint", trigger);

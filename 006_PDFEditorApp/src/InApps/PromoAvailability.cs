@@ -3,6 +3,7 @@ using QuareFen.MSConnect;
 using QuareFen.MSConnect.Services;
 using MSAppNS.AppMode;
 using MSAppNS.Controls.Dialogs.GalleTraPromo;
+using MSAppNS.TagManager.Providers.LoyaltyPromo;
 using OfficeSuite.MSConnect.Data;
 using OfficeSuite.Settings;
 using PDFCommon.Settings;

@@ -6,7 +6,7 @@
  * under the HFData key. A match records the page number and completes the shared
  * TaskCompletionSource with SuccessTermination; otherwise the result is NotFound.
  */
-using PDF;
+using PDF.Core;
 using PDF.Controls;
 using PDF.Controls.Collections;
 using PDFEditorApp.ViewModels.HFData;

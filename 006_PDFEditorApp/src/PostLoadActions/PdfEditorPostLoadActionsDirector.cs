@@ -34,6 +34,7 @@ using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.Logging;
 using Prism.Events;
 using System.Windows.Threading;
+using MSAppNS.Utils.Threading;
 
 namespace PDFEditorApp.PostLoadActions;
 

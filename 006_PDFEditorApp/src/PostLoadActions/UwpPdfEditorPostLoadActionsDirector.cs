@@ -9,7 +9,7 @@ using MSAppNS.Controls.Dialogs.Welcome;
 
 using QuareFen.Core;
 using QuareFen.Core.Contracts.Interfaces;
-using QuareFen.UetAnalytics;
+using MSAppNS.WindowsStore.Uet;
 
 using OfficeSuite.Settings;
 
@@ -84,7 +84,7 @@ namespace PDFEditorApp.PostLoadActions
 
         protected override void ShowExpiredDialog()
         {
-            dialogService.ShowUwpSubscriptionExpiredDialog();
+            pdfDialogsService.ShowUwpSubscriptionExpiredDialog();
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ using MSAppNS.AppMode;
 using MSAppNS.TagManager.Providers.Promotions;
 using MSAppNS.Promotions.UI;
 using QuareFen.MSConnect;
-using QuareFen.UetAnalytics;
+using MSAppNS.WindowsStore.Uet;
 
 namespace PDFEditorApp.PostLoadActions
 {

@@ -35,7 +35,6 @@ using MSAppNS.TagManager.Providers.ViewMode;
 using MSAppNS.Utils.Analytics;
 using MSAppNS.ApplicationLifetime;
 using MSAppNS.Partners;
-using MSAppNS.Logging;
 
 namespace PDFEditorApp.PostLoadActions
 {

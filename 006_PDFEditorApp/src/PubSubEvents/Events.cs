@@ -1,5 +1,5 @@
 using PDFEditorApp.Views.Ribbon.Tabs;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using Prism.Events;
 
 namespace PDFEditorApp.PubSubEvents;

@@ -14,6 +14,7 @@ using MSAppNS.TagManager.Providers.Translation;
 using MSAppNS.TagManager.Providers.UserResearch;
 using MSAppNS.TagManager.Providers.MessageBox;
 using MSAppNS.TagManager.Providers.QuickInvoice;
+using MSAppNS.TagManager.Configurations.OneOffDownload;
 using OfficeSuite.TagManager.AppLinks;
 using OfficeSuite.TagManager.FallbackPromo;
 using OfficeSuite.TagManager.FileMenu;
@@ -181,7 +182,7 @@ internal class PdfExtraTagManagerConfigProvider :
 		MsTagManager.TryGetString("provideFeedbackUrl", out string provideFeedbackUrl);
 		MsTagManager.TryGetString("feedbackVideoRecordUrl", out string feedbackVideoRecordUrl);
 
-		return new MobiPdfHelpCenterConfiguration(
+		return new GalleTraHelpCenterConfiguration(
 			videoTutorialUrl,
 			userGuideUrl,
 			panelUrl,

@@ -5,15 +5,11 @@ using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.TagManager.Configurations;
 using System;
 using MSAppNS;
-using MSAppNS.Statics;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Threading;
 using MSAppNS.DialogServices;
-using PDFEditorApp.Models;
-using OfficeSuite.Presentation.Commands.Core;
-using OfficeSuite.Presentation.Services;
 
 namespace PDFEditorApp.Utils
 {

@@ -2,7 +2,6 @@ using QuareFen.Configuration;
 using QuareFen.Constants;
 using QuareFen.Core;
 using QuareFen.Localization.Resources;
-using QuareFen.TagManager.Providers;
 using PDFEditorApp.TagManager.Configurations;
 using System;
 using MSAppNS.AppMode;

@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using QuareFen.Core.Contracts.Interfaces;
 using MSAppNS.AppMode;
 using MSAppNS.Utils;
+using MSAppNS.Utils.Threading;
 
 namespace PDFEditorApp.Utils
 {

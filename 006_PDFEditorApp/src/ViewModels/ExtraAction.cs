@@ -38,5 +38,8 @@ namespace PDFEditorApp.ViewModels
         TranslatePDF,
         HeadersAndFooters,
         PageNumbers,
+        Watermark,
+        Background,
+        QuickInvoice,
     }
 }

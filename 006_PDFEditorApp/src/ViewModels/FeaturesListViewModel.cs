@@ -32,6 +32,7 @@ using Pdf.Localization.Resources;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;
+using MSAppNS.Utils.Threading;
 
 namespace PDFEditorApp.ViewModels
 {
@@ -48,7 +49,7 @@ namespace PDFEditorApp.ViewModels
         private readonly DelegateCommand createFromClipboardCommand;
         private readonly IWebCartManager webCartManager;
         private readonly ITranslationConfigProvider translationConfigProvider;
-        private readonly ITelreZoIntegration telreZoIntegration;
+        private readonly IMobiDriveIntegration telreZoIntegration;
         private readonly IRecentFoldersStorage recentFoldersStorage;
         private readonly Func<IDataShareService> dataShareService;
         private readonly IFunctionalitySupport functionalitySupport;
@@ -74,7 +75,7 @@ namespace PDFEditorApp.ViewModels
         private const string webCartBackground = "f8f8f8";
         private bool disposed;
 
-        public FeaturesListViewModel(IFileMenu fileMenu, IOfficeSuiteUrlBuilder urlBuilder, IRecoveryFilesManager recoveryFilesManager, IEventAggregator messenger, IWebCartManager webCartManager, ITranslationConfigProvider translationConfigProvider, IHttpFileTransfer fileTransfer, ITelreZoIntegration telreZoIntegration, IApplicationMode applicationMode, IMSConnectService msConnectService, IRecentFoldersStorage recentFoldersStorage, Func<IDataShareService> dataShareService, IFunctionalitySupport functionalitySupport, IFileSystem fileSystem, IQuickInvoicePromoProvider quickInvoicePromoProvider, ILogger logger)
+        public FeaturesListViewModel(IFileMenu fileMenu, IOfficeSuiteUrlBuilder urlBuilder, IRecoveryFilesManager recoveryFilesManager, IEventAggregator messenger, IWebCartManager webCartManager, ITranslationConfigProvider translationConfigProvider, IHttpFileTransfer fileTransfer, IMobiDriveIntegration telreZoIntegration, IApplicationMode applicationMode, IMSConnectService msConnectService, IRecentFoldersStorage recentFoldersStorage, Func<IDataShareService> dataShareService, IFunctionalitySupport functionalitySupport, IFileSystem fileSystem, IQuickInvoicePromoProvider quickInvoicePromoProvider, ILogger logger)
         {
             this.fileMenu = fileMenu;
             this.fileSystem = fileSystem;
@@ -152,22 +153,22 @@ namespace PDFEditorApp.ViewModels
             // after EditForms, right behind Edit.
             defaultOrderFeaturesList = new List<FeatureItem>
             {
-                new FeatureItem(ExtraAction.Edit, new DelegateCommand(EditTextAndImages), editGroupKey),
-                new FeatureItem(ExtraAction.HeaderAndFooter, new DelegateCommand(HeadersAndFooters), editGroupKey),
-                new FeatureItem(ExtraAction.PageNumber, new DelegateCommand(PageNumbers), editGroupKey),
+                new FeatureItem(ExtraAction.EditTextAndImages, new DelegateCommand(EditTextAndImages), editGroupKey),
+                new FeatureItem(ExtraAction.HeadersAndFooters, new DelegateCommand(HeadersAndFooters), editGroupKey),
+                new FeatureItem(ExtraAction.PageNumbers, new DelegateCommand(PageNumbers), editGroupKey),
                 new FeatureItem(ExtraAction.Watermark, new DelegateCommand(AddWatermark), editGroupKey),
                 new FeatureItem(ExtraAction.Background, new DelegateCommand(AddBackground), editGroupKey),
-                new FeatureItem(ExtraAction.CreateDocument, new PremiumFeatureCommand(new DelegateCommand(CreateBlankDocument), "Create Blank Document"), createGroupKey),
-                new FeatureItem(ExtraAction.FromScanner, new PremiumFeatureCommand(new DelegateCommand(CreateFromScanner), "Create From Scanner"), createGroupKey),
-                new FeatureItem(ExtraAction.Combine, new DelegateCommand(Combine), createGroupKey),
-                new FeatureItem(ExtraAction.OrganizePages, new PremiumFeatureCommand(new DelegateCommand(ShowOrganizePages), "Organize Pages"), editGroupKey),
-                new FeatureItem(ExtraAction.Optimize, new PremiumFeatureCommand(new DelegateCommand(Compress), "Compress"), editGroupKey),
+                new FeatureItem(ExtraAction.CreateBlankDocument, new PremiumFeatureCommand(new DelegateCommand(CreateBlankDocument), "Create Blank Document"), createGroupKey),
+                new FeatureItem(ExtraAction.CreateFromScanner, new PremiumFeatureCommand(new DelegateCommand(CreateFromScanner), "Create From Scanner"), createGroupKey),
+                new FeatureItem(ExtraAction.CombineFiles, new DelegateCommand(Combine), createGroupKey),
+                new FeatureItem(ExtraAction.ShowOrganizePages, new PremiumFeatureCommand(new DelegateCommand(ShowOrganizePages), "Organize Pages"), editGroupKey),
+                new FeatureItem(ExtraAction.Compress, new PremiumFeatureCommand(new DelegateCommand(Compress), "Compress"), editGroupKey),
                 new FeatureItem(ExtraAction.FillAndSign, new DelegateCommand(FillAndSign), editGroupKey),
-                new FeatureItem(ExtraAction.FromImage, new PremiumFeatureCommand(new DelegateCommand(CreateFromImage), "Create From Image"), createGroupKey),
-                new FeatureItem(ExtraAction.FromClipboard, new PremiumFeatureCommand(createFromClipboardCommand, "Create From Clipboard"), createGroupKey),
-                new FeatureItem(ExtraAction.Annotate, new DelegateCommand(RevewAndAnnotate), readGroupKey),
+                new FeatureItem(ExtraAction.CreateFromImage, new PremiumFeatureCommand(new DelegateCommand(CreateFromImage), "Create From Image"), createGroupKey),
+                new FeatureItem(ExtraAction.CreateFromClipboard, new PremiumFeatureCommand(createFromClipboardCommand, "Create From Clipboard"), createGroupKey),
+                new FeatureItem(ExtraAction.ReviewAndAnnotate, new DelegateCommand(RevewAndAnnotate), readGroupKey),
                 new FeatureItem(ExtraAction.ReadMode, new DelegateCommand(StartReadMode), readGroupKey),
-                new FeatureItem(ExtraAction.Print, new DelegateCommand(Print), readGroupKey),
+                new FeatureItem(ExtraAction.GoToPrint, new DelegateCommand(Print), readGroupKey),
                 new FeatureItem(ExtraAction.Protect, new DelegateCommand(Protect), readGroupKey),
                 new FeatureItem(ExtraAction.Flatten, new PremiumFeatureCommand(new DelegateCommand(Flatten), "Flatten"), editGroupKey),
             };
@@ -195,17 +196,17 @@ namespace PDFEditorApp.ViewModels
 
             if (OCRVisibleHelper.OCRAvailable)
             {
-                defaultOrderFeaturesList.Add(new FeatureItem(ExtraAction.OCR, new PremiumFeatureCommand(new DelegateCommand(RecognizeText), "Recognize Text"), convertGroupKey));
+                defaultOrderFeaturesList.Add(new FeatureItem(ExtraAction.RecognizeText, new PremiumFeatureCommand(new DelegateCommand(RecognizeText), "Recognize Text"), convertGroupKey));
             }
 
             if (functionalitySupport.SupportsTranslate && translationConfigProvider.GetIsTranslationEnabled())
             {
-                defaultOrderFeaturesList.Add(new FeatureItem(ExtraAction.Translate, new PremiumFeatureCommand(new DelegateCommand(TranslatePDF), "Translate"), convertGroupKey));
+                defaultOrderFeaturesList.Add(new FeatureItem(ExtraAction.TranslatePDF, new PremiumFeatureCommand(new DelegateCommand(TranslatePDF), "Translate"), convertGroupKey));
             }
 
             if (functionalitySupport.SupportsConvertDocumentsToPdf)
             {
-                defaultOrderFeaturesList.Add(new FeatureItem(ExtraAction.ConvertFromOffice, new PremiumFeatureCommand(new DelegateCommand(ConvertFromOfficeDocuments), "Convert Documents To Pdf"), createGroupKey));
+                defaultOrderFeaturesList.Add(new FeatureItem(ExtraAction.ConvertFromOfficeDocuments, new PremiumFeatureCommand(new DelegateCommand(ConvertFromOfficeDocuments), "Convert Documents To Pdf"), createGroupKey));
             }
            
             if (quickInvoicePromoProvider.IsAvailable)
@@ -219,7 +220,8 @@ namespace PDFEditorApp.ViewModels
             // setter and bindings hold this instance. Every rebuild makes new FeatureItem objects,
             // so IsPinned is set again from settings below.
             FeaturesList.Clear();
-            FeaturesList.AddRange(defaultOrderFeaturesList);
+            foreach (var feature in defaultOrderFeaturesList)
+                FeaturesList.Add(feature);
 
             // Saved ids that match no current tool, such as a tool hidden in this mode, are
             // dropped here. They are not removed from settings. SingleOrDefault throws if two
@@ -246,12 +248,12 @@ namespace PDFEditorApp.ViewModels
 
         private void HeadersAndFooters()
         {
-            ExecuteFeature(ExtraAction.HeaderAndFooter);
+            ExecuteFeature(ExtraAction.HeadersAndFooters);
         }
 
         private void PageNumbers()
         {
-            ExecuteFeature(ExtraAction.PageNumber);
+            ExecuteFeature(ExtraAction.PageNumbers);
         }
 
         private void AddWatermark()
@@ -271,12 +273,12 @@ namespace PDFEditorApp.ViewModels
 
         private void RecognizeText()
         {
-            ExecuteFeature(ExtraAction.OCR);
+            ExecuteFeature(ExtraAction.RecognizeText);
         }
 
         private void ShowOrganizePages()
         {
-            ExecuteFeature(ExtraAction.OrganizePages);
+            ExecuteFeature(ExtraAction.ShowOrganizePages);
         }
 
         private void ConvertToHtml()
@@ -316,7 +318,7 @@ namespace PDFEditorApp.ViewModels
 
         private void Print()
         {
-            ExecuteFeature(ExtraAction.Print);
+            ExecuteFeature(ExtraAction.GoToPrint);
         }
 
         private void Protect()
@@ -326,7 +328,7 @@ namespace PDFEditorApp.ViewModels
 
         private void RevewAndAnnotate()
         {
-            ExecuteFeature(ExtraAction.Annotate);
+            ExecuteFeature(ExtraAction.ReviewAndAnnotate);
         }
 
         /// <summary>
@@ -355,7 +357,7 @@ namespace PDFEditorApp.ViewModels
 
         private void Compress()
         {
-            ExecuteFeature(ExtraAction.Optimize);
+            ExecuteFeature(ExtraAction.Compress);
         }
 
         private void FillAndSign()
@@ -365,7 +367,7 @@ namespace PDFEditorApp.ViewModels
 
         private void EditTextAndImages()
         {
-            ExecuteFeature(ExtraAction.Edit);
+            ExecuteFeature(ExtraAction.EditTextAndImages);
         }
 
         private void EditForms()
@@ -375,7 +377,7 @@ namespace PDFEditorApp.ViewModels
 
         private void TranslatePDF()
         {
-            ExecuteFeature(ExtraAction.Translate);
+            ExecuteFeature(ExtraAction.TranslatePDF);
         }
 
         private void ExecuteFeature(ExtraAction feature)

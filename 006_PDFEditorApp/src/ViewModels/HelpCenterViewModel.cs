@@ -5,6 +5,7 @@
 using Microsoft.Win32;
 using MSAppNS.Localization;
 using MSAppNS.Utils;
+using OfficeSuite.TagManager.HelpCenter;
 using PDFEditorApp.Dialogs;
 using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.TagManager.Configurations;
@@ -27,7 +28,7 @@ namespace PDFEditorApp.ViewModels
             // The link string comes from the view as the command parameter and is opened through
             // UriUtils.OpenSafe.
             OpenLinkCommand = new DelegateCommand<string>((string link) => UriUtils.OpenSafe(link));
-            DefaultAppCommand = new DelegateCommand(() => dialogService.ShowDefaultAppDialog(new DefaultAppDialogParameters("HelpSection")));
+            DefaultAppCommand = new DelegateCommand(() => dialogService.ShowDefaultAppDialog(new DefaultAppDialogParameters("HelpSection", false)));
         }
 
         public HelpCenterConfiguration Urls { get; }

@@ -6,13 +6,13 @@
 using MSAppNS;
 using MSAppNS.Cloud;
 using MSAppNS.Controls.FileMenuWindow;
+using MSAppNS.Controls.FileMenuWindow.ViewModels;
 using MSAppNS.Controls.FileMenuWindow.Common.ViewModels;
 using MSAppNS.Controls.FileMenuWindow.Open.ViewModels;
 using MSAppNS.EventArguments;
 using MSAppNS.FileOpening;
 using MSAppNS.MSConnect;
 using MSAppNS.OfficeSuiteUrl;
-using MSAppNS.RecentFilesSerialization;
 using Prism.Events;
 using OfficeSuite.Settings;
 using System;
@@ -25,7 +25,7 @@ namespace PDFEditorApp.ViewModels
             IEventAggregator messenger, IOfficeSuiteUrlBuilder urlBuilder,
             FileDialogStore lastUsedFileStore, MSAppNS.IRecoveryFilesManager recoveryFilesManager,
             Action<DriveFile> openDriveFile, Action<string> openLocalFile,
-            Action<string> openFileFromDirectory, ISharedSettingsRepository sharedSettingsRepository, string fileFilter, ITelreZoIntegration telreZoIntegration)
+            Action<string> openFileFromDirectory, ISharedSettingsRepository sharedSettingsRepository, string fileFilter, IMobiDriveIntegration telreZoIntegration)
             : base(fileMenu, recentFilesViewModel, urlBuilder, lastUsedFileStore, recoveryFilesManager, openDriveFile, openLocalFile, openFileFromDirectory, sharedSettingsRepository, fileFilter, telreZoIntegration)
         {
         }

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Input;
 using QuareFen.MSConnect;
 using QuareFen.Windows;
-using QuareFen.Wpf.Windows.Managment;
 using OfficeSuite.MSConnect.FileTransfer;
 using PDF.Controls;
 using PDFCommon;
@@ -31,6 +30,7 @@ using PDFEditorApp.Views.Ribbon.Tabs;
 using PDFEditorApp.PubSubEvents;
 using QuareFen.Localization.Resources;
 using PDFEditorApp.WIAScanners;
+using MSAppNS.Utils.Threading;
 using DelegateCommand = Prism.Commands.DelegateCommand;
 
 namespace PDFEditorApp.ViewModels

@@ -4,9 +4,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using QuareFen.Configuration.LocalStorageSettings;
 using QuareFen.Core.Contracts.Interfaces;
-using QuareFen.Framework.Wpf.DialogService;
 using QuareFen.MSConnect;
-using QuareFen.Utils;
 using QuareFen.Windows;
 using MSAppNS.AppMode;
 using MSAppNS.DialogServices;
@@ -21,10 +19,11 @@ using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.Dialogs.Results;
 using Prism.Commands;
 using QuareFen;
+using MSAppNS.Utils.Threading;
 
 namespace PDFEditorApp.ViewModels
 {
-    class RateUsDialogViewModel : QuareFen.Framework.Wpf.DialogService.DialogAware
+    class RateUsDialogViewModel : DialogAware
     {
         private readonly RateUsConfiguration rateUsConfiguration;
         private readonly IDeploymentContext deploymentContext;

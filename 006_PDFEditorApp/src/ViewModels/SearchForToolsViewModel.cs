@@ -10,6 +10,7 @@ using PDFEditorApp.PubSubEvents;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using MSAppNS.Utils.Threading;
 
 namespace PDFEditorApp.ViewModels
 {

@@ -1,4 +1,4 @@
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.Dialogs.Results;
 using System.Collections.ObjectModel;

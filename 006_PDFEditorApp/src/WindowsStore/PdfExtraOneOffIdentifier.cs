@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MSAppNS.WindowsStore;
-using WinRT;
 
 namespace PDFEditorApp.WindowsStore
 {

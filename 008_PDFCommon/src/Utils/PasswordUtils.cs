@@ -15,6 +15,24 @@ namespace PDFCommon.Utils
             return HasPermissions(PDFApplication.ActivePdfDocumentViewModel?.PdfDocument, permissions);
         }
 
+        /// <summary>
+        /// True when the permissions are granted, or the document's owner password could grant them.
+        /// </summary>
+        public static bool CanHavePermissions(Permissions permissions)
+        {
+            var document = PDFApplication.ActivePdfDocumentViewModel?.PdfDocument;
+            return HasPermissions(document, permissions) || document.HasOwnerPassword;
+        }
+
+        /// <summary>
+        /// True when the permissions are granted; unlocking with the owner password is the engine's
+        /// and does not happen here.
+        /// </summary>
+        public static bool EnsurePermissions(Permissions permissions)
+        {
+            return HasPermissions(permissions);
+        }
+
         internal static bool HasPermissions(PDF.Core.Document document, Permissions permissions)
         {
             return document == null || (document.Permissions & permissions) == permissions;

@@ -1,7 +1,8 @@
 /*
- * Base of the annotation editors' view models: colour, opacity and border width set on the
- * annotation view, with property-change notice. A value set on an editor of one kind becomes that
- * kind's default, which ResetProperties and the Get... helpers read.
+ * Bases of the annotation editors' view models: each kind of editor keeps the last values set on
+ * it as that kind's defaults, which ResetProperties, the Get... helpers and new annotations read;
+ * the markup editors set colour, opacity and border width on the annotation view, with
+ * property-change notice; the redaction editor maps the overlay text's alignment.
  */
 using System;
 using System.Collections.Generic;
@@ -12,23 +13,47 @@ using PDFCommon.Resources.Annotations;
 
 namespace PDFCommon.ViewModels
 {
-    public abstract class MarkupEditorViewModel : INotifyPropertyChanged
+    public abstract class AnnotationEditorViewModel : INotifyPropertyChanged
     {
-        protected const string ColorPropertyName = nameof(Color);
-        protected const string OpacityPropertyName = nameof(Opacity);
-        protected const string BorderWidthPropertyName = nameof(BorderWidth);
-
         private static readonly Dictionary<(AnnotationEditorType, string), object> defaultProperties = new Dictionary<(AnnotationEditorType, string), object>();
 
-        protected MarkupEditorViewModel(AnnotationEditorType editorType, MarkupAnnotationView editor)
+        protected AnnotationEditorViewModel(AnnotationEditorType editorType)
         {
             EditorType = editorType;
-            Editor = editor;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
         public AnnotationEditorType EditorType { get; protected set; }
+
+        public static T GetDefultPropery<T>(AnnotationEditorType editorType, string propertyName, T fallback)
+        {
+            return defaultProperties.TryGetValue((editorType, propertyName), out var value) && value is T typed ? typed : fallback;
+        }
+
+        protected void SetEditorProperty<T>(string propertyName, T value, Action apply)
+        {
+            apply();
+            defaultProperties[(EditorType, propertyName)] = value;
+            OnPropertyChanged(propertyName);
+        }
+
+        protected virtual void OnPropertyChanged(string name)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
+    }
+
+    public abstract class MarkupEditorViewModel : AnnotationEditorViewModel
+    {
+        protected const string ColorPropertyName = nameof(Color);
+        protected const string OpacityPropertyName = nameof(Opacity);
+        protected const string BorderWidthPropertyName = nameof(BorderWidth);
+
+        protected MarkupEditorViewModel(AnnotationEditorType editorType, MarkupAnnotationView editor) : base(editorType)
+        {
+            Editor = editor;
+        }
 
         public MarkupAnnotationView Editor { get; }
 
@@ -62,22 +87,18 @@ namespace PDFCommon.ViewModels
         {
             return GetDefultPropery(EditorType, ColorPropertyName, fallback);
         }
+    }
 
-        protected static T GetDefultPropery<T>(AnnotationEditorType editorType, string propertyName, T fallback)
+    /// <summary>
+    /// The redaction editor: the overlay text's alignment as the engine writes it.
+    /// </summary>
+    public class RedactAnnotationEditorViewModel() : AnnotationEditorViewModel(AnnotationEditorType.RedactAnnotation)
+    {
+        public static PDF.Core.TextAlign GetJustification(System.Windows.TextAlignment alignment) => alignment switch
         {
-            return defaultProperties.TryGetValue((editorType, propertyName), out var value) && value is T typed ? typed : fallback;
-        }
-
-        protected void SetEditorProperty<T>(string propertyName, T value, Action apply)
-        {
-            apply();
-            defaultProperties[(EditorType, propertyName)] = value;
-            OnPropertyChanged(propertyName);
-        }
-
-        protected virtual void OnPropertyChanged(string name)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
-        }
+            System.Windows.TextAlignment.Center => PDF.Core.TextAlign.Center,
+            System.Windows.TextAlignment.Right => PDF.Core.TextAlign.Right,
+            _ => PDF.Core.TextAlign.Left,
+        };
     }
 }

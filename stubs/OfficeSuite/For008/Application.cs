@@ -8,7 +8,6 @@ using System.Windows.Input;
 using Microsoft.Win32;
 using MSAppNS.Cloud;
 using MSAppNS.ViewModels;
-using PDFCommon.ViewModels;
 
 namespace MSAppNS
 {
@@ -16,7 +15,17 @@ namespace MSAppNS
     {
         public static new MSApplication Current => Application.Current as MSApplication;
 
+        public static string ApplicationName => QuareFen.Localization.Resources.PdfEditorStrings.ApplicationName;
+
+        public static MSApplication CurrentMSApp => Current;
+
         public FileDialogStore LastUsedDocumentStore { get; } = new();
+
+        public Controls.Dialogs.TipOfTheDay.TipsOfTheDay TipsOfTheDay { get; } = new();
+
+        public OfficeWindowViewModel WindowViewModel => MainWindow?.DataContext as OfficeWindowViewModel;
+
+        public static string GetString(string key) => Current?.TryFindResource(key) as string ?? key;
     }
 
     public class MSWindow : Window
@@ -24,6 +33,8 @@ namespace MSAppNS
         public virtual Task OpenOrRecoverLocalFile(string fileName, bool addToRecentFiles) => Task.CompletedTask;
 
         public virtual Task OpenOrRecoverCloudFile(DriveFile driveFile, string password) => Task.CompletedTask;
+
+        public virtual Task OpenOrRecoverSharedLink(SharedFile sharedFile) => Task.CompletedTask;
     }
 }
 
@@ -48,23 +59,42 @@ namespace MSAppNS.FileDialogs
 
 namespace MSAppNS.ViewModels
 {
-    public class OfficeDocumentViewModel
+    public class OfficeDocumentViewModel : Prism.Mvvm.BindableBase
     {
+        private OfficeFile currentFile;
+
+        public OfficeFile CurrentFile
+        {
+            get => currentFile;
+            protected set => SetProperty(ref currentFile, value);
+        }
     }
 
     /// <summary>
     /// The main window's model; OpenPrintDialogCommand runs OpenPrintDialog when CanExecuteOpenPrint allows.
     /// </summary>
-    public abstract class OfficeWindowViewModel
+    public abstract class OfficeWindowViewModel : Prism.Mvvm.BindableBase
     {
+        protected readonly Prism.Commands.DelegateCommand<object> openPrintDialogCommand;
+
         protected OfficeWindowViewModel()
         {
-            OpenPrintDialogCommand = new Command(this);
+            openPrintDialogCommand = new(source =>
+            {
+                if (CanExecuteOpenPrint(source))
+                    OpenPrintDialog(source);
+            }, CanExecuteOpenPrint);
         }
 
-        public OfficeDocumentViewModel Document { get; protected set; }
+        private OfficeDocumentViewModel document;
 
-        public ICommand OpenPrintDialogCommand { get; }
+        public OfficeDocumentViewModel Document
+        {
+            get => document;
+            protected set => SetProperty(ref document, value);
+        }
+
+        public ICommand OpenPrintDialogCommand => openPrintDialogCommand;
 
         public abstract string FileOpenExtensions();
 
@@ -73,27 +103,6 @@ namespace MSAppNS.ViewModels
         protected virtual void OpenPrintDialog(object source)
         {
         }
-
-        private sealed class Command(OfficeWindowViewModel owner) : ICommand
-        {
-            public event EventHandler CanExecuteChanged;
-
-            public bool CanExecute(object parameter) => owner.CanExecuteOpenPrint(parameter);
-
-            public void Execute(object parameter)
-            {
-                if (CanExecute(parameter))
-                    owner.OpenPrintDialog(parameter);
-            }
-        }
-    }
-}
-
-namespace PDFCommon.ViewModels
-{
-    public class PdfDocumentViewModel : OfficeDocumentViewModel
-    {
-        public PDF.Core.Document PdfDocument { get; protected set; }
     }
 }
 
@@ -101,10 +110,32 @@ namespace PDFCommon
 {
     public class PDFApplication : MSAppNS.MSApplication
     {
+        public static new PDFMainWindow MainWindow => Current?.MainWindow as PDFMainWindow;
+
+        public static PdfWindowViewModel WindowViewModel => MainWindow?.WindowViewModel;
+
+        /// <summary>
+        /// The engine's folders and logging, set by the app at start.
+        /// </summary>
+        public static new PDF.Controls.Environment Environment { get; set; }
+
+        public static HashSet<string> SupportedImageFormats { get; } =
+            new(StringComparer.OrdinalIgnoreCase) { ".png", ".jpg", ".jpeg", ".bmp", ".gif", ".tif", ".tiff" };
+
+        /// <summary>
+        /// Logs the failure and, unless told to stay quiet, tells the user.
+        /// </summary>
+        public static void HandleError(Exception exception, bool silent = false)
+        {
+            CommonServiceLocator.ServiceLocator.Current.GetInstance<QuareFen.Core.Contracts.Interfaces.ILogger>().LogError(exception);
+            if (!silent)
+                MessageBox.Show(exception.Message, ApplicationName, MessageBoxButton.OK, MessageBoxImage.Error);
+        }
+
         /// <summary>
         /// The PDF document open in the main window, if any.
         /// </summary>
         public static PdfDocumentViewModel ActivePdfDocumentViewModel =>
-            (Current?.MainWindow?.DataContext as OfficeWindowViewModel)?.Document as PdfDocumentViewModel;
+            (MSAppNS.MSApplication.Current?.MainWindow?.DataContext as OfficeWindowViewModel)?.Document as PdfDocumentViewModel;
     }
 }

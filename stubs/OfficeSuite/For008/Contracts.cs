@@ -29,7 +29,14 @@ namespace MSAppNS.Cloud
 {
     public class DriveFile
     {
+        public string Account { get; init; }
+
+        public string Key { get; init; }
+
+        public string Name { get; init; }
     }
+
+    public sealed record SharedFile(string Account, string Key, string Name);
 
     public interface IMobiDriveIntegration
     {
@@ -55,6 +62,15 @@ namespace MSAppNS.DialogServices
 
     public interface IDialogsService : IShowFileVersionsDialog
     {
+        void ShowUwpSubscriptionExpiredDialog();
+
+        void ShowActivateKeyDialog(string activationKey);
+
+        void ShowTipOfTheDayDialog(Controls.Dialogs.TipOfTheDay.TipOfTheDayViewModel tipOfTheDay, int trialPeriod);
+
+        void ShowMsiCleanupDialog();
+
+        void ShowLogInDialog(string clickedBy);
     }
 }
 
@@ -71,8 +87,40 @@ namespace MSAppNS.Utils.Analytics
     {
     }
 
+    /// <summary>
+    /// The analytics events; each named event goes through Track.
+    /// </summary>
     public interface IGA4Analytics
     {
+        void Track(string name, params object[] values);
+
+        void TrackMandatoryLoginStarted(string source) => Track(nameof(TrackMandatoryLoginStarted), source);
+
+        void TrackMandatoryLoginFinished(string label) => Track(nameof(TrackMandatoryLoginFinished), label);
+
+        void TrackPopupShown(PopupShownUserFlowData userFlowData) => Track(nameof(TrackPopupShown), userFlowData.Hint, userFlowData.TriggerSource);
+
+        void TrackPopupClicked(PopupShownUserFlowData userFlowData, string button, string action) => Track(nameof(TrackPopupClicked), userFlowData.Hint, button, action);
+
+        void TrackPremiumClicked(GA4UserFlowData userFlowData, bool isTrialAvailable = false) => Track(nameof(TrackPremiumClicked), userFlowData.Hint, isTrialAvailable);
+
+        void TrackPremiumHintShown(GA4UserFlowData userFlowData, bool isTrialAvailable) => Track(nameof(TrackPremiumHintShown), userFlowData.Hint, isTrialAvailable);
+
+        void TrackPremiumHintClicked(GA4UserFlowData userFlowData, bool isTrialAvailable, TimeSpan sinceShown) => Track(nameof(TrackPremiumHintClicked), userFlowData.Hint, isTrialAvailable, sinceShown);
+
+        void TrackPremiumShownStep1(GA4UserFlowData userFlowData, string dialog) => Track(nameof(TrackPremiumShownStep1), userFlowData.Hint, dialog);
+
+        void TrackWebCardShown(TriggeredBySource triggeredBy, string trackingId) => Track(nameof(TrackWebCardShown), triggeredBy, trackingId);
+
+        void TrackWebCardClosed(TriggeredBySource triggeredBy, string trackingId) => Track(nameof(TrackWebCardClosed), triggeredBy, trackingId);
+
+        void TrackWebCardButtonClicked(TriggeredBySource triggeredBy, string trackingId) => Track(nameof(TrackWebCardButtonClicked), triggeredBy, trackingId);
+
+        void TrackWebView2RuntimeVersion(string version) => Track(nameof(TrackWebView2RuntimeVersion), version);
+
+        void TrackThemeAppliedOnStartup() => Track(nameof(TrackThemeAppliedOnStartup));
+
+        void TrackDefaultExtension(string extension) => Track(nameof(TrackDefaultExtension), extension);
     }
 }
 
@@ -130,10 +178,28 @@ namespace MSAppNS.TagManager.Providers.LoyaltyPromo
 {
     public interface ILoyaltyPromoConfigProvider
     {
+        OfficeSuite.TagManager.LoyaltyPromo.LoyaltyPromoConfiguration GetLoyaltyPromoConfig();
     }
 
-    public class LoyaltyPromoStateManager
+    /// <summary>
+    /// The loyalty promo is for a premium user whose subscription is older than the configured
+    /// threshold; its dialog shows once in the configured number of days.
+    /// </summary>
+    public class LoyaltyPromoStateManager(ILoyaltyPromoConfigProvider configProvider, AppMode.IApplicationMode applicationMode)
     {
+        private static DateTime lastDialogShown = DateTime.MinValue;
+
+        public bool IsPromoAvailable()
+        {
+            var config = configProvider.GetLoyaltyPromoConfig();
+            var threshold = DateTimeOffset.UtcNow.AddDays(-config.OldSubscriptionThresholdDays).ToUnixTimeSeconds();
+            return config.IsEnabled && applicationMode.IsPremium && !applicationMode.InTrial
+                && applicationMode.Purchase.ExpiringSubscriptions.Any(s => s.ExpirationTime < threshold);
+        }
+
+        public bool ShouldShowDialog() => DateTime.UtcNow - lastDialogShown >= TimeSpan.FromDays(configProvider.GetLoyaltyPromoConfig().DialogFrequencyDays);
+
+        public void MarkDialogShown() => lastDialogShown = DateTime.UtcNow;
     }
 }
 

@@ -20,15 +20,17 @@ namespace PDF
 
 namespace PDF.Core
 {
-    public class Document
+    public partial class Document
     {
         /// <summary>
         /// What the document's security lets the user do; an unprotected document allows all.
         /// </summary>
         public PDF.Controls.Permissions Permissions { get; init; } = PDF.Controls.Permissions.All;
+
+        public bool HasOwnerPassword { get; init; }
     }
 
-    public class Dictionary
+    public partial class Dictionary
     {
         private readonly Dictionary<string, string> names = new();
 
@@ -83,8 +85,12 @@ namespace PDF.Controls
 
 namespace PDF.Controls.Annotations
 {
-    public class MarkupAnnotationView
+    public class MarkupAnnotationView : System.Windows.FrameworkElement
     {
+        public Type AnnotationType { get; init; }
+
+        public string AnnotationContents { get; set; }
+
         public bool IsNewAnnotation { get; init; }
 
         public Color? Color { get; set; }

@@ -35,6 +35,10 @@ namespace MSAppNS
 {
     public class FileMenuPrintViewModel
     {
+        /// <summary>
+        /// Prints the active document; the printer is not here, so nothing is sent.
+        /// </summary>
+        public Task PrintTheDocument() => Task.CompletedTask;
     }
 
     public interface IFileMenuHomeScreenNew
@@ -46,6 +50,8 @@ namespace MSAppNS.Controls.FileMenuWindow
 {
     public interface IFileMenu
     {
+        IFileMenuItem SelectedMenuItem { get; }
+
         void Close();
     }
 
@@ -53,7 +59,11 @@ namespace MSAppNS.Controls.FileMenuWindow
     {
         string Key { get; }
 
+        string Id { get; }
+
         void Activate();
+
+        void Deactivate();
     }
 
     /// <summary>
@@ -73,6 +83,8 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
     {
         public string Key { get; } = key;
 
+        public string Id => Key;
+
         public string AutomationId { get; } = automationId;
 
         public string TitleResourceKey { get; } = titleResourceKey;
@@ -86,7 +98,13 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
 
         public void Activate() => OnActivate();
 
+        public void Deactivate() => OnDeactivate();
+
         protected virtual void OnActivate()
+        {
+        }
+
+        protected virtual void OnDeactivate()
         {
         }
     }
@@ -101,7 +119,22 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
         public IFileMenu FileMenu { get; set; }
     }
 
-    public class FileMenuAboutViewModel() : FileMenuItem("About", "menuFileAbout", "miStartFileMenuAbout");
+    public class FileMenuAboutViewModel() : FileMenuItem("About", "menuFileAbout", "miStartFileMenuAbout")
+    {
+        public FileMenuAboutViewModel(IUpdateChannelStore updateChannelStore, Func<IBetaChannelViewModel> betaChannelViewModelFactory,
+            MSAppNS.NewFeatures.WhatIsNewFeatures whatIsNewFeatures, MSAppNS.Controls.FileMenuWindow.About.ILibrariesUsedProvider librariesUsedProvider,
+            string languageCode, IApplicationMode applicationMode, INavigationAnalyticsTracker navigationAnalyticsTracker,
+            IPackageUpdateStatusProvider packageUpdateStatusProvider)
+            : this()
+        {
+            LibrariesUsed = librariesUsedProvider.Provide();
+        }
+
+        /// <summary>
+        /// The libraries the about page lists, by group.
+        /// </summary>
+        public IEnumerable<MSAppNS.Controls.FileMenuWindow.About.LibsUsed> LibrariesUsed { get; }
+    }
 
     public class SeparatorFileMenuItem() : FileMenuItem("Separator", null, null);
 

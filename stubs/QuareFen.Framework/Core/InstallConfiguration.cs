@@ -21,6 +21,14 @@ namespace QuareFen.Configuration.Installer
         bool Exists();
     }
 
+    /// <summary>
+    /// The values the installer recorded for the product, by name.
+    /// </summary>
+    public interface IInstallDataRegistries
+    {
+        bool TryReadInstallData(string name, out string value);
+    }
+
     public interface IInstallConfigurationDataSourceFactory
     {
     }

@@ -125,7 +125,7 @@ namespace QuareFen.Localization
     /// <summary>
     /// The user's UI language when it is one of the definitions, else the default one.
     /// </summary>
-    public class UILanguageStore(UILanguageDefinitions definitions, ILanguageSettings languageSettings)
+    public class UILanguageStore(UILanguageDefinitions definitions, ILanguageSettings languageSettings) : IUILanguageStore
     {
         public UILanguageDetails GetLanguage()
         {
@@ -140,6 +140,11 @@ namespace MSAppNS.Localization
     using OfficeSuite.Settings;
 
     public sealed record UILanguageDetails(string LangCode);
+
+    public interface IUILanguageStore
+    {
+        UILanguageDetails GetLanguage();
+    }
 
     public interface ILanguageSettings
     {

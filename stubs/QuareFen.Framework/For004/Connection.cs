@@ -10,29 +10,6 @@ using OfficeSuite.TagManager.Firebase;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.Telemetry;
 
-namespace MSAppNS.AppMode
-{
-    public class ApplicationModeChangedEventArgs : EventArgs
-    {
-    }
-
-    /// <summary>
-    /// Unless an implementation says otherwise, the user is not premium and has no expired trial.
-    /// </summary>
-    public partial interface IApplicationMode
-    {
-        bool IsPremium => false;
-
-        bool IsTrialWithoutCardExpiredSubscription => false;
-
-        event EventHandler<ApplicationModeChangedEventArgs> ModeChanged
-        {
-            add { }
-            remove { }
-        }
-    }
-}
-
 namespace QuareFen.MSConnect
 {
     public partial interface IUserProvider
@@ -68,6 +45,8 @@ namespace MSAppNS.MSConnect
         public event EventHandler InitFinished;
 
         public bool IsSignedIn => false;
+
+        public MSAppNS.AppMode.ApplicationMode ApplicationMode { get; } = new();
 
         public async Task InitAsync(string language, IEnumerable<string> features, ITelemetry telemetry, ILogger logger)
         {
@@ -170,26 +149,3 @@ namespace QuareFen.Notifications.Firebase
     }
 }
 
-namespace MSAppNS.Partners
-{
-    using QuareFen.Windows.Registries;
-
-    public enum PartnerName
-    {
-        None,
-        Briveria,
-    }
-
-    /// <summary>
-    /// The partner that distributed the install, as the installer recorded it in the registry.
-    /// </summary>
-    public partial class PartnerRegistryProvider
-    {
-        public bool TryProvide(out PartnerName partnerName)
-        {
-            bool found = new RegistryKey(@"Software\QuareFen").TryGetValue("Partner", out int value) && value != 0;
-            partnerName = found ? (PartnerName)value : PartnerName.None;
-            return found;
-        }
-    }
-}

@@ -10,6 +10,28 @@ namespace MSAppNS.AppMode
         /// True for a user of the free edition who has never bought.
         /// </summary>
         bool IsNonConvertingUser();
+
+        event EventHandler<ApplicationModeChangedEventArgs> ModeChanged;
+
+        bool IsPremium { get; }
+
+        bool IsFree { get; }
+
+        bool IsUltimate { get; }
+
+        bool InTrial { get; }
+
+        bool CanUpgrade { get; }
+
+        bool CanUpgradeSubscription { get; }
+
+        bool IsPdfConvertSupported { get; }
+
+        bool IsEditFormsPdfSupported { get; }
+
+        bool IsTrialWithoutCardExpiredSubscription { get; }
+
+        OfficeSuite.MSConnect.Data.Purchase Purchase { get; }
     }
 }
 
@@ -17,6 +39,11 @@ namespace QuareFen.MSConnect
 {
     public interface IMSConnectService
     {
+        event EventHandler PurchaseRefreshed;
+
+        User User { get; }
+
+        Services.MSConnectApi Api { get; }
     }
 
     public partial interface IUserProvider
@@ -24,7 +51,7 @@ namespace QuareFen.MSConnect
         User User { get; }
     }
 
-    public sealed record User(bool IsLogged, string Account);
+    public sealed record User(bool IsLogged, string Account, string Token = null, string CurrentAlias = null);
 }
 
 namespace QuareFen.MSConnect.DeviceIdentification

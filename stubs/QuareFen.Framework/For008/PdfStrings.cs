@@ -26,6 +26,8 @@ namespace Pdf.Localization.Resources
         public static string LongTermFreeUsersPromoTitle3Dialog => Get();
         public static string LongTermFreeUsersPromoSubTitle3 => Get();
         public static string LongTermFreeUsersPromoSubTitle3Dialog => Get();
+        public static string SelectAreaForRedactionTooltip => Get();
+        public static string CreatePdfSupportedExtensions => Get();
 
         private static string Get([System.Runtime.CompilerServices.CallerMemberName] string name = null) => ResourceManager.GetString(name, Culture);
     }

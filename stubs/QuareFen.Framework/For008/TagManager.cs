@@ -30,6 +30,14 @@ namespace OfficeSuite.TagManager.MsTagManager.Types
         bool TryGetBool(string key, out bool value);
 
         bool TryGetInt(string key, out int value);
+
+        /// <summary>
+        /// Sets a data-layer variable that tag rules may match on; the stand-in proxies evaluate no
+        /// rules, so their values do not depend on it.
+        /// </summary>
+        void UpdateDataLayerVariable(string name, string value)
+        {
+        }
     }
 }
 
@@ -58,6 +66,20 @@ namespace MSAppNS
     public static partial class AppConfiguration
     {
         public static bool IsProductionEnvironment { get; set; } = true;
+
+        /// <summary>
+        /// Whether dialogs may open by themselves (rate us, offers).
+        /// </summary>
+        public static bool AutoDialogsEnabled { get; set; } = true;
+
+        /// <summary>
+        /// The Store's product ids; placeholders, none known here.
+        /// </summary>
+        public static string[] SupportedPdfExtraSubscriptionIds { get; set; } = [];
+
+        public static string PdfExtraOneOffStoreProductId { get; set; } = string.Empty;
+
+        public static int TipOfTheDayDialogDelayInMinutes { get; set; }
     }
 }
 
@@ -82,7 +104,7 @@ namespace OfficeSuite.TagManager.Trial
 
 namespace OfficeSuite.TagManager.StartupLogin
 {
-    public sealed record StartupLoginConfiguration;
+    public sealed record StartupLoginConfiguration(bool ShowAtStartup = false);
 }
 
 namespace OfficeSuite.TagManager.GoogleAnalytics
@@ -168,9 +190,13 @@ namespace MSAppNS.Controls.Dialogs.PersonalPromo
 
 namespace MSAppNS.TagManager.Providers.AppLinks
 {
-    public interface IPdfExtraAppLinksConfigProvider
+    public interface IAppLinksConfigProvider
     {
         string GetWhatIsNewUrl();
+    }
+
+    public interface IPdfExtraAppLinksConfigProvider : IAppLinksConfigProvider
+    {
 
         string GetPdfExtraPlansWhenDownloadOneOffUrl();
 
@@ -221,7 +247,8 @@ namespace MSAppNS.TagManager.Providers
     /// Creates the tag manager (at once when initializeOnStart, else on first use), lets
     /// subclasses seed it in OnTagManagerInitialize, and raises Changed when its values update.
     /// </summary>
-    public abstract class TagManagerConfigProvider
+    public abstract class TagManagerConfigProvider : IChangeable, ITagManagerBoolProvider, ITagManagerSetup, GoogleAnalytics.IGoogleAnalyticsConfig,
+        StartupLogin.IStartupLoginConfigurationProvider
     {
         private readonly Lazy<Owned<ITagManagerProxy>> msTagManager;
 
@@ -272,6 +299,40 @@ namespace MSAppNS.TagManager.Providers
         protected InAppCartLinksConfig GetCartLinksConfigOrDefault() => GetJsonOrDefault("inAppCartLinks", () => new InAppCartLinksConfig());
 
         protected WebCartLinksConfig GetWebCartLinksConfigOrDefault() => GetJsonOrDefault("webCartLinks", () => new WebCartLinksConfig());
+
+        public bool TryGetBool(string key, out bool value) => MsTagManager.TryGetBool(key, out value);
+
+        public StartupLoginConfiguration GetStartupLoginConfig() => GetStartupLoginConfigOrDefault();
+
+        protected int GetWebCartTimeoutOrDefault() => MsTagManager.TryGetInt("webCartTimeoutInMinutes", out int minutes) ? minutes : 10;
+
+        protected bool IsInAppFeedbackRecorderEnabledOrDefault() => GetBoolOrDefault("isInAppFeedbackRecorderEnabled", false);
+
+        protected bool ShowFeedbackPopOverOrDefault() => GetBoolOrDefault("showFeedbackPopOver", false);
+
+        protected bool GetIsTranslationEnabledOrDefault(bool defaultValue) => GetBoolOrDefault("isTranslationEnabled", defaultValue);
+
+        protected bool GetEnforceBetaChannelOrDefault(bool defaultValue) => GetBoolOrDefault("enforceBetaChannel", defaultValue);
+
+        protected bool GetIsCelloReferralEnabledOrDefault(bool defaultValue) => GetBoolOrDefault("isCelloReferralEnabled", defaultValue);
+
+        protected bool UsePackageTempOrDefault() => GetBoolOrDefault("usePackageTemp", false);
+
+        protected QuickInvoice.QuickInvoiceConfiguration GetQuickInvoiceConfigurationOrDefault() => GetJsonOrDefault("quickInvoiceConfiguration", () => new QuickInvoice.QuickInvoiceConfiguration());
+
+        protected OfficeSuite.TagManager.Translation.PDFTranslationConfiguration GetPDFTranslationConfigOrDefault() => GetJsonOrDefault("pdfTranslationConfiguration", () => new OfficeSuite.TagManager.Translation.PDFTranslationConfiguration());
+
+        protected OfficeSuite.TagManager.MsiMigration.MsiMigrationCleanupConfig GetMigrationCleanupConfigOrDefault(OfficeSuite.TagManager.MsiMigration.MsiMigrationCleanupConfig defaultConfiguration) => GetJsonOrDefault("msiMigrationCleanupConfig", () => defaultConfiguration);
+
+        protected OfficeSuite.TagManager.FallbackPromo.FallbackOfferConfiguration GetFallbackOfferConfigurationOrDefault(OfficeSuite.TagManager.FallbackPromo.FallbackOfferConfiguration defaultConfiguration) => GetJsonOrDefault("fallbackOfferConfiguration", () => defaultConfiguration);
+
+        protected OfficeSuite.TagManager.UserResearch.UserResearchConfiguration GetUserResearchConfigOrDefault() => GetJsonOrDefault("userResearchConfiguration", () => new OfficeSuite.TagManager.UserResearch.UserResearchConfiguration());
+
+        protected WebPaywallConfig GetWebPaywallConfigOrDefault(WebPaywallConfig defaultConfiguration) => GetJsonOrDefault("webPaywallConfig", () => defaultConfiguration);
+
+        protected OfficeSuite.TagManager.FileMenu.FileMenuConfiguration GetFileMenuConfigurationOrDefault() => GetJsonOrDefault("fileMenuConfiguration", () => new OfficeSuite.TagManager.FileMenu.FileMenuConfiguration());
+
+        private bool GetBoolOrDefault(string key, bool defaultValue) => MsTagManager.TryGetBool(key, out bool value) ? value : defaultValue;
 
         private string GetStringOrDefault(string key, string defaultValue) => MsTagManager.TryGetString(key, out string value) ? value : defaultValue;
 

@@ -127,14 +127,29 @@ namespace MSAppNS.Partners
 {
     public interface IPartnerProvider
     {
+        bool TryProvide(out PartnerName partnerName);
     }
 
+    /// <summary>
+    /// The partner the installer recorded in the registry, if any.
+    /// </summary>
     public partial class PartnerRegistryProvider : IPartnerProvider
     {
+        public bool TryProvide(out PartnerName partnerName)
+        {
+            bool found = new QuareFen.Windows.Registries.RegistryKey("Software\\QuareFen\\Partner").TryGetValue("PartnerName", out int value) && value != 0;
+            partnerName = found ? (PartnerName)value : PartnerName.None;
+            return found;
+        }
     }
 
     public class NullUwpPartnerProvider : IPartnerProvider
     {
+        public bool TryProvide(out PartnerName partnerName)
+        {
+            partnerName = PartnerName.None;
+            return false;
+        }
     }
 }
 

@@ -12,6 +12,9 @@ namespace QuareFen.Windows.Registries
     {
         public static readonly ProductRegistryPair GalleTraPair = new("Software\\QuareFen\\GalleTra", "Software\\QuareFen\\GalleTra");
         public static readonly ProductRegistryPair GalleTraPairMicrosoftStore = new("Software\\QuareFen\\GalleTraStore", "Software\\QuareFen\\GalleTraStore");
+        public static readonly ProductRegistryPair MobiPdfPair = new("Software\\QuareFen\\MobiPDF", "Software\\QuareFen\\MobiPDF");
+        public static readonly ProductRegistryPair MobiPdfPairUnpacked = MobiPdfPair;
+        public static readonly ProductRegistryPair MobiPdfPairMicrosoftStore = new("Software\\QuareFenMicrosoftStore\\MobiPDF", "Software\\QuareFenMicrosoftStore\\MobiPDF");
     }
 
     public class RegistryKey(string keyPath)

@@ -1,9 +1,9 @@
-using QuareFen.Banderols.UI;
+using MSAppNS.Banderols.UI;
 using System.Windows.Input;
 using Prism.Commands;
-using QuareFen.MSConnect.Upgrade;
+using MSAppNS.MSConnect.Upgrade;
 using PDFEditor.Apps.Common.Utils;
-using QuareFen.Utils.Analytics;
+using MSAppNS.Utils.Analytics;
 
 namespace PDFEditorApp.Banderols.LongTermFreeUserBanderol
 {

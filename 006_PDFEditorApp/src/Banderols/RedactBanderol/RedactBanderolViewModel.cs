@@ -1,4 +1,4 @@
-using QuareFen.Banderols.UI;
+using MSAppNS.Banderols.UI;
 
 namespace PDFEditorApp.Banderols.RedactBanderol
 {

@@ -5,10 +5,10 @@ using PDFCommon;
 using PDFCommon.CommandLine.Commands;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using QuareFen;
+using MSAppNS;
 using PDFEditorApp.ViewModels;
-using QuareFen.LockedFeatures;
-using QuareFen.Utils.Analytics;
+using MSAppNS.LockedFeatures;
+using MSAppNS.Utils.Analytics;
 
 namespace PDFEditorApp.CommandLine.Commands
 {
@@ -63,7 +63,7 @@ namespace PDFEditorApp.CommandLine.Commands
             return true;
         }
 
-        private void OnScannerDialogClosed(QuareFen.Framework.Wpf.DialogService.IDialogResult ir)
+        private void OnScannerDialogClosed(MSAppNS.DialogServices.IDialogResult ir)
         {
             // On failure the window closes and no recognition is tried.
             if (ir is CreateFileFromImageResult result && !result.IsSuccesful)

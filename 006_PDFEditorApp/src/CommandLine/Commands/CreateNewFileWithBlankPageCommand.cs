@@ -3,8 +3,8 @@ using PDFEditorApp.Dialogs.Results;
 using PDFCommon;
 using PDFCommon.CommandLine.Commands;
 using System.Threading.Tasks;
-using QuareFen.LockedFeatures;
-using QuareFen.Utils.Analytics;
+using MSAppNS.LockedFeatures;
+using MSAppNS.Utils.Analytics;
 using System.Windows;
 
 namespace PDFEditorApp.CommandLine.Commands
@@ -27,9 +27,9 @@ namespace PDFEditorApp.CommandLine.Commands
         {
             var lockedFeatureResult = lockedFeatureDialogService.ShowLockedFeatureDialogIfNeeded("Create Blank Document", null, TriggeredBySource.Welcome);
            
-            // The page is created only when no locked-feature dialog appeared, even if the user
-            // chose to continue in it.
-            if(!lockedFeatureResult.IsDisplayed)
+            // The page is created when no locked-feature dialog appeared or the user chose to
+            // continue in it.
+            if(!lockedFeatureResult.IsDisplayed || lockedFeatureResult.Continue)
             {
                 this.Create(this.width, this.height);
             }

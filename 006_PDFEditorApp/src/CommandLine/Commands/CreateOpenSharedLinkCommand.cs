@@ -1,6 +1,6 @@
-using QuareFen;
+using MSAppNS;
 using QuareFen.CommandLine.Commands;
-using QuareFen.FileOpening;
+using MSAppNS.Cloud;
 using QuareFen.MSConnect;
 using PDFEditorApp.ViewModels;
 using System;

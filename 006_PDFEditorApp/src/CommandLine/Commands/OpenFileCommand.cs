@@ -3,7 +3,7 @@ using PDFEditorApp.ViewModels;
 using PDFCommon.CommandLine.Commands;
 using System;
 using System.Threading.Tasks;
-using QuareFen;
+using MSAppNS;
 using CommonServiceLocator;
 using Prism.Events;
 using QuareFen.Core.Contracts.Interfaces;

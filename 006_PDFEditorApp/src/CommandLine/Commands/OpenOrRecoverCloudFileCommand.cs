@@ -4,8 +4,8 @@ using PDFEditorApp.Utils;
 using PDFEditorApp.ViewModels;
 using System;
 using System.Threading.Tasks;
-using QuareFen.FileOpening;
-using QuareFen;
+using MSAppNS.Cloud;
+using MSAppNS;
 using QuareFen.MSConnect;
 using CommonServiceLocator;
 using Prism.Events;
@@ -21,7 +21,7 @@ namespace PDFEditorApp.CommandLine.Commands
             string extraActionString,
             MSWindow window,
             IMSConnectService msConnectService,
-            QuareFen.Cloud.ITelreZoIntegration telreZoIntegration)
+            IMobiDriveIntegration telreZoIntegration)
             : base(driveFile, window, new PdfEditorDialogService(), msConnectService, telreZoIntegration)
         {
             this.extraActionString = extraActionString;

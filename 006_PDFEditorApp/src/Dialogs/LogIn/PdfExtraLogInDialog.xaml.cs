@@ -3,7 +3,7 @@ using System.Windows.Controls;
 
 using MSAppNS.Controls.Dialogs;
 
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 
 namespace PDFEditorApp.Dialogs.LogIn
 {

@@ -26,7 +26,7 @@ using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
 using MSAppNS;
 
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 
 using PDFCommon.Utils;
 using MSAppNS.Utils;

@@ -6,7 +6,7 @@ using PDFEditorApp.Dialogs.MultiplePlans.AbTestDesigns;
 using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.Utils.Analytics;
 using QuareFen.Core.Contracts.Interfaces;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using MSAppNS.Controls.Dialogs.GoPremium.Features;
 
 namespace PDFEditorApp.Dialogs.MultiplePlans;
@@ -44,7 +44,7 @@ public class PdfExtraWpfSubscriptionExpiredDialogViewModel : WizardViewModel
     /// <summary>
     /// Parameters of any other type are ignored, leaving plansInfos null and no step started.
     /// </summary>
-    public void OnWizardOpened(IDialogParameters? parameters)
+    public override void OnDialogOpened(IDialogParameters? parameters)
     {
         if (parameters is not PdfExtraMultiplePlansDialogParameters parametersData) return;
 

@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using MSAppNS;
 
 namespace PDFEditorApp.Dialogs.MultiplePlans;

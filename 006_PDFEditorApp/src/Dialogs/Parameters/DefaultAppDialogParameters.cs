@@ -2,7 +2,7 @@
  * Immutable parameters for the default-app dialog: the source that triggered it and whether to
  * offer a do-not-show-again option.
  */
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using System;
 
 namespace PDFEditorApp.Dialogs.Parameters

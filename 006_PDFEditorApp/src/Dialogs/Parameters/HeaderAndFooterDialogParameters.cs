@@ -4,9 +4,9 @@
  * header/footer data. The constructor stores each argument exactly as given, with no null checks,
  * so any property can be null when read.
  */
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 
-using PDF;
+using PDF.Core;
 using PDFCommon;
 using PDF.Controls;
 using System.Collections.Generic;

@@ -3,9 +3,10 @@
  * recent files, the file menu, the URL builder, the recovery files manager and the event
  * aggregator. Every argument is stored unchecked.
  */
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using MSAppNS;
 using MSAppNS.Controls.FileMenuWindow;
+using MSAppNS.Controls.FileMenuWindow.ViewModels;
 using MSAppNS.OfficeSuiteUrl;
 using Prism.Events;
 using PDFEditorApp.ViewModels;

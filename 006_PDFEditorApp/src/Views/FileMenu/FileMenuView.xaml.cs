@@ -9,7 +9,7 @@ using MSAppNS.Cloud;
 using MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport;
 using MSAppNS.Controls.FileMenuWindow;
 using MSAppNS.Controls.FileMenuWindow.Account.ViewModels;
-using MSAppNS.Controls.FileMenuWindow.About;
+using MSAppNS.Controls.FileMenuWindow.ViewModels;
 using MSAppNS.FileOpening;
 using MSAppNS.FileSystemIO;
 using MSAppNS.NewFeatures;

@@ -2,24 +2,11 @@
  * Code-behind for the main ribbon view; its only work is to load the XAML over the
  * PDFExtraFluentRibbon base.
  */
-using PDFCommon.Logger;
-using PDFCommon.PDFServices.Base;
-using PDFCommon.PDFServices.Enum;
-using PDFCommon.PDFServices.PDFMergeService;
-using PDFCommon.PDFServices.PDFOptimizeSizeService;
-using PDFCommon.PDFServices.PDFProtectService;
-using PDFCommon.PDFServices.PDFSplitService;
-using PDFCommon.PDFServices.PDFStampService;
-using PDFCommon.PDFServices.PDFStampService.Parameters;
-using PDFCommon.PDFServices.PDFUnprotectService;
-using PDFCore.PDFPage;
 using PDFEditor.Apps.Common;
 using PDFEditor.Apps.Common.ViewModels;
 using PDFEditor.Apps.Common.ViewModels.Actions;
 using PDFEditor.Apps.Common.Views.Extract;
 using PDFEditorApp.Controls;
-using PDFEditorApp.Dialogs.ExtractDialog;
-using PDFEditorApp.PDFCustomizerController;
 using PDFEditorApp.ViewModels;
 using PdfExtra.PDFFeatures.PDFUnprotector;
 

@@ -1,10 +1,8 @@
 using PDFEditorApp.Dialogs;
 using PDFEditorApp.WindowsStore.GoPremium;
-using PDFEditorApp.WindowsStore.TagManager.Configurations;
 using System.Windows;
 using System.Windows.Controls;
 using QuareFen.Core.Contracts.Interfaces;
-using QuareFen.UetAnalytics.UweTracking.Actions;
 using MSAppNS;
 using MSAppNS.Controls.Dialogs;
 using MSAppNS.Controls.Dialogs.Trial.TrialAvailability;

@@ -3,7 +3,7 @@ using PDFEditorApp.Dialogs.MultiplePlans;
 using PDFEditorApp.WindowsStore.GoPremium;
 using System.Windows.Input;
 using QuareFen.Core.Contracts.Interfaces;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using QuareFen.MSConnect;
 using MSAppNS.Controls.Dialogs;
 using MSAppNS.Controls.Dialogs.GoPremium.Features;

@@ -15,7 +15,7 @@ using PDFEditorApp.Dialogs;
 using PDFEditorApp.WindowsStore.GoPremium;
 using Prism.Commands;
 using CommonServiceLocator;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using PDFEditorApp.Dialogs.Parameters;
 using Pdf.Localization.Resources;
 

@@ -9,5 +9,6 @@ namespace PDFCommon.Resources.Annotations
         Stamp,
         FillAndSignMark,
         QuickSign,
+        RedactAnnotation,
     }
 }

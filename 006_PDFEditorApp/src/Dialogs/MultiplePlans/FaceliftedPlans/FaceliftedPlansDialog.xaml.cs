@@ -1,5 +1,5 @@
 using MSAppNS;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 
 namespace PDFEditorApp.Dialogs.MultiplePlans.FaceliftedPlans
 {

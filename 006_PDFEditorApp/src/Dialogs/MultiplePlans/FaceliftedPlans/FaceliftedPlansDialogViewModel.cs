@@ -229,7 +229,7 @@ namespace PDFEditorApp.Dialogs.MultiplePlans.FaceliftedPlans
             // plan name "monthly".
             PremiumMonthly = CreatePlan(plansInfo, inApps, planName: "monthly", PdfExtraPricingPlan.yearlyAlternative, planFeatures.PremiumFeatures);
             // A one-off purchase has no trial, so no trial-period feature is added.
-            Lifetime = CreatePlan(plansInfo, inApps, planName: "oneoff", PdfExtraPricingPlan.one_off, planFeatures.LifetimeFeatures, addTrialPeriodFeature: false);
+            Lifetime = CreatePlan(plansInfo, inApps, planName: "oneoff", PdfExtraPricingPlan.one_off, planFeatures.LifetimeFeatures, isTrialAvailable: false);
             Teams = CreatePlan(plansInfo, inApps, planName: "teamYearly", PdfExtraPricingPlan.teamsYearly, new PlanFeatureSupport().BusinessFeatures);
 
             // The free tier's price is formatted from the Ultimate yearly plan; if that plan is

@@ -15,7 +15,7 @@ using MSAppNS.WebServices;
 
 using PDFEditorApp.Dialogs.MultiplePlans.Features;
 
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 
 namespace PDFEditorApp.Dialogs.MultiplePlans.FallbackPlan
 {

@@ -1,6 +1,6 @@
 using System.Windows;
 using MSAppNS;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using MSAppNS.Controls;
 
 namespace PDFEditorApp.Dialogs.MultiplePlans.UpgradePlan;

@@ -1,5 +1,5 @@
 using MSAppNS.Utils.Analytics;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 
 namespace PDFEditorApp.Dialogs.MultiplePlans.UpgradePlan;
 

@@ -1,5 +1,5 @@
 using MSAppNS.Utils.Analytics;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using Pdf.Localization.Resources;
 using Prism.Commands;
 using Prism.Mvvm;

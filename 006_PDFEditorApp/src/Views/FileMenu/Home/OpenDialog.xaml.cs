@@ -11,7 +11,7 @@ namespace PDFEditorApp.Views.FileMenu.Home
     /// <summary>
     /// Interaction logic for OpenDialog.xaml
     /// </summary>
-    public partial class OpenDialog : MSAppNS.TileWindow, QuareFen.Framework.Wpf.DialogService.IDialogWindow
+    public partial class OpenDialog : MSAppNS.TileWindow, MSAppNS.DialogServices.IDialogWindow
     {
         /// <summary>
         /// Index of the last selection that was not one of those options. It starts at -1, so a

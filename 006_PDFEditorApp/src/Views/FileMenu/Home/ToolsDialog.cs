@@ -1,4 +1,4 @@
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 
 namespace PDFEditorApp.Views.FileMenu.Home
 {

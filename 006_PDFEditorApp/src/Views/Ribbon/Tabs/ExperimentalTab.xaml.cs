@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using CommonServiceLocator;
-using QuareFen.Framework.Wpf.DialogService;
+using MSAppNS.DialogServices;
 using PDFEditorApp.Controls;
 using PDFEditorApp.ViewModels;
 namespace PDFEditorApp.Views.Ribbon.Tabs

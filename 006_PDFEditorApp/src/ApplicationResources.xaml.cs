@@ -1,0 +1,22 @@
+/*
+ * The editor's application-wide resources: the side bars, help drop-down, search template, icons
+ * and price-control styles that the code looks up by key. The help drop-down binds to the help
+ * center view model from the container the first time it is shown.
+ */
+using System.Windows;
+using CommonServiceLocator;
+using PDFEditorApp.ViewModels;
+
+namespace PDFEditorApp
+{
+    public partial class ApplicationResources : ResourceDictionary
+    {
+        public ApplicationResources()
+        {
+            InitializeComponent();
+
+            var help = (FrameworkElement)this["HelpDropDownContent"];
+            help.Loaded += (_, _) => help.DataContext ??= ServiceLocator.Current.GetInstance<HelpCenterViewModel>();
+        }
+    }
+}

@@ -1,0 +1,88 @@
+/*
+ * Starts the editor: the application object with its resources, the container (with the service
+ * locator over it), the main window and its view model, the startup command the command line asks
+ * for (run once the window is loaded), the post-load actions, and the application's run loop.
+ */
+using System.IO;
+using CommonServiceLocator;
+using MSAppNS;
+using MSAppNS.Cloud;
+using MSAppNS.PostLoadActions;
+using MSAppNS.Utils.Analytics;
+using OfficeSuite.Localization;
+using PDFCommon;
+using PDFEditorApp.CommandLine;
+using PDFEditorApp.DIConfig;
+using PDFEditorApp.ViewModels;
+using Prism.Events;
+using QuareFen.Core.Contracts.Interfaces;
+using QuareFen.MSConnect;
+
+namespace PDFEditorApp.Configuration
+{
+    public class Bootstrapper
+    {
+        private const string LaunchMarkerFileName = "PDFEditor.launched";
+
+        public void Run()
+        {
+            // The application object comes first: registrations and windows read it.
+            var application = new PDFApplication();
+            application.Resources.MergedDictionaries.Add(new ApplicationResources());
+
+            var container = DependencyConfig.CreateServiceProvider();
+            ServiceLocator.SetLocatorProvider(() => container);
+
+            var locator = ServiceLocator.Current;
+            var logger = locator.GetInstance<ILogger>();
+            var createViewModel = locator.GetInstance<Func<IWindowViewModelParams, PdfExtraWindowViewModel>>();
+            var window = new PDFEditorWindow(createViewModel(locator.GetInstance<IWindowViewModelParams>()));
+            application.MainWindow = window;
+
+            var startupCommand = new PdfEditorStartupCommandFactory(window,
+                    locator.GetInstance<IEventAggregator>(),
+                    logger,
+                    locator.GetInstance<IMSConnectService>(),
+                    locator.GetInstance<IMobiDriveIntegration>(),
+                    () => locator.GetInstance<IGA4Analytics>(),
+                    application.LockedFeaturesDialogService)
+                .Create(System.Environment.GetCommandLineArgs().Skip(1).ToArray());
+
+            window.Loaded += async (_, _) =>
+            {
+                try
+                {
+                    // With no command-line argument there is no command and the window shows
+                    // alone.
+                    if (startupCommand != null)
+                        await startupCommand.Execute();
+
+                    var director = locator.GetInstance<IPostLoadActionsDirectorFactory>()
+                        .Create(FourLetterLanguageProvider.Instance.Code, IsFirstLaunch());
+                    await director.Execute();
+                }
+                catch (Exception ex)
+                {
+                    logger.LogError("Startup failed: ", ex);
+                }
+            };
+
+            application.Run(window);
+        }
+
+        /// <summary>
+        /// True on the first start of the editor for this user; the start is recorded for the
+        /// next ones.
+        /// </summary>
+        private static bool IsFirstLaunch()
+        {
+            var marker = Path.Combine(PathConstants.ApplicationDataDirectory, LaunchMarkerFileName);
+            if (File.Exists(marker))
+                return false;
+
+            Directory.CreateDirectory(PathConstants.ApplicationDataDirectory);
+            File.WriteAllText(marker, DateTime.UtcNow.ToString("O"));
+            return true;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+/*
+ * The editor's ribbon tabs, as the window model names the selected one.
+ */
+namespace PDFEditorApp.Views.Ribbon.Tabs
+{
+    public enum PDfExtraTab
+    {
+        Home,
+        Edit,
+        Comment,
+        FillAndSign,
+        Form,
+        Pages,
+        Convert,
+        Protect,
+        View,
+    }
+}

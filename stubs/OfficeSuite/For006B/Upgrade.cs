@@ -1,0 +1,202 @@
+/*
+ * Stand-in for the maker's purchase path (MSAppNS.MSConnect.Upgrade, MSAppNS.WebServices,
+ * MSAppNS.Utils.Analytics): the upgrade contract, cart parameters and the cart flow, the checkout
+ * and pricing services and the analytics events. The services are hosts: no price, no trial and
+ * no purchase comes back, and the analytics send nothing.
+ */
+using System.Windows;
+using System.Windows.Input;
+using MSAppNS.DialogServices;
+using MSAppNS.Partners;
+using MSAppNS.Utils.Analytics;
+using MSAppNS.Utils.ProductName;
+using MSAppNS.WebServices;
+using QuareFen.Core.Contracts.Interfaces;
+using QuareFen.Telemetry;
+
+namespace MSAppNS.Utils.Analytics
+{
+    public enum TriggeredBySource
+    {
+        Default,
+        LockedFeature,
+        SidePanel,
+        Tips,
+        Welcome,
+        SearchText,
+        CreateOrEditForms,
+    }
+
+    /// <summary>
+    /// Where a purchase flow started, carried to the analytics events along it.
+    /// </summary>
+    public class GA4UserFlowData(string hint, TriggeredBySource triggeredBy = TriggeredBySource.Default)
+    {
+        public string Hint { get; } = hint;
+
+        public TriggeredBySource TriggeredBy { get; } = triggeredBy;
+    }
+
+    public class PopupShownUserFlowData(string triggerSource, string popupName, AppMode.IApplicationMode applicationMode)
+        : GA4UserFlowData(popupName)
+    {
+        public string TriggerSource { get; } = triggerSource;
+
+        public bool IsPremium { get; } = applicationMode.IsPremium;
+    }
+
+    public static class MandatoryLoginSourceValue
+    {
+        public const string AfterPurchase = "AfterPurchase";
+    }
+
+    /// <summary>
+    /// The analytics events; the stand-in writes each to the debug output and sends nothing.
+    /// </summary>
+    public class GA4Analytics : IGA4Analytics
+    {
+        public void Track(string name, params object[] values) => System.Diagnostics.Debug.WriteLine($"analytics {name}: {string.Join(", ", values)}");
+    }
+}
+
+namespace MSAppNS.WebServices
+{
+    public sealed record Currency(string Code, string Symbol);
+
+    /// <summary>
+    /// One priced plan from the pricing service.
+    /// </summary>
+    public sealed record Plan(string InApp, decimal Price, Currency Currency, int TrialDays)
+    {
+        public string GetZeroPriceFormated() => $"{Currency.Symbol}{0m:0.00}";
+    }
+
+    /// <summary>
+    /// The plans the pricing service priced, by in-app id.
+    /// </summary>
+    public sealed record PlansInfo(IReadOnlyDictionary<string, Plan> Plans)
+    {
+        public bool TryGetPlan(string inApp, out Plan plan) => Plans.TryGetValue(inApp, out plan);
+    }
+
+    public interface IPricingInfoService
+    {
+        Task<PlansInfo> GetPlansInfo(IEnumerable<string> inApps);
+    }
+
+    /// <summary>
+    /// The pricing server is a host: it prices nothing here.
+    /// </summary>
+    public class PricingInfoService : IPricingInfoService
+    {
+        public Task<PlansInfo> GetPlansInfo(IEnumerable<string> inApps) => Task.FromResult(new PlansInfo(new Dictionary<string, Plan>()));
+    }
+
+    public interface ICheckoutService
+    {
+        Task<int> GetTrialPeriodDays(string inApp);
+    }
+
+    /// <summary>
+    /// The checkout server is a host: it grants no trial.
+    /// </summary>
+    public class CheckoutService(IProductNameProvider productNameProvider, PartnerDiscount partnerDiscount, ITelemetry telemetry) : ICheckoutService
+    {
+        public Task<int> GetTrialPeriodDays(string inApp) => Task.FromResult(0);
+    }
+
+    public interface IWebUrlBuilder
+    {
+        string Build(string url);
+    }
+}
+
+namespace MSAppNS.MSConnect.Upgrade
+{
+    public interface IUpgrader
+    {
+        ICommand GoPremiumCommand { get; }
+
+        Task ShowPremiumOffers(bool isAutoPrompted, string clickedBy, GA4UserFlowData userFlowData);
+    }
+
+    public interface IBackToAppProtocolService
+    {
+        string GetProtocolUri();
+    }
+
+    public sealed record CartRedirectParams(string SuccessUrl = null, int Quantity = 1);
+
+    /// <summary>
+    /// What the cart opens with: the plan, the discount, whether a trial is offered and why.
+    /// </summary>
+    public class CartParams
+    {
+        public CartParams(string clickedBy, string discountCode, bool isTrialAvailable, string inApp, string upgradeReason, bool isAutoPrompted, bool isPreSelected, string productId)
+            : this(clickedBy, discountCode, isTrialAvailable, inApp, upgradeReason, null, isAutoPrompted, isPreSelected, 1)
+        {
+            ProductId = productId;
+        }
+
+        public CartParams(string clickedBy, string discountCode, bool isTrialAvailable, string inApp, string upgradeReason, CartRedirectParams cartRedirectParams,
+            bool isAutoPrompted, bool isPreSelected, int quantity)
+        {
+            ClickedBy = clickedBy;
+            DiscountCode = discountCode;
+            IsTrialAvailable = isTrialAvailable;
+            InApp = inApp;
+            UpgradeReason = upgradeReason;
+            CartRedirectParams = cartRedirectParams;
+            IsAutoPrompted = isAutoPrompted;
+            IsPreSelected = isPreSelected;
+            Quantity = quantity;
+        }
+
+        public string ClickedBy { get; }
+
+        public string DiscountCode { get; }
+
+        public bool IsTrialAvailable { get; }
+
+        public string InApp { get; }
+
+        public string UpgradeReason { get; }
+
+        public CartRedirectParams CartRedirectParams { get; }
+
+        public bool IsAutoPrompted { get; }
+
+        public bool IsPreSelected { get; }
+
+        public int Quantity { get; }
+
+        public string ProductId { get; }
+    }
+
+    /// <summary>
+    /// Opens the payment dialog for the cart.
+    /// </summary>
+    public class CartUpgrade(IPaymentDialogService dialogService, ILogger logger)
+    {
+        protected readonly ILogger logger = logger;
+
+        public Task Upgrade(CartParams cartParams, GA4UserFlowData userFlowData, WindowStartupLocation cartWindowStartupLocation)
+        {
+            ShowPaymentDialog(cartParams, userFlowData, cartWindowStartupLocation);
+            return Task.CompletedTask;
+        }
+
+        protected virtual void ShowPaymentDialog(CartParams cartParams, GA4UserFlowData userFlowData, WindowStartupLocation cartWindowStartupLocation)
+        {
+            dialogService.ShowPaymentDialog(new MSAppNS.DialogServices.Parameters.PaymentDialogParameters(cartParams, userFlowData), null, cartWindowStartupLocation);
+        }
+    }
+
+    /// <summary>
+    /// The trial length offered with the featured plan: none, as the checkout grants none.
+    /// </summary>
+    public class TrialDurationGetter(ICheckoutService checkoutService)
+    {
+        public Task<int> GetTrialDurationDays(string inApp) => checkoutService.GetTrialPeriodDays(inApp);
+    }
+}

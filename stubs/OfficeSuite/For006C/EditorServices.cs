@@ -1,0 +1,185 @@
+/*
+ * Stand-in for the maker's app services the editor app names (MSAppNS.ApplicationLifetime,
+ * MSAppNS.Localization, MSAppNS.EventArguments, MSAppNS.MSFactoryCreater, the recent-folders
+ * storage) and the PDF layer's document services (PDFCommon.Document, PDFCommon.PubSubEvents,
+ * PDFCommon.PDFExtraApps, MSAppNS.PDFControlsAdapter.Impl, PDFCommon.Dialogs.Evrotrust,
+ * PDFControls.Common.Resources). Remote signing is a host: no identity is set up here.
+ */
+using System.Globalization;
+using System.Windows;
+using MSAppNS.Controls.FileMenuWindow.SaveAs.ViewModels;
+using MSAppNS.MSConnect;
+using MSAppNS.AppMode;
+
+namespace MSAppNS.ApplicationLifetime
+{
+    public interface IApplicationLifetime
+    {
+        void Shutdown();
+    }
+
+    public class ApplicationLifetime : IApplicationLifetime
+    {
+        public void Shutdown() => Application.Current?.Shutdown();
+    }
+}
+
+namespace MSAppNS.Localization
+{
+}
+
+namespace MSAppNS.EventArguments
+{
+    public class UserInfoArgs(UserInfo userInfo) : EventArgs
+    {
+        public UserInfo UserInfo { get; } = userInfo;
+    }
+}
+
+namespace MSAppNS.MSFactoryCreater
+{
+    public static class FactoryCreater
+    {
+        public static FileMenuPrintViewModel CreateFileMenuPrintViewModel(IApplicationMode applicationMode) => new();
+    }
+}
+
+namespace MSAppNS.RecentFiles.RecentFileStorages.LocalStorage
+{
+    /// <summary>
+    /// The folders the user saved to, latest first, kept for this run.
+    /// </summary>
+    public class RecentFoldersStorage : IRecentFoldersStorage
+    {
+        public List<string> Folders { get; } = new();
+
+        public void Add(string folder)
+        {
+            Folders.Remove(folder);
+            Folders.Insert(0, folder);
+        }
+    }
+}
+
+namespace PDFCommon.Document
+{
+    public static class PdfSupportedExtensions
+    {
+        public static string[] AllSupportedExtensions { get; } = { ".pdf" };
+    }
+
+    public interface IOpenFileConverter
+    {
+        Task<string> ConvertAsync(string filePath);
+    }
+
+    /// <summary>
+    /// Gives the PDF to open for a file: a PDF as it is; converting other files is a service this
+    /// stand-in does not have.
+    /// </summary>
+    public class PdfOpenFileConverter : IOpenFileConverter
+    {
+        public Task<string> ConvertAsync(string filePath) =>
+            PdfSupportedExtensions.AllSupportedExtensions.Contains(System.IO.Path.GetExtension(filePath), StringComparer.OrdinalIgnoreCase)
+                ? Task.FromResult(filePath)
+                : Task.FromException<string>(new NotSupportedException(filePath));
+    }
+}
+
+namespace PDFCommon.PubSubEvents
+{
+    public class ReadModeClosedEvent : Prism.Events.PubSubEvent
+    {
+    }
+}
+
+namespace PDFCommon.PDFExtraApps
+{
+    public static class ApplicationVersion
+    {
+        public static string GetApplicationVersion() => System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version?.ToString();
+    }
+}
+
+namespace MSAppNS.PDFControlsAdapter.Impl
+{
+    /// <summary>
+    /// Save as offers PDF.
+    /// </summary>
+    public class CommonSaveExtension : ISaveExtension
+    {
+    }
+}
+
+namespace PDFCommon.Dialogs.Evrotrust
+{
+    public sealed record EvrotrustConfiguration(bool IsEnabled, string LearnMoreUrl, string ContactSupportUrl);
+
+    public interface IEvrotrustConfigProvider
+    {
+        EvrotrustConfiguration GetEvrotrustConfiguration();
+    }
+
+    public sealed record RemoteIdentity(string Name);
+
+    public sealed record RemoteIdentityResult(RemoteIdentity RemoteIdentity);
+
+    /// <summary>
+    /// The remote signing identities set up on this machine, one name a line in the user's cache.
+    /// </summary>
+    public class RemoteIdentityStore(string filePath)
+    {
+        public static RemoteIdentityStore Create(PDF.Controls.Environment environment) =>
+            new(System.IO.Path.Combine(environment?.UserCacheDir ?? System.IO.Path.GetTempPath(), "remote-identities.txt"));
+
+        public IReadOnlyList<RemoteIdentity> GetIdentities() =>
+            System.IO.File.Exists(filePath) ? System.IO.File.ReadAllLines(filePath).Select(name => new RemoteIdentity(name)).ToList() : [];
+    }
+}
+
+namespace PDFCommon
+{
+    using PDFCommon.Dialogs.Evrotrust;
+
+    public class PdfDialogService
+    {
+        /// <summary>
+        /// Setting up remote signing is done with the signing service, which is not here: the
+        /// setup ends with no identity.
+        /// </summary>
+        public void ShowEvrotrustSetupDialog(Action<object> onClosed) => onClosed(new RemoteIdentityResult(null));
+    }
+}
+
+namespace PDFControls.Common.Resources
+{
+    /// <summary>
+    /// The app's resource dictionaries, from the application's resources.
+    /// </summary>
+    public class ApplicationResources
+    {
+        public ResourceDictionary Resources => Application.Current?.Resources;
+    }
+
+    /// <summary>
+    /// The PDF editor's images, looked up by key in the application's resources.
+    /// </summary>
+    public class PdfImageLibrary
+    {
+        public object GetImage(string key) => Application.Current?.TryFindResource(key);
+    }
+}
+
+namespace PDFCommon.DIConfig
+{
+    using Microsoft.Extensions.DependencyInjection;
+
+    public static class RegistrationExtensions
+    {
+        /// <summary>
+        /// The PDF layer's own services.
+        /// </summary>
+        public static IServiceCollection RegisterPdfCommonServices(IServiceCollection services) =>
+            services.AddSingleton<PdfDialogService>();
+    }
+}
