@@ -11,9 +11,7 @@ using PdfExtra.Notifier.DIConfig;
 using PdfExtra.Notifier.LongTermFreeUserNotification;
 using PdfExtra.Notifier.PurchaseNotification;
 using PdfExtra.Notifier.ReceivedFilesNotification;
-using QuareFen.TagManager.Configurations;
 using MSAppNS;
-using MSAppNS.Extensions;
 using MSAppNS.Utils.Analytics;
 using MSAppNS.TagManager.Providers;
 using MSAppNS.TagManager.Providers.PurchaseNotification;
@@ -32,12 +30,13 @@ namespace PdfExtra.Notifier
         private const string InstanceName = "DD0898F5-F1CD-454F-A1AB-2F5F10ADAD57";
         private const string ApplicationName = "GalleTra.Notifier";
         private const string TelemetryHost = "https://SENTRY_PUBLIC_KEY_PLACEHOLDER@errors.example/3";
+        private const string TagManagerContainerId = "GTM-NOTIFIER-PLACEHOLDER";
         private LongTermFreeUserPromoNotificationService? promoNotificationService = null;
         protected override IEnumerable<string> ProductApps { get; } = ["GalleTra"];
         protected override string BalloonNotificationIconPath { get; } = "/PDFExtra.ico";
         private IRegistrationContainer? registrationContainer = null;
 
-        public App() : base(InstanceName, ApplicationName, TelemetryHost)
+        public App() : base(InstanceName, ApplicationName, TelemetryHost, TagManagerContainerId)
         {
         }
 

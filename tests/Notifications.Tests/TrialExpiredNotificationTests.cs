@@ -7,6 +7,7 @@ using System.Diagnostics;
 using MSAppNS.AppMode;
 using MSAppNS.Installations;
 using MSAppNS.Settings;
+using OfficeSuite.MSConnect.Data;
 using QuareFen.MSConnect;
 using QuareFen.Modules;
 using QuareFen.Notifications;
@@ -18,11 +19,11 @@ namespace Notifications.Tests
 {
     public class TrialExpiredNotificationTests
     {
-        private sealed class ExpiredTrialMode : ApplicationMode
+        private static ApplicationMode ExpiredTrialMode()
         {
-            public override bool IsNonConvertingUser() => true;
-
-            public override bool IsTrialWithoutCardExpiredSubscription => true;
+            var mode = new ApplicationMode();
+            mode.Update(new Purchase([], false, [], [new ExpiredSubscription(0, true, 1, false)]));
+            return mode;
         }
 
         private sealed class SignedInUser(string account) : IUserProvider
@@ -35,7 +36,7 @@ namespace Notifications.Tests
         /// it fails, so these tests only follow the paths that show nothing.
         /// </summary>
         private sealed class TrialExpiredNotificationService(ModuleLauncher launcher, TrialExpiredNotificationSettingsService settings, IUserProvider user, TrialExpiredDialogSettingsService dialog)
-            : TrialExpiredNotificationServiceBase(new ExpiredTrialMode(), launcher, settings, user, dialog)
+            : TrialExpiredNotificationServiceBase(ExpiredTrialMode(), launcher, settings, user, dialog)
         {
             protected override ActionNotification CreateTrialExpiredNotification() => throw new InvalidOperationException("shown");
         }

@@ -8,7 +8,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using System.Windows;
 using MSAppNS.AppMode;
 using MSAppNS.Settings;
 using MSAppNS.TagManager.Providers.PurchaseNotification;
@@ -45,13 +44,15 @@ namespace Quarefen.Notifications.PurchaseNotification
             moduleLauncher = new ModuleLauncher(productNames, settingsRepository);
             upgradeCommand = new DelegateCommand(Upgrade);
             closeCommand = new DelegateCommand(() => HideNotification(activeNotification));
-            // The timer fires on a pool thread; the popup is a WPF control of the UI thread.
-            notificationTimer.Elapsed += (sender, e) => Application.Current.Dispatcher.InvokeAsync(ShowIfDue);
         }
 
         public void Start()
         {
-            settingsSubscription = settingsRepository.SubscribeForNotifications<IAbandonedPurchaseSettings>(_ => Schedule(), SynchronizationContext.Current);
+            // The timer fires on a pool thread; the popup is a WPF control of the UI thread that
+            // starts the service.
+            var uiContext = SynchronizationContext.Current;
+            notificationTimer.Elapsed += (sender, e) => uiContext.Post(_ => ShowIfDue(), null);
+            settingsSubscription = settingsRepository.SubscribeForNotifications<IAbandonedPurchaseSettings>(_ => Schedule(), uiContext);
             Schedule();
         }
 
@@ -81,6 +82,11 @@ namespace Quarefen.Notifications.PurchaseNotification
             if (!abandonedPurchaseConfigProvider.GetAbandonedPurchaseConfig().PurchaseNotificationEnabled || applicationMode.IsPremium)
                 return;
 
+            ShowReminder();
+        }
+
+        private void ShowReminder()
+        {
             HideNotification(activeNotification);
             activeNotification = CreatePurchaseNotification();
             activeNotification.CloseCommand = closeCommand;

@@ -1,78 +1,67 @@
 using System;
 using System.IO;
-using QuareFen.ApplicationsExtensions.DI;
-using QuareFen.AppMode;
-using QuareFen.AutoUpdate;
-using QuareFen.Controls.Dialogs.Trial.TrialConfigProvider;
+using Microsoft.Extensions.DependencyInjection;
+using MSAppNS.AppMode.ViewModeConfigProvider;
+using MSAppNS.AutoUpdate;
+using MSAppNS.Controls.Dialogs.Trial.TrialConfigProvider;
 using QuareFen.Core.Contracts.DeviceIdentification;
 using QuareFen.Core.Contracts.Interfaces;
-using QuareFen.Monetization.Microsoft_store.InApps;
+using MSAppNS.WindowsStore.InApps;
 using QuareFen.Monetization.Premium;
-using QuareFen.Monetization.Purchases;
+using MSAppNS.AppMode.Purchases;
 using QuareFen.MSConnect;
-using QuareFen.MSConnect.Contracts;
-using QuareFen.MSConnect.Features;
+using MSAppNS.MSConnect.AppInfo;
+using MSAppNS.MSConnect.Features;
 using QuareFen.Platform;
-using QuareFen.TagManager.MSConfigurations.TagManager.Providers;
-using QuareFen.TagManagerProxy;
-using QuareFen.Utils.Settings.TagManager.Providers.Save;
-using QuareFen.Utils.Settings.TagManager.Providers.ViewMode;
+using MSAppNS.TagManager.Providers;
+using MSAppNS.TagManager.Providers.ITagManagerProxy;
+using MSAppNS.TagManager.Providers.Save;
+using MSAppNS.TagManager.Providers.ViewMode;
 using QuareFen.Windows;
-using QuareFen.Windows.ABTests;
-using QuareFen.Windows.Configuration.Installer;
+using MSAppNS.TagManager.Providers.ABTests;
+using MSAppNS.TagManager.Providers.GoogleAnalytics;
+using QuareFen.Configuration.Installer;
 using QuareFen.Windows.Device;
 using QuareFen.Windows.DeviceIdentification;
 using QuareFen.Windows.Diagnostics;
 using QuareFen.Windows.Network;
-using QuareFen.Windows.Network.Core;
-using QuareFen.Windows.Network.Windows;
 using QuareFen.Windows.Packages;
 using OfficeSuite.TagManager.MsTagManager;
-using OfficeSuiteCommon;
+using MSAppNS.OfficeSuiteUrl;
 using OfficeSuite.Localization;
-using OfficeSuite.MSConnect.DependencyInjection;
 using OfficeSuite.TagManager.MsTagManager.Types;
 using Pdf.Localization.Resources;
 using PDF.Monetization.Features;
 using PDF.Monetization.Purchases;
 using PDFEditor.Apps.Common.TagManager;
 using PDFEditor.Apps.Common.TagManager.Configurations;
-using PDFEditor.Apps.Common.TagManager.Providers.Tools;
-using PDFEditorApp.WindowsStore;
+using PDFEditor.Apps.Common;
+using PdfExtra.Notifier.WindowsStore;
 using QuareFen.GA4Analytics;
-using QuareFen.GA4Analytics.google.firebase.analytics;
+using QuareFen.Constants.Analytics;
 using QuareFen.Constants.AppInfo;
-using QuareFen.Monetization.Notifications;
+using OfficeSuite.TagManager.Firebase;
 using QuareFen.Notifications.Firebase;
-using QuareFen.Partners;
-using QuareFen.Resources;
-using QuareFen.TagManager.Providers.PurchaseNotification;
-using QuareFen.TagManager.Providers.ReceivedFilesNotification;
+using MSAppNS.Partners;
+using MSAppNS.TagManager.Providers.PurchaseNotification;
+using MSAppNS.TagManager.Providers.ReceivedFilesNotification;
 using QuareFen.Telemetry;
-using QuareFen.Utils;
-using QuareFen.Utils.Analytics;
-using QuareFen.Utils.Settings;
+using MSAppNS;
+using MSAppNS.Utils.Analytics;
+using MSAppNS.Trial;
 using QuareFen.Windows.Registries;
-using QuareFen.WindowsStore.InApps;
 using QuareFen.WindowsStore.Campaign;
 using QuareFen.Wpf;
-using QuareFen.WpfResourceProvider.WinFormsToWpf;
 using QuareFen.Localization.Resources;
 using OfficeSuite.DependencyInjection;
 using OfficeSuite.DependencyInjection.UnityAdapter;
-using Pdf_PdfExtra.Localization.Resources;
-using QuareFen.ABTests;
 using QuareFen.Constants;
-using Quarefen.Notifications.ActivationNotifications;
-using QuareFen.Utils.SingleAppChecker;
-using QuareFen.Installations;
+using MSAppNS.Installations;
+using QuareFen.Core.Contracts;
 using QuareFen.Logging;
-using QuareFen.TagManager;
-using QuareFen.TagManagerProxy.Providers;
-using QuareFen.TagManagerProxy.Providers.ABTests;
+using MSAppNS.TagManager;
 using Sentry;
-using PDFEditor.Apps.Common.TagManager.Providers.Promotions;
-using ScreenResolution = QuareFen.Windows.ScreenResolution;
+using MSAppNS.TagManager.Providers.Promotions;
 
 namespace PdfExtra.Notifier.DIConfig;
 
@@ -174,12 +163,7 @@ static class DependencyConfig
             .RegisterTagManagerProxyFactory()
             .AddSingleton(sp => new PdfExtraTagManagerConfigProviderCommon(
                 sp.GetService<Func<Owned<ITagManagerProxy>>>(),
-                sp.GetService<IDispatcher>(),
-                sp.GetService<IQuarefenRegistries>(),
-                sp.GetService<IFourLetterLanguageProvider>(),
-                sp.GetService<ILogger>(),
-                DeploymentTypeDetector.DeploymentType.IsMicrosoftStore(),
-                AppConfiguration.IsProductionEnvironment))
+                sp.GetService<IDispatcher>()))
             .AddTransient<IViewModeConfigurationProvider, DisabledViewModeConfigProvider>()
             .AddTransient<ISaveConfigurationProvider, DefaultSaveConfigurationProvider>()
             .AddTransient<ITrialConfigurationProvider, PdfExtraTagManagerConfigProviderCommon>()
@@ -192,12 +176,6 @@ static class DependencyConfig
             .AddTransient<IABTestGroup, PdfExtraTagManagerConfigProviderCommon>()
             .AddTransient<ITagManagerSetup, PdfExtraTagManagerConfigProviderCommon>()
             .AddTransient<IPromotionsVersionConfigProvider, PdfExtraTagManagerConfigProviderCommon>()
-            .AddTransient<IFileNeverOpenedNotificationConfigProvider, PdfExtraTagManagerConfigProviderCommon>()
-            .AddTransient<IFileNeverSavedNotificationConfigProvider, PdfExtraTagManagerConfigProviderCommon>()
-            .AddTransient<IHabitNotificationConfigProvider, PdfExtraTagManagerConfigProviderCommon>()
-            .AddSingleton(new ActivationNotificationProduct(
-                "MobiPDF",
-                () => SharedStrings.FileNeverOpenedNotificationMessageMobiPdf))
             .AddSingleton<ITelemetry>(_ => MsTelemetry.Instance);
 
         // Settings live in the application data directory in a file named by
@@ -292,7 +270,7 @@ static class DependencyConfig
         services.AddSingleton(WindowsRegistryConstants.MobiPdfPairMicrosoftStore);
         // The subscription ids and one-off product id are read from AppConfiguration when the
         // provider is first resolved.
-        services.AddSingleton<IMicrosoftStoreInAppIdsProvider>(
+        services.AddSingleton<IUwpInAppIdsProvider>(
             sp => new PdfExtraStoreInAppIds(
                 AppConfiguration.SupportedPdfExtraSubscriptionIds,
                 AppConfiguration.PdfExtraOneOffStoreProductId));

@@ -16,7 +16,7 @@ using PDFEditor.Apps.Common.Settings;
 using PDFCommon.Settings;
 using QuareFen.Modules;
 using QuareFen.Localization.Resources;
-using PDF.Monetization.MSConnect.Promo;
+using Timer = System.Timers.Timer;
 
 namespace PdfExtra.Notifier.LongTermFreeUserNotification
 {
@@ -93,12 +93,13 @@ namespace PdfExtra.Notifier.LongTermFreeUserNotification
             if (this.ShoudShowNotification(out double checkAgainAfter))
             {
                 var promoState = longTermFreeUserPromoStateProvider.GetState(settingsRepository.Read<ILongTermFreeUserPromoSettings>());
-                if (promoState != LongTermFreeUserPromoState.None)
+                if (promoState != LongTermFreeUserPromoState.noPromo)
                 {
                     ShowNotification(promoState);
                 }
 
-                notificationTimer.Interval = 1_000_000;
+                // A timer takes at most int.MaxValue ms (about 24 days).
+                notificationTimer.Interval = Math.Min(checkAgainAfter, int.MaxValue);
                 notificationTimer.Start();
             }
         }
@@ -162,7 +163,8 @@ namespace PdfExtra.Notifier.LongTermFreeUserNotification
                 activeNotification = new LongTermFreeUserPromoNotification(promoState, upgradeCommand, closeCommand);
                 base.ShowNotification(activeNotification);
 
-                applicationSettingsRepository.Write<ILongTermFreeUserPromoNotificationSettings>(settings => settings.LastDisplayed = DateTime.UtcNow);
+                applicationSettingsRepository.Write((ILongTermFreeUserPromoNotificationSettings settings) => settings.LastDisplayed = DateTime.UtcNow);
+                settingsRepository.ReadWriteAtomic((ILongTermFreeUserPromoSettings settings) => LongTermFreeUserPromoStateProvider.RegisterDisplay(settings));
             }
         }
 

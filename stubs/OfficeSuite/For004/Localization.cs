@@ -6,6 +6,7 @@
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows;
+using MSAppNS.Localization;
 using QuareFen.Localization;
 
 namespace OfficeSuite.Localization

@@ -1,7 +1,6 @@
 /*
- * Stand-in for the maker's account-side services the editor names: the connection singleton and
- * its init, purchase verification, sign-in stores and authorizations, the web paywall, file
- * transfer and sharing, the quick-invoice promo, stored settings of the start-up dialogs and the
+ * Stand-in for the maker's account-side services the editor names: purchase verification,
+ * sign-in stores and authorizations, the web paywall, file transfer and sharing, the quick-invoice promo, stored settings of the start-up dialogs and the
  * small identity contracts the container registers. Nothing here reaches a server: the user stays
  * signed out and unpaid, a purchase verifier refuses what the Store does not show as owned.
  */

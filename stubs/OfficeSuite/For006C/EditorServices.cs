@@ -1,11 +1,10 @@
 /*
  * Stand-in for the maker's app services the editor app names (MSAppNS.ApplicationLifetime,
- * MSAppNS.Localization, MSAppNS.EventArguments, MSAppNS.MSFactoryCreater, the recent-folders
+ * MSAppNS.EventArguments, MSAppNS.MSFactoryCreater, the recent-folders
  * storage) and the PDF layer's document services (PDFCommon.Document, PDFCommon.PubSubEvents,
  * PDFCommon.PDFExtraApps, MSAppNS.PDFControlsAdapter.Impl, PDFCommon.Dialogs.Evrotrust,
  * PDFControls.Common.Resources). Remote signing is a host: no identity is set up here.
  */
-using System.Globalization;
 using System.Windows;
 using MSAppNS.Controls.FileMenuWindow.SaveAs.ViewModels;
 using MSAppNS.MSConnect;
@@ -22,10 +21,6 @@ namespace MSAppNS.ApplicationLifetime
     {
         public void Shutdown() => Application.Current?.Shutdown();
     }
-}
-
-namespace MSAppNS.Localization
-{
 }
 
 namespace MSAppNS.EventArguments

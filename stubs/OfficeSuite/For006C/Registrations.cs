@@ -13,6 +13,7 @@ using MSAppNS.Controls.FileMenuWindow.Info;
 using MSAppNS.Controls.FileMenuWindow.ViewModels;
 using MSAppNS.FileSystemIO;
 using MSAppNS.Localization;
+using QuareFen.Localization;
 using MSAppNS.RecentFiles.RecentFileStorages.LocalStorage;
 using MSAppNS.Services;
 using OfficeSuite.Settings;
@@ -45,9 +46,7 @@ namespace OfficeSuite.DependencyInjection
                 .AddSingleton<IApplicationSettingsRepository>(_ => new ApplicationSettingsRepository(Path.Combine(directory, processName + "-settings.json")))
                 .AddSingleton<ISharedSettingsRepository>(_ => new SharedSettingsRepository(Path.Combine(directory, "..", "shared-settings.json")))
                 .AddSingleton<IFileSystem, LocalFileSystem>()
-                .AddSingleton<ILanguageSettings, LanguageSettings>()
-                .AddSingleton<QuareFen.Localization.UILanguageDefinitions>()
-                .AddSingleton<IUILanguageStore, QuareFen.Localization.UILanguageStore>()
+                .AddSingleton<IUILanguageStore>(sp => new UILanguageStore(new UILanguageDefinitions(), new LanguageSettings(sp.GetService<ISharedSettingsRepository>())))
                 .AddSingleton<IApplicationLifetime, ApplicationLifetime>()
                 .AddTransient<IFileLocationFactory, FileLocationFactory>()
                 .AddSingleton<ProfileImages>()
@@ -95,17 +94,23 @@ namespace OfficeSuite.DependencyInjection
 namespace OfficeSuite.Localization
 {
     /// <summary>
-    /// The string sources of the app; a key is looked up in each in turn.
+    /// The string sources of the app: the active localizer first, then each registered resource
+    /// manager in turn; a key none knows stays as it is.
     /// </summary>
-    public static class LocalizationRegistrations
+    public static class LocalizersRegistry
     {
-        /// <summary>
-        /// Registers the resource managers and makes them the active localizer.
-        /// </summary>
+        private static readonly List<IResourceManager> managers = new();
+
+        public static Localizer ActiveLocalizer { get; set; }
+
+        public static void Register(IEnumerable<IResourceManager> resourceManagers) => managers.AddRange(resourceManagers);
+
+        public static string Localize(string key) => ActiveLocalizer?.Localize(key) ?? managers.Select(manager => manager.GetString(key)).FirstOrDefault(text => text != null) ?? key;
+
         public static IServiceCollection AddLocalizations(this IServiceCollection services, IEnumerable<IResourceManager> resourceManagers)
         {
             var list = resourceManagers.ToList();
-            LocalizersRegistry.ActiveLocalizer = new Localizer(id => list.Select(manager => manager.GetString(id)).FirstOrDefault(text => text != null) is { } text ? new LString { Value = text } : null);
+            Register(list);
             return services.AddSingleton<IReadOnlyList<IResourceManager>>(list);
         }
     }

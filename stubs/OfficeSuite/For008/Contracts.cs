@@ -83,7 +83,7 @@ namespace MSAppNS.Utils
 
 namespace MSAppNS.Utils.Analytics
 {
-    public interface INavigationAnalyticsTracker
+    public interface INavigationAnalyticsTracker : QuareFen.GA4Analytics.IAnalyticsTracker
     {
     }
 

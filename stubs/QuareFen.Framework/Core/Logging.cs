@@ -35,7 +35,7 @@ namespace QuareFen.Logging
         public static ZLoggerBuilder CreateZLogger(this LoggerFactory factory, Func<ZLoggerBuilder, ZLoggerBuilder> configure) => configure(new ZLoggerBuilder());
     }
 
-    public sealed class QuareFenLoggerAdapter(ZLoggerBuilder builder) : ILogger
+    public class QuareFenLoggerAdapter(ZLoggerBuilder builder) : ILogger
     {
         private readonly object sync = new();
 

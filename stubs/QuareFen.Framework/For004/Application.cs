@@ -121,6 +121,20 @@ namespace QuareFen.Localization
 
         public string DefaultLangCode => LangCodes[0];
     }
+}
+
+namespace MSAppNS.Localization
+{
+    using OfficeSuite.Settings;
+
+    using QuareFen.Localization;
+
+    public sealed record UILanguageDetails(string LangCode);
+
+    public interface IUILanguageStore
+    {
+        UILanguageDetails GetLanguage();
+    }
 
     /// <summary>
     /// The user's UI language when it is one of the definitions, else the default one.
@@ -132,18 +146,6 @@ namespace QuareFen.Localization
             var langCode = languageSettings.LanguageDetails.LangCode;
             return new UILanguageDetails(definitions.LangCodes.Contains(langCode) ? langCode : definitions.DefaultLangCode);
         }
-    }
-}
-
-namespace MSAppNS.Localization
-{
-    using OfficeSuite.Settings;
-
-    public sealed record UILanguageDetails(string LangCode);
-
-    public interface IUILanguageStore
-    {
-        UILanguageDetails GetLanguage();
     }
 
     public interface ILanguageSettings
@@ -195,15 +197,6 @@ namespace OfficeSuite.Localization
         public string Localize(string id) => lookup(id)?.Value;
     }
 
-    /// <summary>
-    /// Localizes through the active localizer; an id it does not know stays as it is.
-    /// </summary>
-    public static class LocalizersRegistry
-    {
-        public static Localizer ActiveLocalizer { get; set; }
-
-        public static string Localize(string id) => ActiveLocalizer?.Localize(id) ?? id;
-    }
 }
 
 namespace QuareFen.Modules

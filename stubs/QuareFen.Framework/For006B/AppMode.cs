@@ -84,7 +84,7 @@ namespace MSAppNS.AppMode
         /// <summary>
         /// A free user whose last subscription was a trial that ran out.
         /// </summary>
-        public virtual bool IsTrialWithoutCardExpiredSubscription => IsFree && Purchase.ExpiredSubscriptions.Any(s => s.WasInTrialPeriod == true);
+        public bool IsTrialWithoutCardExpiredSubscription => IsFree && Purchase.ExpiredSubscriptions.Any(s => s.WasInTrialPeriod == true);
 
         public virtual bool IsNonConvertingUser() => IsFree && Purchase.ExpiredSubscriptions.Count == 0;
 

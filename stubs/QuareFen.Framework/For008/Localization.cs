@@ -19,7 +19,7 @@ namespace QuareFen.Logging
 
 namespace OfficeSuite.Localization
 {
-    public class FourLetterLanguageProvider
+    public class FourLetterLanguageProvider : QuareFen.Platform.IFourLetterLanguageProvider
     {
         public static FourLetterLanguageProvider Instance { get; } = new();
 

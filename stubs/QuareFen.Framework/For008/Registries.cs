@@ -10,9 +10,10 @@ namespace QuareFen.Windows
 {
     public interface IQuarefenRegistries
     {
+        bool TryReadStartupDate(out DateTime startupDate);
     }
 
-    public class QuarefenRegistries : IQuarefenRegistries
+    public class QuarefenRegistries : IQuarefenRegistries, IActivationKeyProvider
     {
         private static readonly string DefaultValuesFile = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "QuareFen", "registry.json");

@@ -31,6 +31,7 @@ namespace QuareFen.Constants.Analytics
     public static class DefaultAnalyticsConfigurations
     {
         public static readonly DefaultAnalyticsConfiguration SolvaLio = new(nameof(SolvaLio));
+        public static readonly DefaultAnalyticsConfiguration PdfExtra = new(nameof(PdfExtra));
     }
 }
 

@@ -22,6 +22,7 @@ using QuareFen.Core.Contracts;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.Windows;
 using MSAppNS.TagManager.Providers.PurchaseNotification;
+using MSAppNS.TagManager.Providers.ReceivedFilesNotification;
 using OfficeSuite.TagManager.Firebase;
 using MSAppNS.Controls.Dialogs.PersonalPromo;
 
@@ -39,6 +40,7 @@ namespace PDFEditor.Apps.Common.TagManager
           ILongTermFreeUserPromoNotificationConfigProvider,
           ICartLinksConfigProvider,
           IAbandonedPurchaseConfigProvider,
+          IReceivedFilesNotificationConfigProvider,
           IPromotionsVersionConfigProvider,
           IFireBaseConfig
     {
