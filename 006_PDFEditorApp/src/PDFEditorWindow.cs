@@ -6,6 +6,7 @@
 using System.ComponentModel;
 using System.Windows;
 using CommonServiceLocator;
+using MSAppNS.Cloud;
 using MSAppNS.FileSystemIO;
 using MSAppNS.RecentFiles.RecentFileStorages.LocalStorage;
 using OfficeSuite.MSConnect.FileTransfer;
@@ -62,6 +63,26 @@ public partial class PDFEditorWindow
     {
         HideFileMenu();
         await OpenOrRecoverLocalFile(fileName, true);
+        new ActionExecutor(messenger).Execute(extraAction);
+    }
+
+    /// <summary>
+    /// Opens the cloud file, then runs the action the user picked it for.
+    /// </summary>
+    public async Task OpenOrRecoverCloudFile(DriveFile driveFile, ExtraAction extraAction)
+    {
+        HideFileMenu();
+        await OpenOrRecoverCloudFile(driveFile, (string)null);
+        new ActionExecutor(messenger).Execute(extraAction);
+    }
+
+    /// <summary>
+    /// Opens the shared file, then runs the action the user picked it for.
+    /// </summary>
+    public async Task OpenOrRecoverSharedLink(SharedFile sharedFile, ExtraAction extraAction)
+    {
+        HideFileMenu();
+        await OpenOrRecoverSharedLink(sharedFile);
         new ActionExecutor(messenger).Execute(extraAction);
     }
 

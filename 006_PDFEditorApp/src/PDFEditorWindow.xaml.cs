@@ -45,7 +45,7 @@ public partial class PDFEditorWindow : PDFMainWindow
 			{
 				e.CanExecute = true;
 			}
-			else if (mode == DocumentViewInteractionMode.FormEdit)
+			else if (mode == DocumentViewInteractionMode.Forms)
 			{
 				e.CanExecute = this.CanFormEdit();
 			}
@@ -482,7 +482,7 @@ public partial class PDFEditorWindow : PDFMainWindow
 		// Drops are taken only in Edit or Forms mode. In other modes the event stays unhandled so
 		// other handlers still see it.
 		if (DocumentView.InteractionMode != DocumentViewInteractionMode.Edit
-		    && DocumentView.InteractionMode != DocumentViewInteractionMode.FormEdit)
+		    && DocumentView.InteractionMode != DocumentViewInteractionMode.Forms)
 			return;
 
 		e.Handled = true;
@@ -525,7 +525,7 @@ public partial class PDFEditorWindow : PDFMainWindow
 	private void OnDocumentViewDragOver(object sender, DragEventArgs e)
 	{
 		if (DocumentView.InteractionMode != DocumentViewInteractionMode.Edit
-		    && DocumentView.InteractionMode != DocumentViewInteractionMode.FormEdit) 
+		    && DocumentView.InteractionMode != DocumentViewInteractionMode.Forms) 
 			return;
 
 		e.Handled = true;

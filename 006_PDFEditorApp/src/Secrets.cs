@@ -11,5 +11,7 @@ namespace PDFEditorApp
         public const string MicrosoftStorePdfExtraOneOffAppSecret = "";
         public const string PdfExtraOneOffPackageFamilyName = "";
         public const string PdfExtraOneOffTestPackageFamilyName = "";
+        public const string MicrosoftStoreMobiPdfAppId = "";
+        public const string SideloadingMobiPdfAppId = "";
     }
 }

@@ -99,3 +99,14 @@ namespace Windows.ApplicationModel
         }
     }
 }
+
+namespace Windows.ApplicationModel.Store
+{
+    /// <summary>
+    /// The running app's Store listing, named by its package family.
+    /// </summary>
+    public static class CurrentApp
+    {
+        public static Uri LinkUri => new("https://apps.microsoft.com/detail/" + Package.Current.Id.FamilyName);
+    }
+}

@@ -4,11 +4,13 @@
  * for (run once the window is loaded), the post-load actions, and the application's run loop.
  */
 using System.IO;
+using System.Windows;
 using CommonServiceLocator;
 using MSAppNS;
 using MSAppNS.Cloud;
 using MSAppNS.PostLoadActions;
 using MSAppNS.Utils.Analytics;
+using MSAppNS.ViewModels;
 using OfficeSuite.Localization;
 using PDFCommon;
 using PDFEditorApp.CommandLine;
@@ -37,7 +39,7 @@ namespace PDFEditorApp.Configuration
             var logger = locator.GetInstance<ILogger>();
             var createViewModel = locator.GetInstance<Func<IWindowViewModelParams, PdfExtraWindowViewModel>>();
             var window = new PDFEditorWindow(createViewModel(locator.GetInstance<IWindowViewModelParams>()));
-            application.MainWindow = window;
+            ((Application)application).MainWindow = window;
 
             var startupCommand = new PdfEditorStartupCommandFactory(window,
                     locator.GetInstance<IEventAggregator>(),
@@ -59,7 +61,7 @@ namespace PDFEditorApp.Configuration
 
                     var director = locator.GetInstance<IPostLoadActionsDirectorFactory>()
                         .Create(FourLetterLanguageProvider.Instance.Code, IsFirstLaunch());
-                    await director.Execute();
+                    await director.ExecuteAsync();
                 }
                 catch (Exception ex)
                 {

@@ -19,7 +19,6 @@ using MSAppNS.Controls.Dialogs.Login.OneOff;
 using MSAppNS.Controls.Dialogs.Login.WebLogin;
 using MSAppNS.Controls.Dialogs.GalleTraPromo;
 using MSAppNS.Controls.Dialogs.MsiToMsixMigration;
-using MSAppNS.Controls.Dialogs.MultiplePlans;
 using MSAppNS.Controls.Dialogs.PersonalPromo;
 using MSAppNS.Controls.Dialogs.Trial;
 using MSAppNS.Controls.Dialogs.Trial.TrialAvailability;
@@ -33,12 +32,12 @@ using MSAppNS.FileOpening;
 using MSAppNS.LockedFeatures;
 using MSAppNS.NewFeatures;
 using MSAppNS.Promotions;
-using MSAppNS.Telemetry;
 using MSAppNS.Trial;
 using MSAppNS.MSConnect;
 using MSAppNS.MSConnect.AppInfo;
 using MSAppNS.MSConnect.Features;
 using MSAppNS.MSConnect.Upgrade;
+using MSAppNS.Partners.EvdeRel;
 using MSAppNS.Partners.UpSwell;
 using MSAppNS.PostLoadActions;
 using MSAppNS.RateService;
@@ -50,8 +49,10 @@ using MSAppNS.TagManager.Providers.BetaUsers;
 using MSAppNS.TagManager.Providers.FallbackPromo;
 using MSAppNS.TagManager.Providers.GoogleAnalytics;
 using MSAppNS.TagManager.Providers.HelpCenter;
+using MSAppNS.TagManager.Providers.IAP;
 using MSAppNS.TagManager.Providers.InApps;
 using MSAppNS.TagManager.Providers.LoyaltyPromo;
+using MSAppNS.TagManager.Providers.MessageBox;
 using MSAppNS.TagManager.Providers.MonetizationPlans;
 using MSAppNS.TagManager.Providers.ProofingOptions;
 using MSAppNS.TagManager.Providers.Promotions;
@@ -92,7 +93,6 @@ using PDFEditor.Apps.Common.AppMode;
 using PDFEditor.Apps.Common.TagManager.Configurations;
 using PDFEditorApp.Dialogs;
 using PDFEditorApp.Dialogs.LockedFeatures;
-using PDFEditorApp.Document;
 using PDFEditorApp.GoPremium;
 using PDFEditorApp.InApps;
 using PDFEditorApp.InApps.Promo;
@@ -104,12 +104,12 @@ using PDFEditorApp.Settings;
 using PDFEditorApp.TagManager;
 using PDFEditorApp.TagManager.Configurations;
 using PDFEditorApp.Themes;
-using PDFEditorApp.Timers;
 using PDFEditorApp.Updates;
 using PDFEditorApp.EvdeRel;
 using PDFEditorApp.Utils;
 using QuareFen.Constants;
 using QuareFen.Constants.Analytics;
+using QuareFen.Localization.Resources;
 using QuareFen.Windows;
 using QuareFen.Windows.Diagnostics;
 using QuareFen.Windows.Packages;
@@ -121,7 +121,6 @@ using PDFEditorApp.WindowsStore;
 using PDFEditorApp.WindowsStore.GoPremium;
 using PDFEditorApp.WindowsStore.LockedFeatures;
 using PDFEditorApp.WindowsStore.PurchaseVerifiers;
-using PDFExtra.LockedFeatures;
 using PDFEditorCommon.AppInfo;
 using Prism.Events;
 using MSAppNS.TagManager.Providers.ITagManagerProxy;
@@ -241,7 +240,7 @@ public static class DependencyConfig
         // The deployment type is read once here and reused below, including inside the settings
         // dialog factory closure, so the value captured by that lambda matches what this method
         // saw when it registered services.
-        Platform.DeploymentType deploymentType = DeploymentTypeDetector.DeploymentType;
+        DeploymentType deploymentType = DeploymentTypeDetector.DeploymentType;
         services.AddTransient<IGoPremiumConfigurationProvider, PdfExtraTagManagerConfigProvider>();
         services.AddTransient<IAppLinksConfigProvider, PdfExtraTagManagerConfigProvider>();
         services.AddTransient<IPdfExtraAppLinksConfigProvider, PdfExtraTagManagerConfigProvider>();
@@ -361,7 +360,7 @@ public static class DependencyConfig
 
     private static void RegisterPlatformSpecificDependencies(IServiceCollection services)
     {
-        Platform.DeploymentType deploymentType = DeploymentTypeDetector.DeploymentType;
+        DeploymentType deploymentType = DeploymentTypeDetector.DeploymentType;
 
         // Store installs and all other installs get disjoint sets of purchase, in-app and
         // post-load services; a service added to only one branch is unavailable in the other.
@@ -379,7 +378,7 @@ public static class DependencyConfig
             services.AddSingleton<IUwpInAppIdsProvider>(sp => new PdfExtraStoreInAppIds(AppConfiguration.SupportedPdfExtraSubscriptionIds));
 
             //GoPremium
-            services.AddTransient<IGeneralPremiumFeatures, UwpPdfEditorGeneralPremiumFeatures>();
+            services.AddTransient<IGeneralPremiumFeatures, PdfEditorGeneralPremiumFeatures>();
             // Store builds are split again into the one-off purchase edition and the subscription
             // edition; purchase verification, default in-app features and app info must all come
             // from the same edition.
@@ -393,7 +392,7 @@ public static class DependencyConfig
             }
             else
             {
-                services.AddTransient<IPurchaseVerifier, UwpPdfEditorPurchaseVerifier>();
+                services.AddTransient<IPurchaseVerifier, PdfEditorPurchaseVerifier>();
                 services.AddTransient<IInAppDefaultFeatures, PdfEditorInAppDefaultFeatures>();
                 services.AddTransient<IAppInfo, MicrosoftStoreMobiPDFAppInfo>();
             }
@@ -464,7 +463,7 @@ public static class DependencyConfig
             services.AddSingleton<WpfPdfExtraBanderolsViewModel>();
             services.AddSingleton<IBanderolsViewModel, WpfPdfExtraBanderolsViewModel>();
 
-            services.AddTransient<ILoyaltyPromoProductPremiumFeatures, MobiPDFLoyaltyPromoProductPremiumFeatures>();
+            services.AddTransient<ILoyaltyPromoProductPremiumFeatures, GalleTraLoyaltyPromoProductPremiumFeatures>();
 
             services.AddTransient<ILockedFeatureDialogFactory, WpfMobiPdfLockedFeatureDialogFactory>();
         }

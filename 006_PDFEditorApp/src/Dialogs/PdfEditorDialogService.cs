@@ -62,7 +62,7 @@ namespace PDFEditorApp.Dialogs
 
         public void ShowSuccessWithMandatoryLogInDialog(string source)
         {
-            Show<PdfExtraLogInDialog, PdfExtraLogInDialogViewModel>(new LoginDialogParameters(source, true));
+            Show<PdfExtraLogInDialog, PdfExtraLogInDialogViewModel>(new LoginDialogParameters(source, null, true));
         }
 
         public void ShowMandatoryPaymentDialog(PaymentDialogParameters parameters, Action<IDialogResult> callback, WindowStartupLocation startupLocation)
@@ -100,7 +100,7 @@ namespace PDFEditorApp.Dialogs
             return Show<TileWindow, PdfExtraWpfSubscriptionExpiredDialogViewModel>(null);
         }
 
-        public void ShowUwpSubscriptionExpiredDialog()
+        public override void ShowUwpSubscriptionExpiredDialog()
         {
             Show<UwpPdfExtraSubscriptionExpiredDialog, UwpPdfExtraSubscriptionExpiredWizardViewModel>(null);
         }
@@ -154,7 +154,7 @@ namespace PDFEditorApp.Dialogs
         private static Task Show(Window window, object viewModel, IDialogParameters parameters, Action<IDialogResult> callback)
         {
             IDialogResult result = null;
-            if (viewModel is IDialogAware dialogAware)
+            if (viewModel is DialogAware dialogAware)
             {
                 dialogAware.RequestClose += r =>
                 {

@@ -16,7 +16,6 @@ using MSAppNS.Controls.FileMenuWindow.ViewModels;
 using MSAppNS.Cloud;
 using MSAppNS.DialogServices;
 using MSAppNS.OfficeSuiteUrl;
-using MSAppNS.PDFControlsAdapter.Impl;
 using MSAppNS.RecentFiles.RecentFileStorages.LocalStorage;
 using MSAppNS.Services;
 using MSAppNS.Utils;

@@ -43,7 +43,7 @@ namespace PDFEditorApp.InApps
             // is a sign that the disabled-trial config lacks it.
             if (inAppsWithEnabledTrials.Contains("com.quarefen.pdfextra.windows.personal-noconvert.49.99.14trial.yearly"))
             {
-                MsTelemetry.SendMessage($"Trial is available for inApp with disabled trial. InAppsWithDisabledTrial: '{string.Join("|", inAppsWithDisabledTrials)}'. InAppsWithTrial: '{string.Join("|", inAppsWithEnabledTrials)}'.", SeverityLevel.Warning, false);
+                MsTelemetry.Instance.SendMessage($"Trial is available for inApp with disabled trial. InAppsWithDisabledTrial: '{string.Join("|", inAppsWithDisabledTrials)}'. InAppsWithTrial: '{string.Join("|", inAppsWithEnabledTrials)}'.", SeverityLevel.Warning, false);
             }
 
             return base.GetInAppsWithTrial(inAppsWithEnabledTrials);

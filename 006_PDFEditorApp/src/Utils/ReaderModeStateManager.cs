@@ -7,7 +7,7 @@ using System;
 using MSAppNS.AppMode;
 using MSAppNS.TagManager.Providers;
 using MSAppNS.TagManager.Utils;
-using MSAppNS.Utils.Pdf;
+using QuareFen.Windows.Registries;
 using Microsoft.Win32;
 using QuareFen.MSConnect.Services;
 using QuareFen.Core.Contracts.Interfaces;

@@ -54,10 +54,10 @@ namespace PDFCommon.Utils
             set => Set(nameof(PinnedHomeScreenFeatures), value.Select(f => f.ToString()).ToArray());
         }
 
-        private static T Get<T>(string name, T defaultValue) =>
+        internal static T Get<T>(string name, T defaultValue) =>
             Repository.Value.Load(new Factory<T>(name, defaultValue)).Value;
 
-        private static void Set<T>(string name, T value) =>
+        internal static void Set<T>(string name, T value) =>
             Repository.Value.LoadAndStore<Entry<T>>(entry => entry.Value = value, new Factory<T>(name, default));
 
         private sealed class Factory<T>(string name, T defaultValue) : ISettingsFactory<Entry<T>>

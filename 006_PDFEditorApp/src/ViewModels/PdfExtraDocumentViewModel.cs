@@ -5,6 +5,8 @@
 using System.Windows;
 using MSAppNS.Banderols.UI;
 using MSAppNS.Utils;
+using MSAppNS.ViewModels;
+using OfficeSuite.MSConnect.FileTransfer;
 using PDFCommon;
 using PDFCommon.ViewModels;
 using PDFEditorApp.Dialogs;

@@ -315,7 +315,7 @@ namespace PDFEditorApp.ViewModels
 
         }
 
-        public PdfFileMenuSettingsViewModel PdfFileMenuSettingsViewModel => PdfFileMenuSettingsViewModel.Instance;
+        public FileMenu.PdfExtraFileMenuSettingsViewModel PdfFileMenuSettingsViewModel => FileMenu.PdfExtraFileMenuSettingsViewModel.Instance;
 
         public Task PrintDocument()
         {

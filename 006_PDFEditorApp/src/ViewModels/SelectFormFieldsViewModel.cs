@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using MSAppNS;
+using Prism.Commands;
 
 namespace PDFEditorApp.ViewModels
 {
@@ -22,7 +23,7 @@ namespace PDFEditorApp.ViewModels
             this.ApplyCommand = new DelegateCommand(this.Apply);
         }
 
-        private void SelectAll(object obj)
+        private void SelectAll()
         {
             foreach (var field in this.AvailableFormFields)
             {
@@ -30,7 +31,7 @@ namespace PDFEditorApp.ViewModels
             }
         }
 
-        private void DeselectAll(object obj)
+        private void DeselectAll()
         {
             foreach (var field in this.AvailableFormFields)
             {
@@ -62,7 +63,7 @@ namespace PDFEditorApp.ViewModels
 
         public ICommand DeselectAllCommand { get; }
 
-        private void Apply(object obj)
+        private void Apply()
         {
             // Returns the names of the checked fields in their displayed order; if none are
             // checked, the result is an empty selection rather than a cancel.
@@ -70,7 +71,7 @@ namespace PDFEditorApp.ViewModels
             this.RaiseRequestClose(new SelectFormFieldsResult(selectedFields));
         }
 
-        private void Cancel(object obj)
+        private void Cancel()
         {
             // The result flagged true marks a cancel, so callers can tell it apart from applying
             // an empty selection.

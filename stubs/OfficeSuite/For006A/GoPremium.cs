@@ -209,6 +209,13 @@ namespace MSAppNS.Controls.Dialogs.EmailConsent
 namespace MSAppNS.Controls.Dialogs.Welcome
 {
     /// <summary>
+    /// The welcome dialog: it shows and is closed by the user.
+    /// </summary>
+    public class WelcomeDialogViewModel : MSAppNS.DialogServices.DialogAware
+    {
+    }
+
+    /// <summary>
     /// The welcome dialog is shown once.
     /// </summary>
     public class WelcomeDialogPermissionChecker
@@ -223,6 +230,10 @@ namespace MSAppNS.Controls.Dialogs.Welcome
 
 namespace MSAppNS.Controls.Dialogs.MsiToMsixMigration
 {
+    public interface IMsiInstallationChecker
+    {
+    }
+
     /// <summary>
     /// Decides whether the dialog that removes the old installer build is due: it is shown once.
     /// </summary>
@@ -236,19 +247,6 @@ namespace MSAppNS.Controls.Dialogs.MsiToMsixMigration
     }
 }
 
-namespace MSAppNS.Controls.Dialogs.MultiplePlans
-{
-    public interface IMultiplePlansConfigProvider
-    {
-    }
-
-    /// <summary>
-    /// The plans dialog's remote configuration, switched off.
-    /// </summary>
-    public class DisabledMultiplePlansConfigProvider : IMultiplePlansConfigProvider
-    {
-    }
-}
 
 namespace MSAppNS.Controls.SurveyDuringUsage
 {

@@ -64,11 +64,6 @@ namespace MSAppNS.Controls.Dialogs.TipOfTheDay
             return true;
         }
     }
-
-    public class UwpTipOfTheDayDialogParameters(TipOfTheDayViewModel tipOfTheDay) : IDialogParameters
-    {
-        public TipOfTheDayViewModel TipOfTheDay { get; } = tipOfTheDay;
-    }
 }
 
 namespace MSAppNS.Dialogs.ViewModels

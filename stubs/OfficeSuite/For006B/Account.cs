@@ -187,19 +187,6 @@ namespace MSAppNS.AppLocking.Interfaces
     }
 }
 
-namespace MSAppNS.Telemetry
-{
-    public enum ApplicationID
-    {
-        PdfEditor,
-    }
-
-    public enum ProcessType
-    {
-        MainProcess,
-    }
-}
-
 namespace MSAppNS.Trial
 {
     public interface IApplicationModeSettings
@@ -303,18 +290,5 @@ namespace MSAppNS.TagManager.Utils
             var file = FileOf(hive, path);
             return File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file)) : [];
         }
-    }
-}
-
-namespace MSAppNS.Utils.Pdf
-{
-    /// <summary>
-    /// The product name the editor shows, which changes between the editor and the reader.
-    /// </summary>
-    public static class PdfEditorStrings
-    {
-        public static string ApplicationName { get; private set; }
-
-        public static void UpdateApplicationName(string applicationName) => ApplicationName = applicationName;
     }
 }

@@ -35,6 +35,20 @@ namespace MSAppNS.Utils.Analytics
         public string Hint { get; } = hint;
 
         public TriggeredBySource TriggeredBy { get; } = triggeredBy;
+
+        public string ScreenName { get; private set; }
+
+        /// <summary>
+        /// Names the screen the flow reached, unless one is named already.
+        /// </summary>
+        public bool TryAddScreenName(string screenName)
+        {
+            if (ScreenName != null)
+                return false;
+
+            ScreenName = screenName;
+            return true;
+        }
     }
 
     public class PopupShownUserFlowData(string triggerSource, string popupName, AppMode.IApplicationMode applicationMode)
@@ -45,18 +59,6 @@ namespace MSAppNS.Utils.Analytics
         public bool IsPremium { get; } = applicationMode.IsPremium;
     }
 
-    public static class MandatoryLoginSourceValue
-    {
-        public const string AfterPurchase = "AfterPurchase";
-    }
-
-    /// <summary>
-    /// The analytics events; the stand-in writes each to the debug output and sends nothing.
-    /// </summary>
-    public class GA4Analytics : IGA4Analytics
-    {
-        public void Track(string name, params object[] values) => System.Diagnostics.Debug.WriteLine($"analytics {name}: {string.Join(", ", values)}");
-    }
 }
 
 namespace MSAppNS.WebServices
@@ -68,8 +70,19 @@ namespace MSAppNS.WebServices
     /// </summary>
     public sealed record Plan(string InApp, decimal Price, Currency Currency, int TrialDays)
     {
+        public int TrialPeriod => TrialDays;
+
+        public PlanAdditionalInfo AdditionalInfo { get; init; } = new(0);
+
+        public string GetPriceFormated() => $"{Currency.Symbol}{Price:0.00}";
+
         public string GetZeroPriceFormated() => $"{Currency.Symbol}{0m:0.00}";
     }
+
+    /// <summary>
+    /// What a plan grants besides its features: the mobile devices it covers.
+    /// </summary>
+    public sealed record PlanAdditionalInfo(int DevicesMobile);
 
     /// <summary>
     /// The plans the pricing service priced, by in-app id.
@@ -77,6 +90,13 @@ namespace MSAppNS.WebServices
     public sealed record PlansInfo(IReadOnlyDictionary<string, Plan> Plans)
     {
         public bool TryGetPlan(string inApp, out Plan plan) => Plans.TryGetValue(inApp, out plan);
+
+        public Plan GetPlan(string inApp) => Plans.TryGetValue(inApp, out var plan) ? plan : null;
+
+        /// <summary>
+        /// The currency the plans are priced in; none when nothing is priced.
+        /// </summary>
+        public Currency Currency => Plans.Values.FirstOrDefault()?.Currency;
     }
 
     public interface IPricingInfoService

@@ -56,13 +56,16 @@ namespace MSAppNS.RecentFiles.RecentFileStorages.LocalStorage
     }
 }
 
-namespace PDFCommon.Document
+namespace PDFCommon.Utils
 {
     public static class PdfSupportedExtensions
     {
         public static string[] AllSupportedExtensions { get; } = { ".pdf" };
     }
+}
 
+namespace PDFCommon.Document
+{
     public interface IOpenFileConverter
     {
         Task<string> ConvertAsync(string filePath);
@@ -75,7 +78,7 @@ namespace PDFCommon.Document
     public class PdfOpenFileConverter : IOpenFileConverter
     {
         public Task<string> ConvertAsync(string filePath) =>
-            PdfSupportedExtensions.AllSupportedExtensions.Contains(System.IO.Path.GetExtension(filePath), StringComparer.OrdinalIgnoreCase)
+            Utils.PdfSupportedExtensions.AllSupportedExtensions.Contains(System.IO.Path.GetExtension(filePath), StringComparer.OrdinalIgnoreCase)
                 ? Task.FromResult(filePath)
                 : Task.FromException<string>(new NotSupportedException(filePath));
     }
@@ -93,16 +96,6 @@ namespace PDFCommon.PDFExtraApps
     public static class ApplicationVersion
     {
         public static string GetApplicationVersion() => System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version?.ToString();
-    }
-}
-
-namespace MSAppNS.PDFControlsAdapter.Impl
-{
-    /// <summary>
-    /// Save as offers PDF.
-    /// </summary>
-    public class CommonSaveExtension : ISaveExtension
-    {
     }
 }
 
@@ -134,10 +127,53 @@ namespace PDFCommon.Dialogs.Evrotrust
 
 namespace PDFCommon
 {
+    using MSAppNS;
+    using MSAppNS.Controls.Dialogs.TipOfTheDay;
+    using MSAppNS.DialogServices;
+    using MSAppNS.DialogServices.Parameters;
+    using MSAppNS.DialogServices.Results;
+    using MSAppNS.Utils.Analytics;
     using PDFCommon.Dialogs.Evrotrust;
 
-    public class PdfDialogService
+    /// <summary>
+    /// The framework's dialogs: each opens modally over the main window showing what it is given.
+    /// The payment dialog ends with nothing bought and no fallback offer.
+    /// </summary>
+    public class PdfDialogService : IDialogsService, IMultiplePlansDialogService, IUpdateDialogService, IActivateKeyDialogService, IPaymentDialogService
     {
+        public virtual void ShowUwpSubscriptionExpiredDialog() => ShowDialog(null);
+
+        public void ShowActivateKeyDialog(string activationKey) => ShowDialog(activationKey);
+
+        public void ShowActivateWithKeyDialog(ActivateKeyDialogParameters parameters) => ShowDialog(parameters);
+
+        public void ShowTipOfTheDayDialog(TipOfTheDayViewModel tipOfTheDay, int trialPeriod) => ShowDialog(tipOfTheDay);
+
+        public void ShowMsiCleanupDialog() => ShowDialog(null);
+
+        public void ShowLogInDialog(string clickedBy) => ShowDialog(new LoginDialogParameters(clickedBy, null, false));
+
+        public void ShowPaymentDialog(PaymentDialogParameters parameters, Action<IDialogResult> onClosed, WindowStartupLocation windowStartupLocation)
+        {
+            ShowDialog(parameters, windowStartupLocation);
+            onClosed?.Invoke(new PaymentDialogResult(false));
+        }
+
+        public Task ShowMultiplePlansDialog(string clickedBy, GA4UserFlowData userFlowData)
+        {
+            ShowDialog(userFlowData);
+            return Task.CompletedTask;
+        }
+
+        private static void ShowDialog(object content, WindowStartupLocation startupLocation = WindowStartupLocation.CenterOwner)
+        {
+            var owner = Application.Current?.MainWindow;
+            var window = new TileWindow { DataContext = content, Content = content, WindowStartupLocation = startupLocation };
+            if (owner is { IsLoaded: true })
+                window.Owner = owner;
+            window.ShowDialog();
+        }
+
         /// <summary>
         /// Setting up remote signing is done with the signing service, which is not here: the
         /// setup ends with no identity.

@@ -248,6 +248,11 @@ namespace PDF.Controls
 
         public event EventHandler HighlightSelectionChanged;
 
+        /// <summary>
+        /// A link of the page clicked; nothing is rendered here, so no link is clicked.
+        /// </summary>
+        public event EventHandler<LinkClickEventArgs> LinkClick;
+
         public Document Document { get; set; }
 
         public DocumentViewInteractionMode InteractionMode { get; set; }

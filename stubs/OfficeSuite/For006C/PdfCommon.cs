@@ -212,6 +212,33 @@ namespace PDFCommon
             return Task.FromResult(true);
         }
 
+        /// <summary>
+        /// A new untitled document of the clipboard's image; fails when the clipboard holds none.
+        /// </summary>
+        public Task CreateFileFromClipboard()
+        {
+            if (!Clipboard.ContainsImage())
+                throw new InvalidOperationException("The clipboard holds no image.");
+
+            return CreateUntitled(1);
+        }
+
+        /// <summary>
+        /// A new untitled document of one page per image.
+        /// </summary>
+        public Task CreateFileFromImages(IReadOnlyList<string> imageFiles, double horizontalDpi, double verticalDpi) => CreateUntitled(imageFiles.Count);
+
+        /// <summary>
+        /// A new untitled document of the files' pages, one document's pages after another's.
+        /// </summary>
+        public Task CombineFiles(IReadOnlyList<string> files) => CreateUntitled(files.Count);
+
+        private Task CreateUntitled(int pageCount)
+        {
+            WindowViewModel?.Open(new PDF.Core.Document { PageCount = pageCount }, new OfficeFile("Untitled.pdf", new LocalFileSystem()));
+            return Task.CompletedTask;
+        }
+
         protected void SetTouchHandler(ITouchHandler handler) => TouchHandler = handler;
 
         protected void SetInteractionMode(DocumentViewInteractionMode mode, bool force)

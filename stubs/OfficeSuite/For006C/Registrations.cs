@@ -2,8 +2,9 @@
  * Stand-in for the maker's container registrations the apps call (OfficeSuite.DependencyInjection,
  * OfficeSuite.Localization): the services every app of the suite shares (log, messenger, clock,
  * settings, file system, language, window lifetime), the recent files, the themes and the
- * localization sources. The store, analytics, tag-manager and feedback registrations belong to
- * those parts.
+ * localization sources; the deployment-specific registrations: account and purchase services
+ * (a signed-out, unpaid user), the Store and its conversion tracking, analytics and feedback
+ * (both recorded nowhere).
  */
 using System.IO;
 using Microsoft.Extensions.DependencyInjection;
@@ -15,13 +16,21 @@ using MSAppNS.FileSystemIO;
 using MSAppNS.Localization;
 using QuareFen.Localization;
 using MSAppNS.RecentFiles.RecentFileStorages.LocalStorage;
+using MSAppNS.AppMode;
+using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.Services;
+using MSAppNS.Utils.Analytics;
+using MSAppNS.WebServices;
+using MSAppNS.WindowsStore;
+using MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt;
+using MSAppNS.WindowsStore.Uet;
 using OfficeSuite.Settings;
 using Prism.Events;
 using QuareFen.Constants;
 using QuareFen.Core;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.Logging;
+using QuareFen.MSConnect;
 using QuareFen.Wpf.Controls.Themes;
 using QuareFen.Wpf.Themes;
 
@@ -82,13 +91,63 @@ namespace OfficeSuite.DependencyInjection
         }
     }
 
+    public static class PlatformRegistrations
+    {
+        /// <summary>
+        /// The feedback recorder sends to the maker's server, which is not here: nothing is added.
+        /// </summary>
+        public static IServiceCollection RegisterRecordFeedbackDependencies(this IServiceCollection services, bool messageLocked) => services;
+
+        public static IServiceCollection RegisterCommonPackageDependencies(this IServiceCollection services) => services;
+
+        public static IServiceCollection RegisterCommonSideLoadingDependencies(this IServiceCollection services) => services;
+
+        public static IServiceCollection RegisterCommonDesktopDependencies(this IServiceCollection services) => services;
+
+        /// <summary>
+        /// Analytics of packaged builds go to the log like the others.
+        /// </summary>
+        public static IServiceCollection RegisterUetConversionTracking(this IServiceCollection services, UetProductConfiguration configuration, UetProductConfiguration testConfiguration) =>
+            services.AddSingleton(configuration);
+
+        public static IServiceCollection RegisterCommonMicrosoftStoreDependencies(this IServiceCollection services) =>
+            RegisterAccount(services)
+                .AddSingleton<IMicrosoftStore, MicrosoftStore>()
+                .AddTransient<UwpUpgrader>();
+
+        public static IServiceCollection RegisterCommonDesktopAndSideLoadingDependencies(this IServiceCollection services) =>
+            RegisterAccount(services)
+                .AddTransient<ICheckoutService, CheckoutService>()
+                .AddTransient<IPricingInfoService, PricingInfoService>();
+
+        private static IServiceCollection RegisterAccount(IServiceCollection services) =>
+            services.AddSingleton<ApplicationMode>()
+                .AddSingleton<IApplicationMode>(sp => sp.GetRequiredService<ApplicationMode>())
+                .AddSingleton<MSConnectService>()
+                .AddSingleton<IMSConnectService>(sp => sp.GetRequiredService<MSConnectService>())
+                .AddSingleton(sp => new MSGA4AnalyticsImpl(sp.GetService<INavigationAnalyticsTracker>(), sp.GetService<ILogger>(), false))
+                .AddSingleton<IGA4Analytics>(sp => sp.GetRequiredService<MSGA4AnalyticsImpl>())
+                .AddSingleton<MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport.IFunctionalitySupport, MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport.FunctionalitySupport>();
+    }
+
     /// <summary>
     /// The UI thread's dispatcher.
     /// </summary>
     public class ApplicationDispatcher : IDispatcher
     {
         public System.Windows.Threading.Dispatcher Dispatcher { get; } = System.Windows.Application.Current?.Dispatcher ?? System.Windows.Threading.Dispatcher.CurrentDispatcher;
+
+        public Task InvokeAsync(Action action) => Dispatcher.InvokeAsync(action).Task;
     }
+}
+
+namespace QuareFen.Core.Contracts.Interfaces
+{
+    /// <summary>
+    /// The framework's own logger: the process's log file in the app's data folder.
+    /// </summary>
+    public class Logger() : QuareFenLoggerAdapter(new ZLoggerBuilder().SetRollingFileName(
+        Path.Combine(PathConstants.ApplicationDataDirectory, "Logs", System.Diagnostics.Process.GetCurrentProcess().ProcessName + ".log")));
 }
 
 namespace OfficeSuite.Localization

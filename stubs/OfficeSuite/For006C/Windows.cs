@@ -73,7 +73,7 @@ namespace MSAppNS.Windows
     }
 }
 
-namespace MSAppNS.ViewHandling
+namespace OfficeSuite.DependencyInjection
 {
     using MSAppNS.Windows;
 

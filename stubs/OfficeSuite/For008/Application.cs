@@ -19,6 +19,9 @@ namespace MSAppNS
 
         public static MSApplication CurrentMSApp => Current;
 
+        public LockedFeatures.ILockedFeatureDialogService LockedFeaturesDialogService =>
+            CommonServiceLocator.ServiceLocator.Current.GetInstance<LockedFeatures.ILockedFeatureDialogService>();
+
         public FileDialogStore LastUsedDocumentStore { get; } = new();
 
         public Controls.Dialogs.TipOfTheDay.TipsOfTheDay TipsOfTheDay { get; } = new();
@@ -26,6 +29,45 @@ namespace MSAppNS
         public OfficeWindowViewModel WindowViewModel => MainWindow?.DataContext as OfficeWindowViewModel;
 
         public static string GetString(string key) => Current?.TryFindResource(key) as string ?? key;
+    }
+
+    public enum MSMessageBoxButton
+    {
+        OCButtons,
+    }
+
+    public enum MSMessageBoxImage
+    {
+        Warning,
+    }
+
+    public enum MSMessageBoxResult
+    {
+        OC,
+        Cancel,
+    }
+
+    /// <summary>
+    /// The suite's message box over the system one: OK/Cancel answers OC or Cancel.
+    /// </summary>
+    public static class MSMessageBox
+    {
+        public static MSMessageBoxResult Show(string text, string caption, MSMessageBoxButton button = MSMessageBoxButton.OCButtons, MSMessageBoxImage image = MSMessageBoxImage.Warning) =>
+            MessageBox.Show(text, caption, MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK ? MSMessageBoxResult.OC : MSMessageBoxResult.Cancel;
+    }
+
+    public static class WindowActivator
+    {
+        /// <summary>
+        /// Whether a window of the app holds the file; that window is given.
+        /// </summary>
+        public static bool IsFileAlreadyOpened(FileSystemInteractions.XmlSerialization.LocalFileKey key, IRecoveryFilesManager recoveryFilesManager, out Window window)
+        {
+            window = Application.Current?.Windows.OfType<PDFCommon.PDFMainWindow>().FirstOrDefault(w =>
+                w.WindowViewModel?.Document is PDFCommon.PdfDocumentViewModel { CurrentFile: { } file }
+                && string.Equals(System.IO.Path.GetFullPath(file.FileName), System.IO.Path.GetFullPath(key.FilePath), StringComparison.OrdinalIgnoreCase));
+            return window != null;
+        }
     }
 
     public class MSWindow : Window
@@ -38,6 +80,11 @@ namespace MSAppNS
     }
 }
 
+namespace MSAppNS.FileSystemInteractions.XmlSerialization
+{
+    public sealed record LocalFileKey(string FilePath);
+}
+
 namespace MSAppNS.FileDialogs
 {
     /// <summary>
@@ -45,6 +92,16 @@ namespace MSAppNS.FileDialogs
     /// </summary>
     public class OpenFileSelector(FileDialogStore store)
     {
+        public bool TryGetFileName(string filter, out string fileName)
+        {
+            var dialog = new OpenFileDialog { Filter = filter, InitialDirectory = store?.LastDirectory };
+            fileName = dialog.ShowDialog() == true ? dialog.FileName : null;
+            if (fileName != null && store != null)
+                store.LastDirectory = System.IO.Path.GetDirectoryName(fileName);
+
+            return fileName != null;
+        }
+
         public bool TryGetFileNamesFromInitialDirectory(string filter, string directory, out string[] fileNames)
         {
             var dialog = new OpenFileDialog { Filter = filter, InitialDirectory = directory ?? store.LastDirectory, Multiselect = true };

@@ -45,11 +45,7 @@ namespace MSAppNS.Cloud
 
 namespace MSAppNS.Services
 {
-    public interface IProfileImages
-    {
-    }
-
-    public class ProfileImages : IProfileImages
+    public class ProfileImages : Controls.FileMenuWindow.Info.IProfileImages
     {
     }
 }
@@ -76,6 +72,19 @@ namespace MSAppNS.DialogServices
 
 namespace MSAppNS.Utils
 {
+    public static class DateTimeExtensions
+    {
+        /// <summary>
+        /// The time passed from this UTC time until now.
+        /// </summary>
+        public static TimeSpan SinceUtcNow(this DateTime utcTime) => DateTime.UtcNow - utcTime;
+    }
+
+    public static class UnixTimeConverter
+    {
+        public static DateTime FromUnixTimestamp(long seconds) => DateTimeOffset.FromUnixTimeSeconds(seconds).UtcDateTime;
+    }
+
     public interface IUriOpener
     {
     }
@@ -85,6 +94,10 @@ namespace MSAppNS.Utils.Analytics
 {
     public interface INavigationAnalyticsTracker : QuareFen.GA4Analytics.IAnalyticsTracker
     {
+        /// <summary>
+        /// Records a page view of the tab of a page; the stand-in writes it to the debug output.
+        /// </summary>
+        void SetPageViewTab(string page, string tab) => System.Diagnostics.Debug.WriteLine($"page view {page}/{tab}");
     }
 
     /// <summary>
@@ -110,11 +123,11 @@ namespace MSAppNS.Utils.Analytics
 
         void TrackPremiumShownStep1(GA4UserFlowData userFlowData, string dialog) => Track(nameof(TrackPremiumShownStep1), userFlowData.Hint, dialog);
 
-        void TrackWebCardShown(TriggeredBySource triggeredBy, string trackingId) => Track(nameof(TrackWebCardShown), triggeredBy, trackingId);
+        void TrackWebCardShown(string triggeredBy, Guid trackingId) => Track(nameof(TrackWebCardShown), triggeredBy, trackingId);
 
-        void TrackWebCardClosed(TriggeredBySource triggeredBy, string trackingId) => Track(nameof(TrackWebCardClosed), triggeredBy, trackingId);
+        void TrackWebCardClosed(string triggeredBy, Guid trackingId) => Track(nameof(TrackWebCardClosed), triggeredBy, trackingId);
 
-        void TrackWebCardButtonClicked(TriggeredBySource triggeredBy, string trackingId) => Track(nameof(TrackWebCardButtonClicked), triggeredBy, trackingId);
+        void TrackWebCardButtonClicked(string triggeredBy, Guid trackingId) => Track(nameof(TrackWebCardButtonClicked), triggeredBy, trackingId);
 
         void TrackWebView2RuntimeVersion(string version) => Track(nameof(TrackWebView2RuntimeVersion), version);
 
@@ -150,6 +163,14 @@ namespace MSAppNS.FileOpening
     public interface ISupportedExtensions
     {
     }
+
+    /// <summary>
+    /// The file extensions a file list shows.
+    /// </summary>
+    public class SupportedExtensions(IEnumerable<string> extensions) : ISupportedExtensions
+    {
+        public IReadOnlyList<string> Extensions { get; } = extensions.ToList();
+    }
 }
 
 namespace MSAppNS.MSConnect
@@ -164,6 +185,23 @@ namespace MSAppNS.MSConnect.AppInfo
     public interface IAppInfo
     {
         string AppId { get; }
+    }
+
+    public interface IAppInfoProvider
+    {
+        string ApplicationName { get; }
+
+        string MsixFilePrefix { get; }
+    }
+
+    /// <summary>
+    /// The app's package name and the prefix of its MSIX files.
+    /// </summary>
+    public class AppInfoProvider(string applicationName, string msixFilePrefix) : IAppInfoProvider
+    {
+        public string ApplicationName { get; } = applicationName;
+
+        public string MsixFilePrefix { get; } = msixFilePrefix;
     }
 }
 
@@ -214,6 +252,32 @@ namespace MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport
 {
     public interface IFunctionalitySupport
     {
+        bool SupportsForms { get; }
+
+        bool SupportsConvert { get; }
+
+        bool SupportsConvertPaidEngines { get; }
+
+        bool SupportsTranslate { get; }
+
+        bool SupportsConvertDocumentsToPdf { get; }
+    }
+
+    /// <summary>
+    /// The tools the full edition offers: all of them; whether the user may use a tool is the
+    /// feature locker's and the premium commands' to decide.
+    /// </summary>
+    public class FunctionalitySupport : IFunctionalitySupport
+    {
+        public bool SupportsForms => true;
+
+        public bool SupportsConvert => true;
+
+        public bool SupportsConvertPaidEngines => true;
+
+        public bool SupportsTranslate => true;
+
+        public bool SupportsConvertDocumentsToPdf => true;
     }
 }
 

@@ -220,6 +220,10 @@ namespace MSAppNS.Controls.FileMenuWindow.Info
     {
     }
 
+    public interface IProfileImages
+    {
+    }
+
     /// <summary>
     /// The info page's content: the current document, read through the factory when asked.
     /// </summary>

@@ -133,10 +133,6 @@ namespace QuareFen.GA4Analytics
         public void Track(string name, object[] values) => client.Track(name, values);
     }
 
-    public class MSGA4AnalyticsImpl(IAnalyticsTracker tracker, ILogger logger, bool logTimeMeasurement) : IGA4Analytics
-    {
-        public void Track(string name, params object[] values) => tracker.Track(name, values);
-    }
 }
 
 namespace QuareFen.Configuration.Installer
@@ -202,7 +198,21 @@ namespace QuareFen.Modules
         public static class OfficeSuiteApplications
         {
             public static bool IsSupportedPdfExtraExtension(string fileExtension) =>
-                PDFCommon.Document.PdfSupportedExtensions.AllSupportedExtensions.Contains(fileExtension, StringComparer.OrdinalIgnoreCase);
+                PDFCommon.Utils.PdfSupportedExtensions.AllSupportedExtensions.Contains(fileExtension, StringComparer.OrdinalIgnoreCase);
         }
+    }
+}
+
+namespace MSAppNS.Utils.Analytics
+{
+    using QuareFen.Core.Contracts.Interfaces;
+    using QuareFen.GA4Analytics;
+
+    /// <summary>
+    /// The analytics events, handed to the tracker; with no tracker they go nowhere.
+    /// </summary>
+    public class MSGA4AnalyticsImpl(IAnalyticsTracker tracker, ILogger logger, bool logTimeMeasurement) : IGA4Analytics
+    {
+        public void Track(string name, params object[] values) => tracker?.Track(name, values);
     }
 }

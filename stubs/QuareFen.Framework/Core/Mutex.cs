@@ -20,37 +20,48 @@ namespace QuareFen.Core
     public class MutexFactory : IMutexFactory
     {
         public ICrossProcessSynchronizationMutex CreateCrossProcessSynchronizationMutex(string name) => new CrossProcessSynchronizationMutex(name);
+    }
 
-        private sealed class CrossProcessSynchronizationMutex(string name) : ICrossProcessSynchronizationMutex
+    /// <summary>
+    /// A named mutex shared by the processes; CreatedNew tells whether this one made it.
+    /// </summary>
+    public sealed class CrossProcessSynchronizationMutex : ICrossProcessSynchronizationMutex
+    {
+        private readonly Mutex mutex;
+
+        public CrossProcessSynchronizationMutex(string name)
         {
-            private readonly Mutex mutex = new(false, name);
+            mutex = new Mutex(false, name, out var createdNew);
+            CreatedNew = createdNew;
+        }
 
-            public bool WaitOne(int millisecondsTimeout)
+        public bool CreatedNew { get; }
+
+        public bool WaitOne(int millisecondsTimeout)
+        {
+            try
             {
-                try
-                {
-                    return mutex.WaitOne(millisecondsTimeout);
-                }
-                catch (AbandonedMutexException)
-                {
-                    // The holder ended without releasing it; the wait has acquired it.
-                    return true;
-                }
+                return mutex.WaitOne(millisecondsTimeout);
             }
-
-            public bool WaitOne(CancellationToken cancellationToken)
+            catch (AbandonedMutexException)
             {
-                while (!WaitOne(100))
-                {
-                    cancellationToken.ThrowIfCancellationRequested();
-                }
-
+                // The holder ended without releasing it; the wait has acquired it.
                 return true;
             }
-
-            public void ReleaseMutex() => mutex.ReleaseMutex();
-
-            public void Dispose() => mutex.Dispose();
         }
+
+        public bool WaitOne(CancellationToken cancellationToken)
+        {
+            while (!WaitOne(100))
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+            }
+
+            return true;
+        }
+
+        public void ReleaseMutex() => mutex.ReleaseMutex();
+
+        public void Dispose() => mutex.Dispose();
     }
 }

@@ -206,7 +206,7 @@ namespace MSAppNS.TagManager.Providers.Referral
 
 namespace MSAppNS.TagManager.Providers.Translation
 {
-    public interface ITranslationConfigProvider
+    public interface ITranslationConfigProvider : MSAppNS.TagManager.Providers.IChangeable
     {
         bool GetIsTranslationEnabled();
 

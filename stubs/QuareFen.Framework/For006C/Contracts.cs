@@ -27,4 +27,14 @@ namespace QuareFen.Constants
     {
         PdfEditor,
     }
+
+    /// <summary>
+    /// A product and the modules installed with it.
+    /// </summary>
+    public sealed record ProductModulesPair(string Product, IReadOnlyList<string> Modules);
+
+    public static class InstallConfigurationDataConstants
+    {
+        public static readonly ProductModulesPair MobiPdfDefaultProductModulesPair = new("MobiPDF", new[] { "PdfEditor" });
+    }
 }

@@ -58,6 +58,14 @@ namespace QuareFen.Core.Contracts.Interfaces
 {
     public interface IDispatcher
     {
+        /// <summary>
+        /// Runs the action on the dispatcher's thread; with no UI thread it runs at once.
+        /// </summary>
+        Task InvokeAsync(Action action)
+        {
+            action();
+            return Task.CompletedTask;
+        }
     }
 }
 

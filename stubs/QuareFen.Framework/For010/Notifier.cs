@@ -43,13 +43,6 @@ namespace MSAppNS.InstanceRunner
 
 namespace QuareFen.Logging
 {
-    /// <summary>
-    /// The process's log: Logs/(process name).log in the product's local data folder.
-    /// </summary>
-    public class Logger() : QuareFenLoggerAdapter(new LoggerFactory().CreateZLogger(builder => builder.SetRollingFileName(Path.Combine(
-        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "QuareFen", "PDFExtra", "Logs", Process.GetCurrentProcess().ProcessName + ".log"))))
-    {
-    }
 }
 
 namespace QuareFen.Wpf
@@ -65,23 +58,6 @@ namespace QuareFen.Constants
     {
         public static readonly MsConnectAppInfo SideloadingMobiPDF = new("com.quarefen.windows.mobipdf");
         public static readonly MsConnectAppInfo MicrosoftStoreMobiPDF = new("com.quarefen.windows.store.mobipdf");
-    }
-}
-
-namespace MSAppNS.MSConnect.AppInfo
-{
-    public interface IAppInfoProvider
-    {
-        string ApplicationName { get; }
-
-        string MsixFilePrefix { get; }
-    }
-
-    public class AppInfoProvider(string applicationName, string msixFilePrefix) : IAppInfoProvider
-    {
-        public string ApplicationName { get; } = applicationName;
-
-        public string MsixFilePrefix { get; } = msixFilePrefix;
     }
 }
 

@@ -6,7 +6,13 @@ using System.Text.Json;
 
 namespace QuareFen.Windows.Registries
 {
-    public sealed record ProductRegistryPair(string MachineKey, string UserKey);
+    public sealed record ProductRegistryPair(string MachineKey, string UserKey)
+    {
+        /// <summary>
+        /// The product's key under the user's hive.
+        /// </summary>
+        public string RegistryPath => UserKey;
+    }
 
     public static class WindowsRegistryConstants
     {

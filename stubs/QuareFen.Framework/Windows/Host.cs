@@ -129,3 +129,27 @@ namespace QuareFen.Diagnostics
     {
     }
 }
+
+namespace QuareFen.Windows.Protocols
+{
+    /// <summary>
+    /// Builds an activation URI of an app protocol: scheme:action?module=..&amp;pid=..; the
+    /// values are escaped when asked.
+    /// </summary>
+    public class ProtocolUriBuilder(string scheme, string action, bool escapeValues)
+    {
+        private readonly List<string> query = new();
+
+        public ProtocolUriBuilder SetModule(string module) => Add("module", module);
+
+        public ProtocolUriBuilder SetProcessId(int processId) => Add("pid", processId.ToString());
+
+        public string Build() => $"{scheme}:{action}" + (query.Count > 0 ? "?" + string.Join("&", query) : string.Empty);
+
+        private ProtocolUriBuilder Add(string name, string value)
+        {
+            query.Add(name + "=" + (escapeValues ? Uri.EscapeDataString(value) : value));
+            return this;
+        }
+    }
+}

@@ -152,7 +152,7 @@ namespace PDFEditorApp.Dialogs.MultiplePlans
             ga4Analytics.TrackPremiumClicked(userFlowData);
             RaiseRequestClose(null);
             upgrader.Upgrade(clickedBy ?? ScreenName, plan.InApp, plan.IsTrialAvailable, inAppsProvider.GetDiscountCode(), userFlowData,
-                new CartRedirectParams(numberOfUsers)).Forget(logger);
+                new CartRedirectParams(Quantity: numberOfUsers)).Forget(logger);
         }
     }
 }

@@ -7,6 +7,10 @@ namespace PDFEditorApp.Dialogs.TipOfTheDay
 {
     public abstract class CustomDialogTipOfTheDayViewModel : TipOfTheDayViewModel
     {
+        protected CustomDialogTipOfTheDayViewModel(string id) : base(id)
+        {
+        }
+
         public abstract void ShowDialog();
     }
 }

@@ -3,12 +3,8 @@
  * PDFExtraFluentRibbon base.
  */
 using PDFEditor.Apps.Common;
-using PDFEditor.Apps.Common.ViewModels;
-using PDFEditor.Apps.Common.ViewModels.Actions;
-using PDFEditor.Apps.Common.Views.Extract;
 using PDFEditorApp.Controls;
 using PDFEditorApp.ViewModels;
-using PdfExtra.PDFFeatures.PDFUnprotector;
 
 using System.Windows;
 using System.Windows.Controls;

@@ -86,7 +86,7 @@ namespace PDFEditorApp.Dialogs.MultiplePlans.FallbackPlan
         private void Upgrade()
         {
             RaiseRequestClose(null);
-            upgrader.Upgrade("FallbackDialog", fallbackInApp, PlanInfo.TrialPeriod != 0, null, userFlowData);
+            upgrader.Upgrade("FallbackDialog", fallbackInApp, PlanInfo.TrialPeriod != 0, null, userFlowData, new CartRedirectParams());
         }
     }
 }

@@ -10,7 +10,7 @@ namespace PDFEditorApp.Dialogs.MultiplePlans.Features
 {
     public class PdfExtraFeatureViewModel : FeatureViewModel
     {
-        public PdfExtraFeatureViewModel(string resource)
+        public PdfExtraFeatureViewModel(string resource) : base(resource)
         {
             Resource = resource;
             Infos = Array.Empty<string>();

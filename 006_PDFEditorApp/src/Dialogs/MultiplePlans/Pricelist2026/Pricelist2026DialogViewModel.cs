@@ -7,6 +7,7 @@ using System.Windows.Input;
 using MSAppNS.AppMode;
 using MSAppNS.DialogServices;
 using PDFEditorApp.Dialogs.MultiplePlans.Features;
+using PDFEditorApp.Dialogs.MultiplePlans.Plans;
 using PDFEditorApp.InApps;
 using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.Utils.Analytics;
