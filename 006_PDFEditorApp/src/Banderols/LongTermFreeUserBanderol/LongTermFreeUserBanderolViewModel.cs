@@ -13,7 +13,7 @@ namespace PDFEditorApp.Banderols.LongTermFreeUserBanderol
         {
             DesignParameters = new LongTermFreeUserPromoDesignParameters(state);
             // The source name and analytics flow tag the upgrade offer shown from this banner.
-            UpgradeCommand = new DelegateCommand(() => upgrader.ShowPremiumOffers(false, "LongTermFreeUserPromoBanderol", new GA4UserFlowData("ltf_offer")));
+            UpgradeCommand = new DelegateCommand(() => upgrader.ShowPremiumOffers(false, "LongTermFreeUserPromoBanderol", new GA4UserFlowData("ltf_offer", TriggeredBySource.Default)));
         }
 
         public LongTermFreeUserPromoDesignParameters DesignParameters { get; }
