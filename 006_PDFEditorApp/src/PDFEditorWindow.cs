@@ -63,6 +63,7 @@ public partial class PDFEditorWindow
     {
         HideFileMenu();
         await OpenOrRecoverLocalFile(fileName, true);
+        ServiceLocator.Current.GetInstance<RateUsProcessor>().ProcessOpenDocument();
         new ActionExecutor(messenger).Execute(extraAction);
     }
 

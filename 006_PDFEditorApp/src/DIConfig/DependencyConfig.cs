@@ -283,6 +283,8 @@ public static class DependencyConfig
         services.AddTransient<Func<IWindowViewModelParams, PdfExtraWindowViewModel>>(provider => parameters => provider.GetService<PdfExtraWindowViewModel>(DependencyOverride.With(parameters)));
         services.AddSingleton<HelpCenterViewModel>();
         services.AddSingleton<UpgradableSubscriptionIdProcessor>();
+        services.AddSingleton<RateUsProcessor>();
+        services.AddSingleton<IEngagementDialogsSessionState, EngagementDialogsSessionState>();
         services.AddTransient<IOneOffDetails, PdfExtraOneOffDetails>();
         services.RegisterRecentFilesRepository();
         services.RegisterRecentFilesViewModel("pdfs", PdfSupportedExtensions.AllSupportedExtensions);

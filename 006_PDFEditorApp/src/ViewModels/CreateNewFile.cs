@@ -36,12 +36,15 @@ namespace PDFEditorApp.ViewModels
                 new PdfEditorDialogService().ShowCreateFileFromScannerProgressDialog(new CreateFileFromImageParameters(files, 0, 0), null);
         }
 
-        public static void FromOfficeDocuments()
+        public static async void FromOfficeDocuments()
         {
             if (TryPickFiles(PdfStrings.CreatePdfSupportedExtensions, out var files))
             {
                 foreach (var file in files)
-                    ((PDFEditorWindow)PDFApplication.MainWindow).OpenOrRecoverLocalFile(file, ExtraAction.None);
+                {
+                    await ((PDFEditorWindow)PDFApplication.MainWindow).OpenOrRecoverLocalFile(file, ExtraAction.None);
+                    CommonServiceLocator.ServiceLocator.Current.GetInstance<Utils.RateUsProcessor>().ProcessSuccessfulConversion();
+                }
             }
         }
 

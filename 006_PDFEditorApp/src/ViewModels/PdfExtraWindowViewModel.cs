@@ -246,7 +246,10 @@ namespace PDFEditorApp.ViewModels
 
             var fileSelector = new SaveAsFileSelector() { ForcedFileName = forcedFilename };
             if (fileSelector.TryGetFileName(out fileName, out type, out extension))
+            {
+                CommonServiceLocator.ServiceLocator.Current.GetInstance<Utils.RateUsProcessor>().ProcessSaveDocument();
                 return true;
+            }
             return false;
         }
 
