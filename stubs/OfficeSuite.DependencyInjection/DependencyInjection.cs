@@ -4,6 +4,7 @@
  * container that serves IServiceProvider and ServiceLocator.Current. A mapping to a class follows
  * that class's own registration, so interfaces mapped to a registered singleton share it.
  */
+using System.Reflection;
 using CommonServiceLocator;
 using Microsoft.Extensions.DependencyInjection;
 using OfficeSuite.DependencyInjection.UnityAdapter;
@@ -123,6 +124,15 @@ namespace OfficeSuite.DependencyInjection.UnityAdapter
                 {
                     var factory = descriptor.ImplementationFactory;
                     container.RegisterFactory(descriptor.ServiceType, _ => factory(this),
+                        singleton ? new ContainerControlledLifetimeManager() : new TransientLifetimeManager());
+                }
+                else if (descriptor.ImplementationType.GetConstructors().Length == 0)
+                {
+                    // Classes with only internal constructors are built through the longest one.
+                    var constructor = descriptor.ImplementationType.GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic)
+                        .MaxBy(c => c.GetParameters().Length);
+                    container.RegisterFactory(descriptor.ServiceType,
+                        c => constructor.Invoke(constructor.GetParameters().Select(p => c.Resolve(p.ParameterType)).ToArray()),
                         singleton ? new ContainerControlledLifetimeManager() : new TransientLifetimeManager());
                 }
                 else

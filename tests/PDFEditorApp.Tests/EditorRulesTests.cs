@@ -1,5 +1,6 @@
 /*
- * The plain rules of the editor's view models: select form fields, the what's new address, rate us.
+ * The plain rules of the editor's view models: select form fields, the what's new address, rate us,
+ * and the paper sizes offered for new files.
  */
 using System.IO;
 using MSAppNS;
@@ -16,6 +17,7 @@ using QuareFen.MSConnect;
 using QuareFen.Windows;
 using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.Dialogs.Results;
+using PDFEditorApp.NewFile;
 using PDFEditorApp.Settings;
 using PDFEditorApp.ViewModels;
 using Xunit;
@@ -71,6 +73,18 @@ namespace PDFEditorApp.Tests
             Assert.InRange(stored.DoNotShowBeforeDate, DateTime.UtcNow.AddDays(29), DateTime.UtcNow.AddDays(30));
             Assert.Equal(0, stored.OpenedDocuments);
             File.Delete(file);
+        }
+
+        [Fact]
+        public void PaperSizes_AreDistinctPortraitSizesInPointsFromMillimetres()
+        {
+            var sizes = PaperSizeItem.GeneratePaperSizeItems();
+
+            Assert.All(sizes, size => Assert.True(size.Height > size.Width));
+            Assert.Equal(sizes.Count, sizes.Select(size => size.Kind).Distinct().Count());
+            var a4 = sizes.Single(size => size.Kind.ToString() == "A4");
+            Assert.Equal(210 / 25.4 * 72, a4.Width, 0.01);
+            Assert.Equal(297 / 25.4 * 72, a4.Height, 0.01);
         }
 
         private sealed class RateUsConfig : IRateUsConfigProvider

@@ -1,21 +1,30 @@
 /*
- * The plain monetization rules of the editor: promo state, the tag-manager configuration,
- * and reader mode, over the real settings files and the tag-manager stand-in,
- * all under a temporary data folder.
+ * The plain monetization rules of the editor: promo state and its data-layer push, the
+ * tag-manager configuration, the offered plans, the Store edition, upgradable subscriptions,
+ * web cart messages and reader mode, over the real settings files and the tag-manager
+ * stand-in, all under a temporary data folder.
  */
 using System.IO;
+using System.Windows.Input;
 using MSAppNS.AppMode;
+using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.TagManager.Providers.LoyaltyPromo;
+using MSAppNS.Utils.Analytics;
+using MSAppNS.WindowsStore;
 using OfficeSuite.MSConnect.Data;
 using OfficeSuite.Settings;
+using PDFEditor.Apps.Common.AppMode;
 using PDFEditor.Apps.Common.Utils;
 using PDFEditorApp.InApps;
 using PDFEditorApp.TagManager;
 using PDFEditorApp.Utils;
+using PDFEditorApp.WindowsStore;
+using PDFEditorApp.WindowsStore.PurchaseVerifiers;
 using QuareFen.Core;
 using QuareFen.Core.Contracts;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
+using QuareFen.MSConnect.Services;
 using QuareFen.Windows;
 using QuareFen.Windows.TagManager;
 using Xunit;
@@ -54,6 +63,70 @@ namespace PDFEditorApp.Tests
         }
 
         [Fact]
+        public void PromoAvailability_PushesTheWinBackStateIntoTheTagDataLayer()
+        {
+            var dataLayer = new Dictionary<string, string>();
+            var mode = ExpiredDaysAgo(2);
+
+            Promo(Provider("{\"WinbackIsEnabled\": true, \"WinBackFreeTrialThresholdDays\": 7}", dataLayer), mode);
+            Assert.Equal("free", dataLayer["winbackState"]);
+
+            mode.Update(new Purchase([ApplicationMode.PremiumFeature], false, [], []));
+            Assert.Equal("noPromo", dataLayer["winbackState"]);
+        }
+
+        [Fact]
+        public void InApps_Pricelist2026GoesBeforeFaceliftedPlans_WhichAddTeamsToTheClassicPlans()
+        {
+            const string teams = "mobistore.mobipdf-pro-teams.win.yearly.99.99.7d.trial";
+            const string yearly = "mobistore.mobipdf-premium-windows.win.yearly.49.99.7d.trial";
+
+            var pricelist = new WpfPdfExtraInAppsProvider(Provider("{\"usePricelist2026\": true, \"useFaceliftedMultiplePlansDialog\": true}")).InApps();
+            var facelifted = new WpfPdfExtraInAppsProvider(Provider("{\"useFaceliftedMultiplePlansDialog\": true}")).InApps();
+            var classic = new WpfPdfExtraInAppsProvider(Provider("{}")).InApps();
+
+            Assert.Equal((true, false), (pricelist.Contains(teams), pricelist.Contains(yearly)));
+            Assert.Equal((true, true), (facelifted.Contains(teams), facelifted.Contains(yearly)));
+            Assert.Equal((false, true), (classic.Contains(teams), classic.Contains(yearly)));
+        }
+
+        [Fact]
+        public async Task StoreEdition_AnUnpackagedRunIsNoOneOff_AndNothingTheStoreOwnsIsPremium()
+        {
+            var oneOff = new UwpPdfEditorOneOffPurchaseVerifier();
+
+            Assert.False(new PdfExtraOneOffIdentifier().Detect());
+            Assert.False(oneOff.IsPremium(await new MicrosoftStore().GetOwnedAddOns()));
+            Assert.False(oneOff.IsPremium([ApplicationMode.PremiumFeature]));
+            Assert.True(new PdfEditorPurchaseVerifier().IsPremium([PdfEditorOneOffFeatures.CurrentOneOffFeature]));
+        }
+
+        [Fact]
+        public void UpgradableSubscriptions_OnlyPlansMarkedUpgradeAreOffered()
+        {
+            var mode = new ApplicationMode();
+            mode.Update(new Purchase([ApplicationMode.PremiumFeature], false, [], []));
+
+            new UpgradableSubscriptionIdProcessor(mode, new WpfPdfExtraInAppsProvider(Provider("{}")), new DeploymentContext(), new SignedIn(), null).Process();
+
+            Assert.Empty(mode.UpgradableSubscriptionIds);
+            Assert.False(mode.CanUpgradeSubscription);
+        }
+
+        [Fact]
+        public void WebCart_OpensThePaywallForItsAction_ButNotForAnObjectWithoutUrl()
+        {
+            var upgrader = new Upgrader();
+            var executor = new WebCartMessageExecutor(upgrader);
+
+            executor.ExecuteMessage("{\"action\": \"openPaywall\"}", TriggeredBySource.Tips);
+            Assert.Null(upgrader.Trigger);
+
+            executor.ExecuteMessage("\"openPaywall\"", TriggeredBySource.Tips);
+            Assert.Equal(TriggeredBySource.Tips, upgrader.Trigger);
+        }
+
+        [Fact]
         public void ReaderMode_ForcedForAFreeUser_IsNeverKeptForAPremiumOne()
         {
             var mode = new ApplicationMode();
@@ -66,12 +139,12 @@ namespace PDFEditorApp.Tests
             Assert.False(ReaderModeStateManager.IsReader);
         }
 
-        private static PdfExtraTagManagerConfigProvider Provider(string tags)
+        private static PdfExtraTagManagerConfigProvider Provider(string tags, Dictionary<string, string> dataLayer = null)
         {
             var folder = Path.Combine(Home, Guid.NewGuid().ToString());
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "TagManager.json"), tags);
-            return new PdfExtraTagManagerConfigProvider(() => new Owned<ITagManagerProxy>(new TagManagerProxy(folder)), new Dispatcher());
+            return new PdfExtraTagManagerConfigProvider(() => new Owned<ITagManagerProxy>(new RecordingProxy(folder, dataLayer ?? new())), new Dispatcher());
         }
 
         private static ApplicationMode ExpiredDaysAgo(int days)
@@ -88,6 +161,29 @@ namespace PDFEditorApp.Tests
 
         private sealed class Dispatcher : IDispatcher
         {
+        }
+
+        private sealed class RecordingProxy(string folder, Dictionary<string, string> dataLayer) : TagManagerProxy(folder), ITagManagerProxy
+        {
+            public void UpdateDataLayerVariable(string name, string value) => dataLayer[name] = value;
+        }
+
+        private sealed class SignedIn : IMSConnectService
+        {
+            public event EventHandler PurchaseRefreshed;
+
+            public User User { get; } = new(true, "user@test", "token");
+
+            public MSConnectApi Api { get; } = new();
+        }
+
+        private sealed class Upgrader : IUpgrader
+        {
+            public TriggeredBySource? Trigger { get; private set; }
+
+            public ICommand GoPremiumCommand => new Prism.Commands.DelegateCommand<TriggeredBySource?>(t => Trigger = t);
+
+            public Task ShowPremiumOffers(bool isAutoPrompted, string clickedBy, GA4UserFlowData userFlowData) => Task.CompletedTask;
         }
     }
 }

@@ -38,7 +38,7 @@ namespace PDFEditorApp.Configuration
             var locator = ServiceLocator.Current;
             var logger = locator.GetInstance<ILogger>();
             var createViewModel = locator.GetInstance<Func<IWindowViewModelParams, PdfExtraWindowViewModel>>();
-            var window = new PDFEditorWindow(createViewModel(locator.GetInstance<IWindowViewModelParams>()));
+            var window = new PDFEditorWindow(createViewModel(new WindowViewModelParams(locator.GetInstance<IEventAggregator>(), logger)));
             ((Application)application).MainWindow = window;
 
             var startupCommand = new PdfEditorStartupCommandFactory(window,

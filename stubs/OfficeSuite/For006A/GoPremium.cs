@@ -125,6 +125,10 @@ namespace MSAppNS.Controls.Dialogs.Trial.TrialAvailability
     {
     }
 
+    public class TrialAvailabilityCache : ITrialAvailabilityCache
+    {
+    }
+
     /// <summary>
     /// Trial availability for the installer build: a trial is available only when the trial
     /// configuration enables it and some offered product has one. The products with a trial come
@@ -154,6 +158,10 @@ namespace MSAppNS.Controls.Dialogs.Trial.TrialAvailability
 namespace MSAppNS.Controls.Dialogs.PersonalPromo
 {
     public interface IPersonalPromoMonitoring
+    {
+    }
+
+    public class PersonalPromoMonitoring : IPersonalPromoMonitoring
     {
     }
 }

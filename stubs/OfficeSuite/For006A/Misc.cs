@@ -155,6 +155,14 @@ namespace MSAppNS.EULA
     {
         bool ShowEulaIfNeeded();
     }
+
+    /// <summary>
+    /// The agreement is accepted in the installer, so the app shows none.
+    /// </summary>
+    public class EulaAdmission : IEulaAdmission
+    {
+        public bool ShowEulaIfNeeded() => false;
+    }
 }
 
 namespace MSAppNS.Feedback

@@ -93,6 +93,14 @@ namespace OfficeSuite.MSConnect.FileTransfer
     public interface IDataShareService
     {
     }
+
+    public class HttpFileTransfer : IHttpFileTransfer
+    {
+    }
+
+    public class DataShareService : IDataShareService
+    {
+    }
 }
 
 namespace MSAppNS.QuickInvoice

@@ -40,6 +40,10 @@ namespace MSAppNS.Account
     public interface IManageAccount
     {
     }
+
+    public class ManageAccount : IManageAccount
+    {
+    }
 }
 
 namespace MSAppNS.Promotions
@@ -190,6 +194,10 @@ namespace MSAppNS.Utils.ProductName
 namespace MSAppNS.AutoUpdate
 {
     public interface IPackageUpdateStatusProvider
+    {
+    }
+
+    public class PackageUpdateStatusProvider : IPackageUpdateStatusProvider
     {
     }
 

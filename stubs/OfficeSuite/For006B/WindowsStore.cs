@@ -55,7 +55,7 @@ namespace MSAppNS.WindowsStore
     /// </summary>
     public class UwpPackageIdentifier(IEnumerable<string> packageFamilyNames)
     {
-        public bool Detect() => packageFamilyNames.Contains(Environment.GetEnvironmentVariable("PACKAGE_FAMILY_NAME") ?? string.Empty);
+        public bool Detect() => Environment.GetEnvironmentVariable("PACKAGE_FAMILY_NAME") is { Length: > 0 } name && packageFamilyNames.Contains(name);
     }
 }
 
@@ -89,6 +89,11 @@ namespace MSAppNS.WindowsStore.Uet
         void TrackConversion(string eventName);
     }
 
+    public class UetTracker(ILogger logger) : IUetTracker
+    {
+        public void TrackConversion(string eventName) => logger.LogInfo($"UET conversion: {eventName}");
+    }
+
     public sealed record UetProductConfiguration(string TagId);
 
     public static class UetProductConfigurations
@@ -115,6 +120,28 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt
             var status = await store.RequestPurchaseAsync(inApp);
             return new UwpUpgradeResult(status, new UwpPaymentData(false));
         }
+    }
+
+    /// <summary>
+    /// The Store build's upgrade: the premium offer is the purchase of the first subscription
+    /// add-on through the Store.
+    /// </summary>
+    public class UwpUpgraderViewModel(UwpUpgrader upgrader, MSAppNS.WindowsStore.InApps.IUwpInAppIdsProvider inAppIds) : MSAppNS.MSConnect.Upgrade.IUpgrader
+    {
+        public ICommand GoPremiumCommand => new DelegateCommand(() => ShowPremiumOffers(false, "GoPremium", null));
+
+        public Task ShowPremiumOffers(bool isAutoPrompted, string clickedBy, GA4UserFlowData userFlowData) =>
+            upgrader.Upgrade(inAppIds.SupportedInAppIds.First(), clickedBy);
+    }
+
+    /// <summary>
+    /// The Store's trials come with its add-ons; the stand-in Store grants none.
+    /// </summary>
+    public class UwpTrialAvailability : ITrialAvailability
+    {
+        public bool IsTrialAvailable => false;
+
+        public bool CanStartTrial(string inApp) => false;
     }
 
     /// <summary>

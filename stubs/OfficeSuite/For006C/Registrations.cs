@@ -16,9 +16,29 @@ using MSAppNS.FileSystemIO;
 using MSAppNS.Localization;
 using QuareFen.Localization;
 using MSAppNS.RecentFiles.RecentFileStorages.LocalStorage;
+using MSAppNS.Account;
 using MSAppNS.AppMode;
+using MSAppNS.AutoUpdate;
+using MSAppNS.Cloud;
+using MSAppNS.Controls.FileMenuWindow.Account.ViewModels;
+using MSAppNS.Controls.Dialogs.PersonalPromo;
+using MSAppNS.Controls.Dialogs.Trial.TrialAvailability;
+using MSAppNS.EULA;
+using MSAppNS.OfficeSuiteUrl;
+using MSAppNS.Partners;
+using MSAppNS.PostLoadActions;
+using MSAppNS.QuickInvoice;
+using MSAppNS.Promotions;
+using MSAppNS.Promotions.UI;
+using MSAppNS.TagManager.Providers.Prepaid;
+using OfficeSuite.MSConnect.FileTransfer;
+using QuareFen.MSConnect.DeviceIdentification;
+using QuareFen.Telemetry;
+using QuareFen.Windows;
+using QuareFen.Windows.DeviceIdentification;
 using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.Services;
+using MSAppNS.Utils;
 using MSAppNS.Utils.Analytics;
 using MSAppNS.WebServices;
 using MSAppNS.WindowsStore;
@@ -26,6 +46,7 @@ using MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt;
 using MSAppNS.WindowsStore.Uet;
 using OfficeSuite.Settings;
 using Prism.Events;
+using QuareFen.Configuration.Installer;
 using QuareFen.Constants;
 using QuareFen.Core;
 using QuareFen.Core.Contracts.Interfaces;
@@ -59,7 +80,27 @@ namespace OfficeSuite.DependencyInjection
                 .AddSingleton<IApplicationLifetime, ApplicationLifetime>()
                 .AddTransient<IFileLocationFactory, FileLocationFactory>()
                 .AddSingleton<ProfileImages>()
-                .AddSingleton<IProfileImages, ProfileImages>();
+                .AddSingleton<IProfileImages, ProfileImages>()
+                .AddSingleton(_ => System.Windows.Application.Current?.Dispatcher ?? System.Windows.Threading.Dispatcher.CurrentDispatcher)
+                .AddSingleton<IDeploymentContext, DeploymentContext>()
+                .AddSingleton<ITelemetry, LoggerTelemetry>()
+                .AddSingleton<IDeviceIdService>(_ => new DeviceIdService(processName, new DeviceIdProvider()))
+                .AddSingleton<IHttpFileTransfer, HttpFileTransfer>()
+                .AddSingleton<IDataShareService, DataShareService>()
+                .AddSingleton<IOfficeSuiteUrlBuilder, MobiOfficeUrlBuilder>()
+                .AddSingleton<IUpdateChannelStore, UpdateChannelStore>()
+                .AddSingleton<IManageAccount, ManageAccount>()
+                .AddSingleton<IEulaAdmission, EulaAdmission>()
+                .AddSingleton<IPromotionsSettingsService, PromotionsSettingsService>()
+                .AddSingleton<IPromotionsPanelViewModel, PromotionsPanelViewModel>()
+                .AddSingleton<IPostLoadActionsDirectorSettings, PostLoadActionsDirectorSettings>()
+                .AddSingleton<INavigationAnalyticsTracker, NavigationAnalyticsTracker>()
+                .AddSingleton<IPackageUpdateStatusProvider, PackageUpdateStatusProvider>()
+                .AddSingleton<IRecoveryFilesManager, RecoveryFilesManager>()
+                .AddSingleton<IMobiDriveIntegration, MobiDriveIntegration>()
+                .AddSingleton<IUriOpener, UriOpener>()
+                .AddSingleton<IQuickInvoicePromoProvider, QuickInvoicePromoProvider>()
+                .AddTransient<IBetaChannelViewModel, BetaChannelViewModel>();
         }
 
         public static IServiceCollection RegisterRecentFilesRepository(this IServiceCollection services) =>
@@ -100,23 +141,31 @@ namespace OfficeSuite.DependencyInjection
 
         public static IServiceCollection RegisterCommonPackageDependencies(this IServiceCollection services) => services;
 
-        public static IServiceCollection RegisterCommonSideLoadingDependencies(this IServiceCollection services) => services;
+        public static IServiceCollection RegisterCommonSideLoadingDependencies(this IServiceCollection services) =>
+            services.AddTransient<IInstallDataRegistries, SideLoadingInstallDataRegistries>();
 
-        public static IServiceCollection RegisterCommonDesktopDependencies(this IServiceCollection services) => services;
+        public static IServiceCollection RegisterCommonDesktopDependencies(this IServiceCollection services) =>
+            services.AddTransient<IInstallDataRegistries, DesktopInstallDataRegistries>();
 
         /// <summary>
         /// Analytics of packaged builds go to the log like the others.
         /// </summary>
         public static IServiceCollection RegisterUetConversionTracking(this IServiceCollection services, UetProductConfiguration configuration, UetProductConfiguration testConfiguration) =>
-            services.AddSingleton(configuration);
+            services.AddSingleton(configuration)
+                .AddSingleton<IUetTracker, UetTracker>();
 
         public static IServiceCollection RegisterCommonMicrosoftStoreDependencies(this IServiceCollection services) =>
             RegisterAccount(services)
                 .AddSingleton<IMicrosoftStore, MicrosoftStore>()
+                .AddSingleton<IPartnerProvider, NullUwpPartnerProvider>()
+                .AddTransient<IUpgrader, UwpUpgraderViewModel>()
+                .AddSingleton<ITrialAvailability, UwpTrialAvailability>()
+                .AddSingleton<MSAppNS.Banderols.UI.IBanderolsViewModel, MSAppNS.WindowsStore.Banderols.UwpBanderolsViewModel>()
                 .AddTransient<UwpUpgrader>();
 
         public static IServiceCollection RegisterCommonDesktopAndSideLoadingDependencies(this IServiceCollection services) =>
             RegisterAccount(services)
+                .AddSingleton<IPartnerProvider, PartnerRegistryProvider>()
                 .AddTransient<ICheckoutService, CheckoutService>()
                 .AddTransient<IPricingInfoService, PricingInfoService>();
 
@@ -127,6 +176,9 @@ namespace OfficeSuite.DependencyInjection
                 .AddSingleton<IMSConnectService>(sp => sp.GetRequiredService<MSConnectService>())
                 .AddSingleton(sp => new MSGA4AnalyticsImpl(sp.GetService<INavigationAnalyticsTracker>(), sp.GetService<ILogger>(), false))
                 .AddSingleton<IGA4Analytics>(sp => sp.GetRequiredService<MSGA4AnalyticsImpl>())
+                .AddSingleton<IWebPaywallService, WebPaywallService>()
+                .AddSingleton<ITrialAvailabilityCache, TrialAvailabilityCache>()
+                .AddSingleton<IPersonalPromoMonitoring, PersonalPromoMonitoring>()
                 .AddSingleton<MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport.IFunctionalitySupport, MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport.FunctionalitySupport>();
     }
 

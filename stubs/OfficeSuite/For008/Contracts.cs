@@ -10,6 +10,10 @@ namespace MSAppNS
     {
     }
 
+    public class RecoveryFilesManager : IRecoveryFilesManager
+    {
+    }
+
     /// <summary>
     /// The folder the last document dialog used.
     /// </summary>
@@ -39,6 +43,10 @@ namespace MSAppNS.Cloud
     public sealed record SharedFile(string Account, string Key, string Name);
 
     public interface IMobiDriveIntegration
+    {
+    }
+
+    public class MobiDriveIntegration : IMobiDriveIntegration
     {
     }
 }
@@ -88,6 +96,10 @@ namespace MSAppNS.Utils
     public interface IUriOpener
     {
     }
+
+    public class UriOpener : IUriOpener
+    {
+    }
 }
 
 namespace MSAppNS.Utils.Analytics
@@ -98,6 +110,14 @@ namespace MSAppNS.Utils.Analytics
         /// Records a page view of the tab of a page; the stand-in writes it to the debug output.
         /// </summary>
         void SetPageViewTab(string page, string tab) => System.Diagnostics.Debug.WriteLine($"page view {page}/{tab}");
+    }
+
+    /// <summary>
+    /// The editor's page views and events, written to the debug output like the page views.
+    /// </summary>
+    public class NavigationAnalyticsTracker : INavigationAnalyticsTracker
+    {
+        public void Track(string name, object[] values) => System.Diagnostics.Debug.WriteLine($"event {name}({string.Join(", ", values)})");
     }
 
     /// <summary>
@@ -208,6 +228,10 @@ namespace MSAppNS.MSConnect.AppInfo
 namespace MSAppNS.AutoUpdate
 {
     public interface IUpdateChannelStore
+    {
+    }
+
+    public class UpdateChannelStore : IUpdateChannelStore
     {
     }
 }

@@ -276,6 +276,10 @@ namespace MSAppNS.Controls.FileMenuWindow.Account.ViewModels
     {
     }
 
+    public class BetaChannelViewModel : IBetaChannelViewModel
+    {
+    }
+
     public class AccountFileMenuItem(IMSConnectService msConnect, IApplicationMode applicationMode, IAppInfo appInfo, IDialogsService dialogsService,
         IUpdateChannelStore updateChannelStore, Func<IBetaChannelViewModel> betaChannelFactory, IPartnerProvider partnerProvider,
         Func<UserInfo> currentUserFactory, IFunctionalitySupport functionalitySupport, INavigationAnalyticsTracker navigationAnalyticsTracker)
