@@ -137,7 +137,8 @@ namespace MSAppNS.Controls.Dialogs.Trial.TrialAvailability
     public class WpfTrialAvailability : ITrialAvailability
     {
         private readonly ITrialConfigurationProvider trialConfig;
-        private readonly List<string> inAppsWithTrial = new();
+        private readonly IInApps inAppsProvider;
+        private List<string> inAppsWithTrial;
 
         public WpfTrialAvailability(ITrialConfigurationProvider trialConfig, IMSConnectService msConnectService, ICheckoutService checkoutService,
             IApplicationMode applicationMode, ITrialAvailabilityCache trialAvailabilityCache, IDispatcher dispatcher, ILogger logger,
@@ -145,11 +146,17 @@ namespace MSAppNS.Controls.Dialogs.Trial.TrialAvailability
             IDeviceIdService deviceIdService)
         {
             this.trialConfig = trialConfig;
+            this.inAppsProvider = inAppsProvider;
         }
 
-        public bool IsTrialAvailable => trialConfig.IsTrialEnabled && inAppsWithTrial.Count > 0;
+        public bool IsTrialAvailable => trialConfig.IsTrialEnabled && InAppsWithTrial.Count > 0;
 
-        public bool CanStartTrial(string inApp) => IsTrialAvailable && inAppsWithTrial.Contains(inApp);
+        public bool CanStartTrial(string inApp) => IsTrialAvailable && InAppsWithTrial.Contains(inApp);
+
+        /// <summary>
+        /// The offered products that have a trial, asked once.
+        /// </summary>
+        private List<string> InAppsWithTrial => inAppsWithTrial ??= GetInAppsWithTrial(inAppsProvider.InApps()).GetAwaiter().GetResult();
 
         protected virtual Task<List<string>> GetInAppsWithTrial(IEnumerable<string> inApps) => Task.FromResult(new List<string>());
     }
