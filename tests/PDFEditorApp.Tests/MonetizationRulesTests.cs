@@ -139,7 +139,7 @@ namespace PDFEditorApp.Tests
             Assert.False(ReaderModeStateManager.IsReader);
         }
 
-        private static PdfExtraTagManagerConfigProvider Provider(string tags, Dictionary<string, string> dataLayer = null)
+        internal static PdfExtraTagManagerConfigProvider Provider(string tags, Dictionary<string, string> dataLayer = null)
         {
             var folder = Path.Combine(Home, Guid.NewGuid().ToString());
             Directory.CreateDirectory(folder);

@@ -1,0 +1,130 @@
+/*
+ * The plain rules of the home screen and its dialogs: the tools list and its saved pins, the
+ * search for tools and the sign-in wizard.
+ */
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using MSAppNS.AppMode;
+using MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport;
+using MSAppNS.Controls.Dialogs.Login;
+using MSAppNS.DialogServices.Parameters;
+using MSAppNS.QuickInvoice;
+using MSAppNS.Utils.Analytics;
+using OfficeSuite.MSConnect.Data;
+using PDFCommon.Utils;
+using PDFEditorApp.Dialogs.LogIn;
+using PDFEditorApp.Utils;
+using PDFEditorApp.ViewModels;
+using Prism.Events;
+using QuareFen.Core.Contracts.Interfaces;
+using QuareFen.Logging;
+using QuareFen.Windows;
+using Xunit;
+
+namespace PDFEditorApp.Tests
+{
+    public class HomeRulesTests
+    {
+        private static readonly string Home = Path.Combine(Path.GetTempPath(), "home-" + Guid.NewGuid());
+
+        static HomeRulesTests()
+        {
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Home);
+        }
+
+        [Fact]
+        public void ToolsList_PutsSavedPinsFirstInTheirOrder_AndIsRebuiltWithConvertToolsWhenTheModeGainsConvert()
+        {
+            SettingsHelper.PinnedHomeScreenFeatures = new[] { ExtraAction.Compress, ExtraAction.ConvertToWord, ExtraAction.EditTextAndImages };
+            var support = new Support();
+            var mode = new ApplicationMode();
+            var viewModel = new FeaturesListViewModel(null, null, null, new EventAggregator(), new NoCards(), MonetizationRulesTests.Provider("{}"), null, null,
+                mode, null, null, null, support, null, new QuickInvoicePromoProvider(), Logger());
+
+            Assert.Equal(new[] { ExtraAction.Compress, ExtraAction.EditTextAndImages, ExtraAction.EditForms, ExtraAction.HeadersAndFooters },
+                viewModel.FeaturesList.Take(4).Select(f => f.Id));
+            Assert.DoesNotContain(viewModel.FeaturesList, f => f.Id == ExtraAction.ConvertToWord);
+
+            support.SupportsConvert = true;
+            mode.Update(new Purchase([ApplicationMode.ConvertFeature], false, [], []));
+
+            Assert.Equal(new[] { ExtraAction.Compress, ExtraAction.ConvertToWord, ExtraAction.EditTextAndImages, ExtraAction.EditForms, ExtraAction.HeadersAndFooters },
+                viewModel.FeaturesList.Take(5).Select(f => f.Id));
+            Assert.Equal(3, viewModel.FeaturesList.Count(f => f.IsPinned));
+        }
+
+        [Fact]
+        public void SearchForTools_FindsToolsByNameOrPathIgnoringCase_AndNothingForABlankQuery()
+        {
+            var scanner = new Scanner(new Feature("Compress", "Home > Tools", null), new Feature("Crop", "Edit > Pages", null), new Feature("Print", null, null));
+            var search = (SearchForToolsViewModel)RuntimeHelpers.GetUninitializedObject(typeof(SearchForToolsViewModel));
+            typeof(SearchForToolsViewModel).GetField("featureScanner", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(search, scanner);
+
+            search.SearchTerm = " pages ";
+            Assert.Equal(new[] { "Crop" }, search.Features.Select(f => f.Name));
+            search.SearchTerm = "c";
+            Assert.Equal(new[] { "Compress", "Crop" }, search.Features.Select(f => f.Name));
+            search.SearchTerm = "  ";
+            Assert.Empty(search.Features);
+        }
+
+        [Fact]
+        public void SignIn_Mandatory_KeepsCloseOff_StepsBackToTheChoice_AndOnCloseEndsOnboardingWithTheLabel()
+        {
+            SettingsHelper.OnboardingStarted = true;
+            var analytics = new Analytics();
+            var wizard = new PdfExtraLogInDialogViewModel(null, null, null, analytics, null, null, null, null, null, null, null, null, null, new ApplicationMode(), null, null);
+
+            wizard.OnDialogOpened(new LoginDialogParameters("AfterAppStart", "welcome", true));
+            Assert.Equal("SelectLogin", wizard.CurrentStep.Id);
+            Assert.False(wizard.IsCloseEnabled);
+
+            wizard.GoToState("AppleLogin");
+            Assert.Equal("SelectLogin", ((LoginStepViewModel)wizard.CurrentStep).BackStep);
+
+            wizard.Finish();
+            Assert.False(SettingsHelper.OnboardingStarted);
+            Assert.Contains("TrackMandatoryLoginFinished(welcome)", analytics.Events);
+        }
+
+        private static ILogger Logger() => new QuareFenLoggerAdapter(new ZLoggerBuilder().SetRollingFileName(Path.Combine(Home, "home.log")));
+
+        private sealed class Support : IFunctionalitySupport
+        {
+            public bool SupportsForms => true;
+
+            public bool SupportsConvert { get; set; }
+
+            public bool SupportsConvertPaidEngines => false;
+
+            public bool SupportsTranslate => false;
+
+            public bool SupportsConvertDocumentsToPdf => false;
+        }
+
+        private sealed class NoCards : IWebCartManager
+        {
+            public event EventHandler CartChanged;
+
+            public WebCartViewModel GetCard(string background, WebCardLocation location) => null;
+        }
+
+        private sealed class Scanner(params Feature[] features) : IFeatureScanner
+        {
+            public event EventHandler FeaturesChanged;
+
+            public IReadOnlyList<Feature> Features { get; } = features;
+
+            public Task CollectFeaturesAsync() => Task.CompletedTask;
+        }
+
+        private sealed class Analytics : IGA4Analytics
+        {
+            public List<string> Events { get; } = new();
+
+            public void Track(string name, params object[] values) => Events.Add($"{name}({string.Join(", ", values)})");
+        }
+    }
+}
