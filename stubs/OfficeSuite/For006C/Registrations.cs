@@ -1,9 +1,11 @@
 /*
  * Stand-in for the maker's container registrations the apps call (OfficeSuite.DependencyInjection,
  * OfficeSuite.Localization): the services every app of the suite shares (log, messenger, clock,
- * settings, file system, language, window lifetime), the recent files, the themes and the
+ * settings, file system, language, window lifetime, and the framework services behind the
+ * window, file menu and start-up dialogs), the recent files, the themes and the
  * localization sources; the deployment-specific registrations: account and purchase services
- * (a signed-out, unpaid user), the Store and its conversion tracking, analytics and feedback
+ * (a signed-out, unpaid user), the partner and install data of each deployment, the Store, its
+ * upgrade (no trial) and its conversion tracking, analytics and feedback
  * (both recorded nowhere).
  */
 using System.IO;
@@ -61,7 +63,8 @@ namespace OfficeSuite.DependencyInjection
     {
         /// <summary>
         /// The log (one file per process), the messenger, the clock, the app's and the suite's
-        /// settings, the local file system, the user's language and the application's lifetime.
+        /// settings, the local file system, the user's language, the application's lifetime, and the
+        /// framework services the window, the file menu and the start-up dialogs ask for.
         /// </summary>
         public static IServiceCollection RegisterCommonDependencies(this IServiceCollection services, ProcessType processType, string processName)
         {
