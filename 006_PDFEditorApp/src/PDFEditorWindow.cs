@@ -63,8 +63,17 @@ public partial class PDFEditorWindow
     {
         HideFileMenu();
         await OpenOrRecoverLocalFile(fileName, true);
-        ServiceLocator.Current.GetInstance<RateUsProcessor>().ProcessOpenDocument();
         new ActionExecutor(messenger).Execute(extraAction);
+    }
+
+    /// <summary>
+    /// Every open, from the file menu, the tools list or the command line, counts towards the
+    /// rate-us prompt.
+    /// </summary>
+    public override async Task OpenOrRecoverLocalFile(string fileName, bool addToRecentFiles)
+    {
+        await base.OpenOrRecoverLocalFile(fileName, addToRecentFiles);
+        ServiceLocator.Current.GetInstance<RateUsProcessor>().ProcessOpenDocument();
     }
 
     /// <summary>

@@ -43,6 +43,7 @@ namespace Windows.ApplicationModel
             Id = new PackageId(record);
             DisplayName = record.DisplayName ?? record.Name;
             IsOptional = record.IsOptional;
+            SignatureKind = Enum.TryParse(record.SignatureKind, true, out PackageSignatureKind signatureKind) ? signatureKind : PackageSignatureKind.None;
             Dependencies = installed.Where(p => record.OptionalPackages.Contains(p.Name)).Select(p => new Package(p, [])).ToList();
         }
 
@@ -61,7 +62,17 @@ namespace Windows.ApplicationModel
         public PackageId Id { get; }
         public string DisplayName { get; }
         public bool IsOptional { get; }
+        public PackageSignatureKind SignatureKind { get; }
         public IReadOnlyList<Package> Dependencies { get; }
+    }
+
+    /// <summary>
+    /// Who signed a package: the Store, or someone else (the record names no signer).
+    /// </summary>
+    public enum PackageSignatureKind
+    {
+        None,
+        Store,
     }
 
     public sealed class PackageCatalogRemoveOptionalPackagesResult

@@ -18,6 +18,7 @@ namespace Windows
         public string DisplayName { get; set; }
         public bool IsOptional { get; set; }
         public bool IsFramework { get; set; }
+        public string SignatureKind { get; set; }
         public List<string> OptionalPackages { get; set; } = [];
     }
 

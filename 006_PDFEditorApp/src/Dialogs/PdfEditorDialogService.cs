@@ -7,6 +7,8 @@
 using System.Windows;
 using CommonServiceLocator;
 using MSAppNS;
+using MSAppNS.Controls.Dialogs.GoPremium.Features;
+using MSAppNS.Controls.Dialogs.Trial.TrialAvailability;
 using MSAppNS.Controls.Dialogs.Welcome;
 using MSAppNS.DialogServices.Parameters;
 using MSAppNS.MSConnect.Upgrade;
@@ -22,6 +24,7 @@ using PDFEditorApp.Dialogs.MultiplePlans.UpgradePlan;
 using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.Dialogs.Results;
 using PDFEditorApp.GoPremium;
+using PDFEditorApp.InApps;
 using PDFEditorApp.PubSubEvents;
 using PDFEditorApp.ViewModels;
 using PDFEditorApp.Views.FileMenu.Home;
@@ -30,6 +33,8 @@ using PDFEditorApp.WindowsStore.SubscriptionExpired;
 using PDFEditorApp.WindowsStore.TipOfTheDay;
 using QuareFen.Core.Contracts.Interfaces;
 using MSAppNS.DialogServices;
+using PDFEditorApp.TagManager.Configurations;
+using MSAppNS.WebServices;
 
 namespace PDFEditorApp.Dialogs
 {
@@ -65,14 +70,25 @@ namespace PDFEditorApp.Dialogs
             Show<PdfExtraLogInDialog, PdfExtraLogInDialogViewModel>(new LoginDialogParameters(source, null, true));
         }
 
+        public override void ShowLogInDialog(string clickedBy)
+        {
+            Show<PdfExtraLogInDialog, PdfExtraLogInDialogViewModel>(new LoginDialogParameters(clickedBy, null, false));
+        }
+
         public void ShowMandatoryPaymentDialog(PaymentDialogParameters parameters, Action<IDialogResult> callback, WindowStartupLocation startupLocation)
         {
             Show(new TileWindow { WindowStartupLocation = startupLocation }, Resolve<StripeMandatorySignInPaymentDialogViewModel>(), parameters, callback);
         }
 
-        public Task ShowFallbackPaymentDialog(GA4UserFlowData userFlowData)
+        /// <summary>
+        /// Offers the ultimate plan at its price; with no price for it there is no offer.
+        /// </summary>
+        public async Task ShowFallbackPaymentDialog(GA4UserFlowData userFlowData)
         {
-            return Show<TileWindow, FallbackPlanDialogViewModel>(null);
+            var inApp = Resolve<IInAppsConfigProvider>().GetInAppsConfig().InAppUltimate;
+            var plan = (await Resolve<IPricingInfoService>().GetPlansInfo([inApp])).GetPlan(inApp);
+            if (plan != null)
+                await Show<TileWindow, FallbackPlanDialogViewModel>(new FallbackDialogParameters(plan, inApp, userFlowData));
         }
 
         public Task ShowPricelist2026Dialog(string clickedBy, GA4UserFlowData userFlowData)
@@ -95,9 +111,24 @@ namespace PDFEditorApp.Dialogs
             return Show<UpgradeToUltimateDialog, UpgradeToUltimateDialogViewModel>(new UpgradeToUltimateDialogParameters(clickedBy, userFlowData));
         }
 
+        /// <summary>
+        /// Offers again the plans of the multiple-plans dialog, each with a trial if it may start one.
+        /// </summary>
         public Task ShowPDFWpfSubscriptionExpiredDialog()
         {
-            return Show<TileWindow, PdfExtraWpfSubscriptionExpiredDialogViewModel>(null);
+            var inAppsProvider = Resolve<IWpfPdfExtraMultiInAppsProvider>();
+            var inApps = inAppsProvider.GetMultiplePlansInApps();
+            var trialAvailability = Resolve<ITrialAvailability>();
+            PlanInfo Plan(string key) => inApps.TryGetValue(key, out var inApp) ? new PlanInfo(inApp, key != "oneoff" && trialAvailability.CanStartTrial(inApp)) : null;
+            return Show<TileWindow, PdfExtraWpfSubscriptionExpiredDialogViewModel>(new PdfExtraMultiplePlansDialogParameters
+            {
+                UltimatePersonal = Plan("ultimatePersonal"),
+                Yearly = Plan("yearly"),
+                OneOff = Plan("oneoff"),
+                UltimatePersonalAlternative = Plan("ultimatePersonalAlternative"),
+                YearlyAlternative = Plan("monthly"),
+                DiscountCode = inAppsProvider.GetDiscountCode(),
+            });
         }
 
         public override void ShowUwpSubscriptionExpiredDialog()

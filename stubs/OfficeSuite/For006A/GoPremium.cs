@@ -177,6 +177,15 @@ namespace MSAppNS.Controls.Dialogs.FallbackPromo
 {
     public interface IFallbackPromoAvailability
     {
+        bool IsFallbackOfferAvailable { get; }
+    }
+
+    /// <summary>
+    /// A cart left unpaid is followed by the fallback offer when the configuration enables it.
+    /// </summary>
+    public class FallbackPromoAvailability(MSAppNS.TagManager.Providers.FallbackPromo.IFallbackOfferConfigProvider configProvider) : IFallbackPromoAvailability
+    {
+        public bool IsFallbackOfferAvailable => configProvider.GetFallbackOfferConfiguration().IsEnabled;
     }
 }
 

@@ -32,6 +32,13 @@ namespace MSAppNS.Controls.Dialogs.Login
     }
 
     /// <summary>
+    /// Keeps what a sign-in returns; with the account service not here, none comes back.
+    /// </summary>
+    public class LoginDataHandler : ILoginDataHandler
+    {
+    }
+
+    /// <summary>
     /// A page of the sign-in wizard, and the page it came from.
     /// </summary>
     public abstract class LoginStepViewModel(IStepTransition stepTransition, string backStep) : BindableBase, IWizardStep

@@ -179,6 +179,17 @@ namespace MSAppNS.Feedback
     {
         void ShowRecordFeedbackDialog(string triggeredBy, string fallbackUrl);
     }
+
+    /// <summary>
+    /// The recorder sends to the maker's server, which is not here: no session is available, so
+    /// feedback goes to the fallback address.
+    /// </summary>
+    public class RecordFeedbackService : IRecordFeedbackSession, IRecordFeedbackDialogService
+    {
+        public bool IsAvailable => false;
+
+        public void ShowRecordFeedbackDialog(string triggeredBy, string fallbackUrl) => MSAppNS.Utils.UriUtils.OpenSafe(fallbackUrl);
+    }
 }
 
 namespace MSAppNS.Commands

@@ -42,7 +42,7 @@ namespace MSAppNS.Controls.Dialogs.Payment
 
     /// <summary>
     /// The payment wizard: it opens on the web checkout when it has a factory for it, else on the
-    /// in-app checkout.
+    /// in-app checkout. A cart left unpaid closes it, saying whether the fallback offer follows.
     /// </summary>
     public class StripePaymentDialogViewModel : WizardViewModel
     {
@@ -52,6 +52,7 @@ namespace MSAppNS.Controls.Dialogs.Payment
         private readonly IABTestGroup abTestGroup;
         private readonly PaymentCheckoutVMFactory paymentCheckoutVMFactory;
         private readonly WebCheckoutViewModelFactory webCheckoutViewModelFactory;
+        private readonly IFallbackPromoAvailability fallbackPromoAvailability;
         private CartParams cartParams;
         private GA4UserFlowData userFlowData;
 
@@ -63,6 +64,7 @@ namespace MSAppNS.Controls.Dialogs.Payment
             this.abTestGroup = abTestGroup;
             this.paymentCheckoutVMFactory = paymentCheckoutVMFactory;
             this.webCheckoutViewModelFactory = webCheckoutViewModelFactory;
+            this.fallbackPromoAvailability = fallbackPromoAvailability;
         }
 
         public override void OnDialogOpened(IDialogParameters parameters)
@@ -83,7 +85,7 @@ namespace MSAppNS.Controls.Dialogs.Payment
                 CheckoutStep when paymentCheckoutVMFactory != null =>
                     paymentCheckoutVMFactory.Create(this, null, cartParams, userFlowData, abTestGroup?.ABTestGroup, null),
                 WebCheckoutStep when webCheckoutViewModelFactory != null =>
-                    webCheckoutViewModelFactory.Create(this, null, cartParams, userFlowData, abTestGroup?.ABTestGroup, () => RaiseRequestClose(null)),
+                    webCheckoutViewModelFactory.Create(this, null, cartParams, userFlowData, abTestGroup?.ABTestGroup, () => RaiseRequestClose(new DialogServices.Results.PaymentDialogResult(fallbackPromoAvailability.IsFallbackOfferAvailable))),
                 _ => throw new ArgumentException("Not supported step", nameof(stepId))
             };
         }

@@ -129,6 +129,14 @@ namespace MSAppNS.WebServices
     {
         string Build(string url);
     }
+
+    /// <summary>
+    /// The user is signed out, so a web address gets no account added: it stays as it is.
+    /// </summary>
+    public class WebUrlBuilder : IWebUrlBuilder
+    {
+        public string Build(string url) => url;
+    }
 }
 
 namespace MSAppNS.MSConnect.Upgrade

@@ -151,7 +151,7 @@ namespace PDFCommon
 
         public void ShowMsiCleanupDialog() => ShowDialog(null);
 
-        public void ShowLogInDialog(string clickedBy) => ShowDialog(new LoginDialogParameters(clickedBy, null, false));
+        public virtual void ShowLogInDialog(string clickedBy) => ShowDialog(new LoginDialogParameters(clickedBy, null, false));
 
         public void ShowPaymentDialog(PaymentDialogParameters parameters, Action<IDialogResult> onClosed, WindowStartupLocation windowStartupLocation)
         {

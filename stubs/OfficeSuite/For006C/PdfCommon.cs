@@ -137,6 +137,16 @@ namespace PDFCommon
             return false;
         }
 
+        /// <summary>
+        /// Saves the document under the name PrompSaveAs asks for; the engine writes no PDF, so the
+        /// file is copied.
+        /// </summary>
+        public async Task SaveAs()
+        {
+            if (Document?.CurrentFile is { } file && PrompSaveAs(out var fileName, out _, out _))
+                await SaveTo.CopyAsync(file.FileName, fileName, null);
+        }
+
         protected virtual void OnDocumentPropertyChanged(PropertyChangedEventArgs e)
         {
         }

@@ -26,6 +26,7 @@ using MSAppNS.Controls.FileMenuWindow.Account.ViewModels;
 using MSAppNS.Controls.Dialogs.PersonalPromo;
 using MSAppNS.Controls.Dialogs.Trial.TrialAvailability;
 using MSAppNS.EULA;
+using MSAppNS.Feedback;
 using MSAppNS.OfficeSuiteUrl;
 using MSAppNS.Partners;
 using MSAppNS.PostLoadActions;
@@ -138,9 +139,13 @@ namespace OfficeSuite.DependencyInjection
     public static class PlatformRegistrations
     {
         /// <summary>
-        /// The feedback recorder sends to the maker's server, which is not here: nothing is added.
+        /// The feedback recorder sends to the maker's server, which is not here: its session is
+        /// never available.
         /// </summary>
-        public static IServiceCollection RegisterRecordFeedbackDependencies(this IServiceCollection services, bool messageLocked) => services;
+        public static IServiceCollection RegisterRecordFeedbackDependencies(this IServiceCollection services, bool messageLocked) =>
+            services.AddSingleton<RecordFeedbackService>()
+                .AddSingleton<IRecordFeedbackSession, RecordFeedbackService>()
+                .AddSingleton<IRecordFeedbackDialogService, RecordFeedbackService>();
 
         public static IServiceCollection RegisterCommonPackageDependencies(this IServiceCollection services) => services;
 
@@ -177,6 +182,10 @@ namespace OfficeSuite.DependencyInjection
                 .AddSingleton<IApplicationMode>(sp => sp.GetRequiredService<ApplicationMode>())
                 .AddSingleton<MSConnectService>()
                 .AddSingleton<IMSConnectService>(sp => sp.GetRequiredService<MSConnectService>())
+                .AddSingleton<IUserProvider>(sp => sp.GetRequiredService<MSConnectService>())
+                .AddSingleton<IWebUrlBuilder, WebUrlBuilder>()
+                .AddSingleton<MSAppNS.Controls.Dialogs.FallbackPromo.IFallbackPromoAvailability, MSAppNS.Controls.Dialogs.FallbackPromo.FallbackPromoAvailability>()
+                .AddSingleton<MSAppNS.Controls.Dialogs.Login.ILoginDataHandler, MSAppNS.Controls.Dialogs.Login.LoginDataHandler>()
                 .AddSingleton(sp => new MSGA4AnalyticsImpl(sp.GetService<INavigationAnalyticsTracker>(), sp.GetService<ILogger>(), false))
                 .AddSingleton<IGA4Analytics>(sp => sp.GetRequiredService<MSGA4AnalyticsImpl>())
                 .AddSingleton<IWebPaywallService, WebPaywallService>()

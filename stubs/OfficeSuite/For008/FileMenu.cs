@@ -144,7 +144,11 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
     public class SaveAsFileMenuItem(Func<FileMenuSaveAsViewModel> saveAsFactory, INavigationAnalyticsTracker navigationAnalyticsTracker)
         : FileMenuItem("SaveAs", "menuFileSaveAs", "miStartFileMenuSaveAs")
     {
-        protected override void OnActivate() => Content = saveAsFactory();
+        protected override void OnActivate()
+        {
+            Content = saveAsFactory();
+            _ = PDFCommon.PDFApplication.WindowViewModel?.SaveAs();
+        }
     }
 
     public class PrintFileMenuItem(IFileMenu fileMenu, IApplicationMode applicationMode, INavigationAnalyticsTracker navigationAnalyticsTracker,

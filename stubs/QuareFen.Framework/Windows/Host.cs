@@ -110,12 +110,17 @@ namespace QuareFen.Windows
     }
 
     /// <summary>
-    /// A process with a package identity runs from a sideloaded package here; without one it is a
-    /// desktop installation.
+    /// A process with a package identity runs from the Store when the Store signed its package, else
+    /// from a sideloaded package; without one it is a desktop installation.
     /// </summary>
     public class DeploymentContext : IDeploymentContext
     {
-        public DeploymentType DeploymentType => Package.Current == null ? DeploymentType.Desktop : DeploymentType.Sideloading;
+        public DeploymentType DeploymentType => Package.Current switch
+        {
+            null => DeploymentType.Desktop,
+            { SignatureKind: PackageSignatureKind.Store } => DeploymentType.MicrosoftStore,
+            _ => DeploymentType.Sideloading,
+        };
     }
 }
 
