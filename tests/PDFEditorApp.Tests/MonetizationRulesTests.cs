@@ -177,7 +177,7 @@ namespace PDFEditorApp.Tests
             public MSConnectApi Api { get; } = new();
         }
 
-        private sealed class Upgrader : IUpgrader
+        internal sealed class Upgrader : IUpgrader
         {
             public TriggeredBySource? Trigger { get; private set; }
 
