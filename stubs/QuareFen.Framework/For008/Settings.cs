@@ -1,10 +1,13 @@
 /*
  * Stand-in for the maker's local-storage settings (QuareFen.LocalStorage,
  * QuareFen.Configuration.LocalStorageSettings, OfficeSuite.Settings): typed settings objects over
- * a key/value store kept in a JSON file, with change notifications to the subscribers of a
- * category in this process.
+ * a key/value store kept in a JSON file that the suite's processes share, with change
+ * notifications to the subscribers of a category, for changes made here or by another process.
  */
+using System.Security.Cryptography;
+using System.Text;
 using System.Text.Json;
+using QuareFen.Core;
 using QuareFen.LocalStorage;
 
 namespace QuareFen.LocalStorage
@@ -75,35 +78,36 @@ namespace QuareFen.Configuration.LocalStorageSettings
     }
 
     /// <summary>
-    /// One JSON file of "category/name" entries; Store writes the changed values and tells the
-    /// category's subscribers which key names changed.
+    /// One JSON file of "category/name" entries, shared by every process that opens it: a load
+    /// reads the file as it is now, a store writes only the keys it changed, each under a
+    /// cross-process lock, and the category's subscribers are told which key names changed, by
+    /// this process's store at once and by another's when the file changes.
     /// </summary>
-    public class SettingsRepository : ISettingsRepository
+    public class SettingsRepository : ISettingsRepository, IDisposable
     {
         private readonly object sync = new();
         private readonly string filePath;
-        private readonly Dictionary<string, string> store;
+        private readonly CrossProcessSynchronizationMutex fileLock;
+        private Dictionary<string, string> store;
+        private FileSystemWatcher watcher;
         private readonly List<(string Category, Action<IEnumerable<string>> Action, SynchronizationContext Context)> subscribers = new();
 
         public SettingsRepository(string filePath)
         {
-            this.filePath = filePath;
-            store = File.Exists(filePath)
-                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(filePath))
-                : new Dictionary<string, string>();
+            this.filePath = Path.GetFullPath(filePath);
+            fileLock = new CrossProcessSynchronizationMutex("QuareFenSettings-" + Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(this.filePath))));
+            store = Locked(ReadFile);
         }
 
         public T Load<T>(ISettingsFactory<T> factory, DataLoadingMode dataLoadingMode = DataLoadingMode.Immediately)
         {
             var settings = factory.CreateSettings();
             var values = (Settings)(object)settings;
-            lock (sync)
+            var current = Locked(ReadFile);
+            foreach (var key in values.Keys)
             {
-                foreach (var key in values.Keys)
-                {
-                    if (store.TryGetValue(key.Path, out var json))
-                        values.Values[key] = json;
-                }
+                if (current.TryGetValue(key.Path, out var json))
+                    values.Values[key] = json;
             }
 
             return settings;
@@ -112,31 +116,12 @@ namespace QuareFen.Configuration.LocalStorageSettings
         public void Store<T>(T settings, ISettingsFactory<T> factory)
         {
             var values = (Settings)(object)settings;
-            List<Key> changed;
-            List<(string Category, Action<IEnumerable<string>> Action, SynchronizationContext Context)> targets;
-            lock (sync)
+            Refresh(current =>
             {
-                changed = values.Changed.ToList();
-                foreach (var key in changed)
-                    store[key.Path] = values.Values[key];
-
-                values.Changed.Clear();
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filePath))!);
-                File.WriteAllText(filePath, JsonSerializer.Serialize(store));
-                targets = subscribers.ToList();
-            }
-
-            foreach (var group in changed.GroupBy(key => key.Category))
-            {
-                var names = group.Select(key => key.Name).ToList();
-                foreach (var subscriber in targets.Where(s => s.Category == group.Key))
-                {
-                    if (subscriber.Context != null)
-                        subscriber.Context.Post(_ => subscriber.Action(names), null);
-                    else
-                        subscriber.Action(names);
-                }
-            }
+                foreach (var key in values.Changed)
+                    current[key.Path] = values.Values[key];
+            });
+            values.Changed.Clear();
         }
 
         public void LoadAndStore<T>(Action<T> action, ISettingsFactory<T> factory, DataLoadingMode dataLoadingMode = DataLoadingMode.Immediately)
@@ -148,10 +133,11 @@ namespace QuareFen.Configuration.LocalStorageSettings
 
         public void LoadAndStoreAtomic<T>(Action<T> action, ISettingsFactory<T> factory)
         {
-            lock (sync)
+            Locked(() =>
             {
                 LoadAndStore(action, factory);
-            }
+                return true;
+            });
         }
 
         public IDisposable SubscribeForValueChanges(string category, Action<IEnumerable<string>> action, SynchronizationContext observeOnSynchronizationContext = null)
@@ -160,6 +146,15 @@ namespace QuareFen.Configuration.LocalStorageSettings
             lock (sync)
             {
                 subscribers.Add(subscriber);
+                if (watcher == null)
+                {
+                    // Another process's store changes the file; what changed is worked out from it.
+                    Directory.CreateDirectory(Path.GetDirectoryName(filePath)!);
+                    watcher = new FileSystemWatcher(Path.GetDirectoryName(filePath)!, Path.GetFileName(filePath));
+                    watcher.Changed += (_, _) => Refresh();
+                    watcher.Created += (_, _) => Refresh();
+                    watcher.EnableRaisingEvents = true;
+                }
             }
 
             return new Subscription(() =>
@@ -169,6 +164,71 @@ namespace QuareFen.Configuration.LocalStorageSettings
                     subscribers.Remove(subscriber);
                 }
             });
+        }
+
+        public void Dispose()
+        {
+            watcher?.Dispose();
+            fileLock.Dispose();
+        }
+
+        private T Locked<T>(Func<T> read)
+        {
+            fileLock.WaitOne(Timeout.Infinite);
+            try
+            {
+                return read();
+            }
+            finally
+            {
+                fileLock.ReleaseMutex();
+            }
+        }
+
+        private Dictionary<string, string> ReadFile() => File.Exists(filePath)
+            ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(filePath))
+            : new Dictionary<string, string>();
+
+        /// <summary>
+        /// Reads the file, writes this process's change into it if there is one, and tells the
+        /// subscribers of each category the names whose values differ from those last seen here.
+        /// </summary>
+        private void Refresh(Action<Dictionary<string, string>> change = null)
+        {
+            Dictionary<string, string> seen = null;
+            var current = Locked(() =>
+            {
+                var values = ReadFile();
+                if (change != null)
+                {
+                    change(values);
+                    Directory.CreateDirectory(Path.GetDirectoryName(filePath)!);
+                    File.WriteAllText(filePath, JsonSerializer.Serialize(values));
+                }
+
+                (seen, store) = (store, values);
+                return values;
+            });
+            var changed = current.Keys.Union(seen.Keys)
+                .Where(path => !current.TryGetValue(path, out var value) || !seen.TryGetValue(path, out var before) || value != before)
+                .Select(path => path.Split('/', 2));
+            List<(string Category, Action<IEnumerable<string>> Action, SynchronizationContext Context)> targets;
+            lock (sync)
+            {
+                targets = subscribers.ToList();
+            }
+
+            foreach (var group in changed.GroupBy(key => key[0], key => key[1]))
+            {
+                var names = group.ToList();
+                foreach (var subscriber in targets.Where(s => s.Category == group.Key))
+                {
+                    if (subscriber.Context != null)
+                        subscriber.Context.Post(_ => subscriber.Action(names), null);
+                    else
+                        subscriber.Action(names);
+                }
+            }
         }
 
         private sealed class Subscription(Action dispose) : IDisposable
