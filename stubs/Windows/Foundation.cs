@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Windows Runtime async types (Windows.Foundation): an operation wraps a Task, so
- * AsTask and awaiting it behave as on Windows.
+ * AsTask and awaiting it behave as on Windows; and the runtime's typed event handler.
  */
 using System.Runtime.CompilerServices;
 
@@ -14,6 +14,8 @@ namespace Windows.Foundation
     public interface IAsyncOperationWithProgress<TResult, TProgress> : IAsyncOperation<TResult>
     {
     }
+
+    public delegate void TypedEventHandler<TSender, TResult>(TSender sender, TResult args);
 
     internal sealed class AsyncOperation<TResult, TProgress>(Func<CancellationToken, Task<TResult>> start) : IAsyncOperationWithProgress<TResult, TProgress>
     {

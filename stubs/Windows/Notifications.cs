@@ -1,6 +1,7 @@
 /*
  * Stand-in for Windows.Data.Xml.Dom and Windows.UI.Notifications: toast XML over System.Xml, and
- * a notifier that records the toast it would show.
+ * a notifier that records the toast it would show and activates it when the user's click is
+ * played.
  */
 namespace Windows.Data.Xml.Dom
 {
@@ -47,20 +48,46 @@ namespace Windows.Data.Xml.Dom
 namespace Windows.UI.Notifications
 {
     using Windows.Data.Xml.Dom;
+    using Windows.Foundation;
 
     public enum ToastTemplateType
     {
         ToastText01 = 4,
     }
 
+    public sealed class ToastActivatedEventArgs(string arguments)
+    {
+        public string Arguments { get; } = arguments;
+    }
+
     public sealed class ToastNotification(XmlDocument content)
     {
         public XmlDocument Content { get; } = content;
+
+        public event TypedEventHandler<ToastNotification, object> Activated;
+
+        internal void Activate(string arguments) => Activated?.Invoke(this, new ToastActivatedEventArgs(arguments));
     }
 
     public sealed class ToastNotifier
     {
-        public void Show(ToastNotification notification) => StandIn.Record($"Toast shown {notification.Content.GetXml()}");
+        private static volatile ToastNotification lastShown;
+
+        public void Show(ToastNotification notification)
+        {
+            StandIn.Record($"Toast shown {notification.Content.GetXml()}");
+            lastShown = notification;
+        }
+
+        /// <summary>
+        /// Stands for the user clicking the last toast shown, its body or one of its buttons: the
+        /// click is recorded, and the toast is activated with the arguments of what was clicked.
+        /// </summary>
+        public static void Click(string arguments)
+        {
+            StandIn.Record($"Toast clicked {arguments}");
+            lastShown.Activate(arguments);
+        }
     }
 
     public static class ToastNotificationManager

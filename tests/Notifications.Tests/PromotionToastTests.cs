@@ -19,7 +19,7 @@ namespace Notifications.Tests
             LocalizersRegistry.ActiveLocalizer = new Localizer(id => id == "DismissToastButton" ? new LString { Value = "Verwerfen" } : null);
         }
 
-        private static void Receive(params Promotion[] promotions)
+        internal static void Receive(params Promotion[] promotions)
         {
             Directory.CreateDirectory(MSAppNS.MSConnect.MSConnect.CacheDirectory);
             File.WriteAllText(Path.Combine(MSAppNS.MSConnect.MSConnect.CacheDirectory, "promotions.json"), JsonSerializer.Serialize(promotions));

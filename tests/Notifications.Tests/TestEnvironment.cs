@@ -1,10 +1,14 @@
 /*
  * Gives the tests their own local data folder (where the Windows stand-in keeps its package
  * catalogue and log, and the connection its received promotions), a fresh shared settings file
- * per test, and the lines the Windows stand-in has logged since a point.
+ * per test, and the lines the Windows stand-in has logged since a point; the tests run one at a
+ * time, since they share that log and the received promotions.
  */
 using System.Runtime.CompilerServices;
 using OfficeSuite.Settings;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Notifications.Tests
 {

@@ -1,6 +1,6 @@
 /*
  * A notification shown as a Windows toast: its details are built into toast content and handed to
- * the Windows toast manager.
+ * the Windows toast manager; its activation is passed on to the notification's listeners.
  */
 using Windows.UI.Notifications;
 
@@ -17,7 +17,9 @@ namespace Quarefen.Notifications.Notifications
 
         public override void Show()
         {
-            ToastNotificationManager.CreateToastNotifier().Show(new ToastNotificationCreator().Create(Details));
+            var toast = new ToastNotificationCreator().Create(Details);
+            toast.Activated += (_, args) => OnActivated(((ToastActivatedEventArgs)args).Arguments);
+            ToastNotificationManager.CreateToastNotifier().Show(toast);
         }
     }
 }
