@@ -35,14 +35,14 @@ namespace Notifier.Tests
     {
         private const int PurchaseReminderDelay = 60;
 
-        private sealed class UiThreadContext : SynchronizationContext
+        internal sealed class UiThreadContext : SynchronizationContext
         {
             public BlockingCollection<Action> Posted { get; } = new();
 
             public override void Post(SendOrPostCallback callback, object state) => Posted.Add(() => callback(state));
         }
 
-        private static void AssertGoesToShowPopup(Action action)
+        internal static void AssertGoesToShowPopup(Action action)
         {
             var exception = Assert.ThrowsAny<Exception>(action);
             Assert.Contains("PresentationFramework", exception.ToString());

@@ -3,15 +3,16 @@
  * locator over it), the main window and its view model, the startup command the command line asks
  * for (run once the window is loaded), the post-load actions, and the application's run loop.
  */
-using System.IO;
 using System.Windows;
 using CommonServiceLocator;
 using MSAppNS;
 using MSAppNS.Cloud;
 using MSAppNS.PostLoadActions;
+using MSAppNS.Settings;
 using MSAppNS.Utils.Analytics;
 using MSAppNS.ViewModels;
 using OfficeSuite.Localization;
+using OfficeSuite.Settings;
 using PDFCommon;
 using PDFEditorApp.CommandLine;
 using PDFEditorApp.DIConfig;
@@ -19,13 +20,12 @@ using PDFEditorApp.ViewModels;
 using Prism.Events;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
+using QuareFen.Windows;
 
 namespace PDFEditorApp.Configuration
 {
     public class Bootstrapper
     {
-        private const string LaunchMarkerFileName = "PDFEditor.launched";
-
         public void Run()
         {
             // The application object comes first: registrations and windows read it.
@@ -37,6 +37,7 @@ namespace PDFEditorApp.Configuration
 
             var locator = ServiceLocator.Current;
             var logger = locator.GetInstance<ILogger>();
+            var isFirstLaunch = RecordStart(locator.GetInstance<ISharedSettingsRepository>());
             var createViewModel = locator.GetInstance<Func<IWindowViewModelParams, PdfExtraWindowViewModel>>();
             var window = new PDFEditorWindow(createViewModel(new WindowViewModelParams(locator.GetInstance<IEventAggregator>(), logger)));
             ((Application)application).MainWindow = window;
@@ -60,7 +61,7 @@ namespace PDFEditorApp.Configuration
                         await startupCommand.Execute();
 
                     var director = locator.GetInstance<IPostLoadActionsDirectorFactory>()
-                        .Create(FourLetterLanguageProvider.Instance.Code, IsFirstLaunch());
+                        .Create(FourLetterLanguageProvider.Instance.Code, isFirstLaunch);
                     await director.ExecuteAsync();
                 }
                 catch (Exception ex)
@@ -73,17 +74,18 @@ namespace PDFEditorApp.Configuration
         }
 
         /// <summary>
-        /// True on the first start of the editor for this user; the start is recorded for the
-        /// next ones.
+        /// Records the start: the editor becomes the suite's last used module (by its executable's
+        /// name, the assembly's), which the notifier brings forward or starts, and the first start
+        /// is the registry's startup date. True on that first start.
         /// </summary>
-        private static bool IsFirstLaunch()
+        internal static bool RecordStart(ISharedSettingsRepository sharedSettings)
         {
-            var marker = Path.Combine(PathConstants.ApplicationDataDirectory, LaunchMarkerFileName);
-            if (File.Exists(marker))
+            sharedSettings.Write((IApplicationUsageSettings settings) => settings.LastUsedModule = typeof(Bootstrapper).Assembly.GetName().Name);
+            var registries = new QuarefenRegistries();
+            if (registries.TryReadStartupDate(out _))
                 return false;
 
-            Directory.CreateDirectory(PathConstants.ApplicationDataDirectory);
-            File.WriteAllText(marker, DateTime.UtcNow.ToString("O"));
+            registries.WriteStartupDate(DateTime.UtcNow);
             return true;
         }
     }

@@ -2,8 +2,9 @@
  * Stand-in for the maker's payment dialog (MSAppNS.Controls.Dialogs.Payment.*), its parameters and
  * result (MSAppNS.DialogServices.Parameters/Results) and the wizard's transition arguments: a
  * wizard whose page is the in-app checkout or the web checkout, built by the factories it is
- * given. The payment service behind the checkout is not here: no order completes, so the success
- * page is never reached and the user stays unpaid.
+ * given; a cart closed unpaid is recorded for the notifier's reminder. The payment service behind
+ * the checkout is not here: no order completes, so the success page is never reached and the user
+ * stays unpaid.
  */
 using System.Windows.Input;
 using MSAppNS.AppMode;
@@ -17,6 +18,7 @@ using MSAppNS.DialogServices;
 using MSAppNS.DialogServices.Parameters;
 using MSAppNS.Help;
 using MSAppNS.MSConnect.Upgrade;
+using MSAppNS.Settings;
 using MSAppNS.TagManager.Providers.ABTests;
 using MSAppNS.TagManager.Providers.AppLinks;
 using MSAppNS.TagManager.Providers.PurchaseNotification;
@@ -50,10 +52,13 @@ namespace MSAppNS.Controls.Dialogs.Payment
         public const string WebCheckoutStep = "WebCheckout";
 
         private readonly IABTestGroup abTestGroup;
+        private readonly ISharedSettingsRepository settingsRepository;
+        private readonly IAbandonedPurchaseConfigProvider abandonedPurchaseConfigProvider;
         private readonly PaymentCheckoutVMFactory paymentCheckoutVMFactory;
         private readonly WebCheckoutViewModelFactory webCheckoutViewModelFactory;
         private CartParams cartParams;
         private GA4UserFlowData userFlowData;
+        private bool paid;
 
         public StripePaymentDialogViewModel(IUserProvider userProvider, IABTestGroup abTestGroup, ISharedSettingsRepository settingsRepository,
             IAbandonedPurchaseConfigProvider abandonedPurchaseConfigProvider, ICartLinksConfigProvider cartLinksConfigProvider,
@@ -61,6 +66,8 @@ namespace MSAppNS.Controls.Dialogs.Payment
             PaymentSuccessVMFactory paymentSuccessVMFactory, ILogger logger, IFallbackPromoAvailability fallbackPromoAvailability)
         {
             this.abTestGroup = abTestGroup;
+            this.settingsRepository = settingsRepository;
+            this.abandonedPurchaseConfigProvider = abandonedPurchaseConfigProvider;
             this.paymentCheckoutVMFactory = paymentCheckoutVMFactory;
             this.webCheckoutViewModelFactory = webCheckoutViewModelFactory;
         }
@@ -74,6 +81,25 @@ namespace MSAppNS.Controls.Dialogs.Payment
             }
 
             InitializeFirstStep(webCheckoutViewModelFactory != null ? WebCheckoutStep : CheckoutStep);
+        }
+
+        /// <summary>
+        /// Only a completed payment finishes the wizard.
+        /// </summary>
+        public override void Finish()
+        {
+            paid = true;
+            base.Finish();
+        }
+
+        /// <summary>
+        /// A cart closed with nothing paid is recorded in the shared settings, where the notifier
+        /// schedules its reminder, when the configuration enables the reminder.
+        /// </summary>
+        public override void OnDialogClosed()
+        {
+            if (!paid && abandonedPurchaseConfigProvider.GetAbandonedPurchaseConfig().PurchaseNotificationEnabled)
+                settingsRepository.Write((IAbandonedPurchaseSettings settings) => settings.CartAbandonedUtc = DateTime.UtcNow);
         }
 
         protected override IWizardStep CreateStepViewModel(string stepId)

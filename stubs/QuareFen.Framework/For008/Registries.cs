@@ -1,7 +1,8 @@
 /*
  * Stand-in for the maker's registry access (QuareFen.Windows.QuarefenRegistries) and deployment
  * detection: the product's registry values are kept as JSON in a file (by default
- * registry.json in the product's local data folder), read back by name.
+ * registry.json in the product's local data folder), read back by name; the first start's date is
+ * written there.
  */
 using System.Text.Json;
 using QuareFen.Windows.Registries;
@@ -36,6 +37,17 @@ namespace QuareFen.Windows
         /// The date the product first started, as UTC.
         /// </summary>
         public bool TryReadStartupDate(out DateTime startupDate) => TryRead("StartupDate", out startupDate);
+
+        /// <summary>
+        /// Records the date the product first started, as UTC.
+        /// </summary>
+        public void WriteStartupDate(DateTime startupDate)
+        {
+            var values = File.Exists(valuesFile) ? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(valuesFile)) : [];
+            values["StartupDate"] = JsonSerializer.SerializeToElement(startupDate.ToUniversalTime());
+            Directory.CreateDirectory(Path.GetDirectoryName(valuesFile)!);
+            File.WriteAllText(valuesFile, JsonSerializer.Serialize(values));
+        }
 
         public bool TryReadNoUpdates(out bool noUpdates) => TryRead("NoUpdates", out noUpdates);
 
