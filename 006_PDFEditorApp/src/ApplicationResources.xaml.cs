@@ -1,6 +1,6 @@
 /*
- * The editor's application-wide resources: the side bars, help drop-down, search template, icons
- * and price-control styles that the code looks up by key. The help drop-down binds to the help
+ * The editor's application-wide resources: the side bars, compressed-name suffix, help drop-down,
+ * search template, icons and price-control styles that the code looks up by key. The help drop-down binds to the help
  * center view model from the container the first time it is shown.
  */
 using System.Windows;

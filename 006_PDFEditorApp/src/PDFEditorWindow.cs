@@ -1,7 +1,8 @@
 /*
  * The main window's construction and lifetime: the services its commands use, the view model
- * from the container's factory, the home file menu shown until a document opens, the document
- * view placed in the window, and the close time written for the suite's other apps.
+ * from the container's factory, the home file menu shown until a document opens and from the file
+ * tab, the edit mode the user prefers, the document view placed in the window, and the close time
+ * written for the suite's other apps.
  */
 using System.ComponentModel;
 using System.Windows;
@@ -11,7 +12,9 @@ using MSAppNS.FileSystemIO;
 using MSAppNS.RecentFiles.RecentFileStorages.LocalStorage;
 using OfficeSuite.MSConnect.FileTransfer;
 using OfficeSuite.Settings;
+using PDF.Controls;
 using PDFCommon.Settings;
+using PDFCommon.Utils;
 using PDFEditorApp.Utils;
 using PDFEditorApp.ViewModels;
 using Prism.Events;
@@ -56,6 +59,8 @@ public partial class PDFEditorWindow
         Closed += (_, _) => sharedSettingsRepository.Write((IPdfExtraCommonSettings settings) => settings.LastClosed = DateTime.UtcNow);
     }
 
+    protected override DocumentViewInteractionMode PreferredEditMode => SettingsHelper.PreferredEditMode;
+
     /// <summary>
     /// Opens the file, then runs the action the user picked it for.
     /// </summary>
@@ -97,13 +102,20 @@ public partial class PDFEditorWindow
 
         if (((PdfExtraWindowViewModel)DataContext).Document == null)
         {
-            FileMenuView.Visibility = Visibility.Visible;
-            FileMenuView.SelectFileMenu(HomeFileMenu);
+            ShowFileMenu();
         }
         else
         {
             HideFileMenu();
         }
+    }
+
+    private void OnFileMenuTabClick(object sender, RoutedEventArgs e) => ShowFileMenu();
+
+    private void ShowFileMenu()
+    {
+        FileMenuView.Visibility = Visibility.Visible;
+        FileMenuView.SelectFileMenu(HomeFileMenu);
     }
 
     private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -35,20 +35,18 @@ namespace PDFEditorApp.Tests
         }
 
         [Fact]
-        public void ToolsList_PutsSavedPinsFirstInTheirOrder_AndIsRebuiltWithConvertToolsWhenTheModeGainsConvert()
+        public void ToolsList_PutsSavedPinsFirstInTheirOrder_AndIsRebuiltWithFormsAndConvertToolsWhenTheUsersModeGainsThem()
         {
             SettingsHelper.PinnedHomeScreenFeatures = new[] { ExtraAction.Compress, ExtraAction.ConvertToWord, ExtraAction.EditTextAndImages };
-            var support = new Support();
             var mode = new ApplicationMode();
             var viewModel = new FeaturesListViewModel(null, null, null, new EventAggregator(), new NoCards(), MonetizationRulesTests.Provider("{}"), null, null,
-                mode, null, null, null, support, null, new QuickInvoicePromoProvider(), Logger());
+                mode, null, null, null, new FunctionalitySupport(mode), null, new QuickInvoicePromoProvider(), Logger());
 
-            Assert.Equal(new[] { ExtraAction.Compress, ExtraAction.EditTextAndImages, ExtraAction.EditForms, ExtraAction.HeadersAndFooters },
-                viewModel.FeaturesList.Take(4).Select(f => f.Id));
-            Assert.DoesNotContain(viewModel.FeaturesList, f => f.Id == ExtraAction.ConvertToWord);
+            Assert.Equal(new[] { ExtraAction.Compress, ExtraAction.EditTextAndImages, ExtraAction.HeadersAndFooters },
+                viewModel.FeaturesList.Take(3).Select(f => f.Id));
+            Assert.DoesNotContain(viewModel.FeaturesList, f => f.Id is ExtraAction.ConvertToWord or ExtraAction.EditForms);
 
-            support.SupportsConvert = true;
-            mode.Update(new Purchase([ApplicationMode.ConvertFeature], false, [], []));
+            mode.Update(new Purchase([ApplicationMode.ConvertFeature, ApplicationMode.FormsFeature], false, [], []));
 
             Assert.Equal(new[] { ExtraAction.Compress, ExtraAction.ConvertToWord, ExtraAction.EditTextAndImages, ExtraAction.EditForms, ExtraAction.HeadersAndFooters },
                 viewModel.FeaturesList.Take(5).Select(f => f.Id));
@@ -90,19 +88,6 @@ namespace PDFEditorApp.Tests
         }
 
         private static ILogger Logger() => new QuareFenLoggerAdapter(new ZLoggerBuilder().SetRollingFileName(Path.Combine(Home, "home.log")));
-
-        private sealed class Support : IFunctionalitySupport
-        {
-            public bool SupportsForms => true;
-
-            public bool SupportsConvert { get; set; }
-
-            public bool SupportsConvertPaidEngines => false;
-
-            public bool SupportsTranslate => false;
-
-            public bool SupportsConvertDocumentsToPdf => false;
-        }
 
         private sealed class NoCards : IWebCartManager
         {

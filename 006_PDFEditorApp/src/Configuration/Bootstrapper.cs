@@ -1,10 +1,12 @@
 /*
- * Starts the editor: the application object with its resources, the container (with the service
- * locator over it), the main window and its view model, the startup command the command line asks
- * for (run once the window is loaded), the post-load actions, and the application's run loop.
+ * Starts the editor: the application object with its resources and the PDF engine's environment,
+ * the container (with the service locator over it), the current theme's colours, the main window
+ * and its view model, the startup command the command line asks for (run once the window is
+ * loaded), the post-load actions, and the application's run loop.
  */
 using System.IO;
 using System.Windows;
+using System.Windows.Media;
 using CommonServiceLocator;
 using MSAppNS;
 using MSAppNS.Cloud;
@@ -15,10 +17,12 @@ using OfficeSuite.Localization;
 using PDFCommon;
 using PDFEditorApp.CommandLine;
 using PDFEditorApp.DIConfig;
+using PDFEditorApp.Themes;
 using PDFEditorApp.ViewModels;
 using Prism.Events;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
+using QuareFen.Wpf.Themes;
 
 namespace PDFEditorApp.Configuration
 {
@@ -26,16 +30,27 @@ namespace PDFEditorApp.Configuration
     {
         private const string LaunchMarkerFileName = "PDFEditor.launched";
 
+        /// <summary>
+        /// How many decoded page objects (images, forms) the PDF engine keeps.
+        /// </summary>
+        private const int XObjectCacheSize = 256;
+
         public void Run()
         {
             // The application object comes first: registrations and windows read it.
             var application = new PDFApplication();
             application.Resources.MergedDictionaries.Add(new ApplicationResources());
+            PDFApplication.Environment = new PDFCommon.Environment(application.Dispatcher, XObjectCacheSize, MSApplication.ApplicationName);
 
             var container = DependencyConfig.CreateServiceProvider();
             ServiceLocator.SetLocatorProvider(() => container);
 
             var locator = ServiceLocator.Current;
+
+            // The current theme's colours, under the keys the views look them up by.
+            foreach (var (key, color) in PdfEditorThemeColors.GetThemeColors(locator.GetInstance<IApplicationThemesManager>().CurrentTheme))
+                application.Resources[key] = Color.FromArgb((byte)(color >> 24), (byte)(color >> 16), (byte)(color >> 8), (byte)color);
+
             var logger = locator.GetInstance<ILogger>();
             var createViewModel = locator.GetInstance<Func<IWindowViewModelParams, PdfExtraWindowViewModel>>();
             var window = new PDFEditorWindow(createViewModel(new WindowViewModelParams(locator.GetInstance<IEventAggregator>(), logger)));

@@ -81,6 +81,11 @@ namespace PDFEditorApp.Controls
         }
 
         /// <summary>
+        /// A tab builds its content when it is selected, whether picked or chosen by the window model.
+        /// </summary>
+        public override void OnSelected() => EnsureInitialized();
+
+        /// <summary>
         /// Loads the tab's XAML content once.
         /// </summary>
         public void EnsureInitialized()

@@ -282,7 +282,6 @@ public static class DependencyConfig
         // own PdfExtraWindowViewModel built with the parameters passed at call time.
         services.AddTransient<Func<IWindowViewModelParams, PdfExtraWindowViewModel>>(provider => parameters => provider.GetService<PdfExtraWindowViewModel>(DependencyOverride.With(parameters)));
         services.AddSingleton<HelpCenterViewModel>();
-        services.AddSingleton<UpgradableSubscriptionIdProcessor>();
         services.AddSingleton<RateUsProcessor>();
         services.AddSingleton<IEngagementDialogsSessionState, EngagementDialogsSessionState>();
         services.AddTransient<IOneOffDetails, PdfExtraOneOffDetails>();
@@ -447,6 +446,7 @@ public static class DependencyConfig
             services.AddTransient<IWpfPdfExtraMultiInAppsProvider, WpfPdfExtraInAppsProvider>();
             services.AddTransient<IInApps, WpfPdfExtraInAppsProvider>();
             services.AddTransient<IFeaturedInApp, WpfPdfExtraInAppsProvider>();
+            services.AddSingleton<UpgradableSubscriptionIdProcessor>();
 
             services.AddTransient<IMultiplePlansConfigProvider, DisabledMultiplePlansConfigProvider>();
 

@@ -1,6 +1,6 @@
 /*
- * The editor's document: the PDF document model with the editor's redaction choice and text
- * recognition, which the main window's recognize-text command performs.
+ * The editor's document: the PDF document model with text recognition, which the main window's
+ * recognize-text command performs.
  */
 using System.Windows;
 using MSAppNS.Banderols.UI;
@@ -27,11 +27,6 @@ namespace PDFEditorApp.ViewModels
             this.banderolsViewModel = banderolsViewModel;
             this.dataShareService = dataShareService;
         }
-
-        /// <summary>
-        /// Set when the user saves to apply the redactions marked in the document.
-        /// </summary>
-        public bool ShouldApplyRedact { get; set; }
 
         /// <summary>
         /// Recognizes the text of the document's pages in the given languages.

@@ -3,7 +3,6 @@
  * CompressAndSaveAs to the main window, whose command binding does the saving.
  */
 using System.Windows;
-using System.Windows.Input;
 using MSAppNS.Controls.FileMenuWindow;
 using MSAppNS.Controls.FileMenuWindow.ViewModels;
 
@@ -11,8 +10,6 @@ namespace PDFCommon.FileMenu
 {
     public class CompressFileMenuItem : FileMenuItem
     {
-        public static readonly RoutedUICommand CompressAndSaveAs = new RoutedUICommand("Compress", nameof(CompressAndSaveAs), typeof(CompressFileMenuItem));
-
         private readonly IFileMenu fileMenu;
 
         public CompressFileMenuItem(IFileMenu fileMenu)
@@ -30,8 +27,8 @@ namespace PDFCommon.FileMenu
             Application.Current.Dispatcher.InvokeAsync(() =>
             {
                 var window = Application.Current.MainWindow;
-                if (CompressAndSaveAs.CanExecute(null, window))
-                    CompressAndSaveAs.Execute(null, window);
+                if (PDFCommands.CompressAndSaveAs.CanExecute(null, window))
+                    PDFCommands.CompressAndSaveAs.Execute(null, window);
             });
         }
     }

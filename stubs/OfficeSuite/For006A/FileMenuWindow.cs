@@ -22,8 +22,9 @@ namespace MSAppNS
 {
     /// <summary>
     /// The file menu: its pages are the factory's, in Arrange's order, each built when first shown.
-    /// Going to a page deactivates the one shown; Back returns to the page before, and closes the
-    /// menu when there is none.
+    /// Going to a page deactivates the one shown, and going to the page shown does nothing; Back
+    /// returns to the page before, and closes the menu when there is none. Deactivating the menu
+    /// leaves no page shown and no page to go back to.
     /// </summary>
     public class FileMenuWindowViewModel : BindableBase, IFileMenu
     {
@@ -62,7 +63,10 @@ namespace MSAppNS
             if (!items.TryGetValue(key, out var item))
                 items[key] = item = factory();
 
-            if (SelectedMenuItem != null && !ReferenceEquals(SelectedMenuItem, item))
+            if (ReferenceEquals(SelectedMenuItem, item))
+                return;
+
+            if (SelectedMenuItem != null)
             {
                 history.Push(SelectedMenuItem.Key);
                 SelectedMenuItem.Deactivate();
@@ -76,6 +80,8 @@ namespace MSAppNS
         public void OnFileMenuDeactivated()
         {
             SelectedMenuItem?.Deactivate();
+            SelectedMenuItem = null;
+            history.Clear();
         }
 
         public void Close()

@@ -250,13 +250,14 @@ namespace MSAppNS.Controls.Dialogs.MsiToMsixMigration
     }
 
     /// <summary>
-    /// Decides whether the dialog that removes the old installer build is due: it is shown once.
+    /// Decides whether the dialog that removes the old installer (MSI) build is due. No MSI build
+    /// is installed beside this one here (the Windows stand-in records none), so it never is.
     /// </summary>
     public class MsiCleanupDialogPermissionChecker
     {
         private const string Name = "MsiCleanup";
 
-        public bool ShouldDisplay() => !DisplayedDialogs.Read().ContainsKey(Name);
+        public bool ShouldDisplay() => false;
 
         public void MarkAsDisplayed() => DisplayedDialogs.Mark(Name, DateTime.UtcNow);
     }

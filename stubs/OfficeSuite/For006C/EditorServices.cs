@@ -72,15 +72,21 @@ namespace PDFCommon.Document
     }
 
     /// <summary>
-    /// Gives the PDF to open for a file: a PDF as it is; converting other files is a service this
-    /// stand-in does not have.
+    /// Gives the PDF to open for a file: a PDF as it is; another file only where the user may
+    /// convert documents (none, when the locked-feature prompt is not gone past). The engine that
+    /// converts is not here: the file opens as an empty document under its own name, as every
+    /// file does here.
     /// </summary>
-    public class PdfOpenFileConverter : IOpenFileConverter
+    public class PdfOpenFileConverter(MSAppNS.LockedFeatures.ILockedFeatureDialogService lockedFeatures) : IOpenFileConverter
     {
-        public Task<string> ConvertAsync(string filePath) =>
-            Utils.PdfSupportedExtensions.AllSupportedExtensions.Contains(System.IO.Path.GetExtension(filePath), StringComparer.OrdinalIgnoreCase)
-                ? Task.FromResult(filePath)
-                : Task.FromException<string>(new NotSupportedException(filePath));
+        public Task<string> ConvertAsync(string filePath)
+        {
+            if (Utils.PdfSupportedExtensions.AllSupportedExtensions.Contains(System.IO.Path.GetExtension(filePath), StringComparer.OrdinalIgnoreCase))
+                return Task.FromResult(filePath);
+
+            var result = lockedFeatures.ShowLockedFeatureDialogIfNeeded("Convert Documents To Pdf", null, MSAppNS.Utils.Analytics.TriggeredBySource.LockedFeature);
+            return Task.FromResult(!result.IsDisplayed || result.Continue ? filePath : null);
+        }
     }
 }
 
@@ -118,7 +124,7 @@ namespace PDFCommon.Dialogs.Evrotrust
     public class RemoteIdentityStore(string filePath)
     {
         public static RemoteIdentityStore Create(PDF.Controls.Environment environment) =>
-            new(System.IO.Path.Combine(environment?.UserCacheDir ?? System.IO.Path.GetTempPath(), "remote-identities.txt"));
+            new(System.IO.Path.Combine(environment.UserCacheDir, "remote-identities.txt"));
 
         public IReadOnlyList<RemoteIdentity> GetIdentities() =>
             System.IO.File.Exists(filePath) ? System.IO.File.ReadAllLines(filePath).Select(name => new RemoteIdentity(name)).ToList() : [];

@@ -74,6 +74,11 @@ namespace PDF.Core
         public int PageCount { get; set; }
 
         /// <summary>
+        /// The annotations added to the document's pages.
+        /// </summary>
+        public List<object> Annotations { get; } = new();
+
+        /// <summary>
         /// Marks a new state of the document, which RollBackState can return to.
         /// </summary>
         public int PushState()
@@ -291,7 +296,11 @@ namespace PDF.Controls
         public Task StartSelectionOperation<T>(Color color, string author, Action<Document, T> configure) where T : new()
         {
             if (HasSelection)
-                configure(Document, new T());
+            {
+                var annotation = new T();
+                configure(Document, annotation);
+                Document?.Annotations.Add(annotation);
+            }
 
             ClearSelection();
             return RunOperation();

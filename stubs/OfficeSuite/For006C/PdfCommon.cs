@@ -3,7 +3,7 @@
  * MSAppNS.ViewModels): the main window that hosts the document view and hands its events to the
  * app, the window model that makes and holds the open document, the editor's routed commands, and
  * the tools list the search looks through. Opening reads no file: a document is an empty model
- * under the file's name.
+ * under the name of the PDF the registered converter gives for the file.
  */
 using System.ComponentModel;
 using System.Windows;
@@ -89,7 +89,10 @@ namespace PDFCommon
 
         public string CurrentAuthor { get; set; } = System.Environment.UserName;
 
-        public bool HasRedactAnnotations { get; set; }
+        /// <summary>
+        /// Whether a redaction mark has been added to the document.
+        /// </summary>
+        public bool HasRedactAnnotations => PdfDocument?.Annotations.OfType<RedactAnnotation>().Any() == true;
 
         public bool ShouldApplyRedact { get; set; }
 
@@ -149,9 +152,9 @@ namespace PDFCommon
     public class PDFMainWindow : MSWindow
     {
         private readonly Dictionary<string, Task> runningTasks = new();
+        private readonly PdfDocumentViewModel noDocument = new(new DocumentViewModelDependencies(null, null));
+        private readonly SideBarBase propertiesSideBar = new();
         private PdfDocumentViewModel hookedModel;
-
-        protected Control selectedPageElementEditor;
         protected DocumentViewInteractionMode mPreferredViewMode = DocumentViewInteractionMode.Selection;
 
         public PDFMainWindow()
@@ -173,7 +176,10 @@ namespace PDFCommon
 
         public PdfWindowViewModel WindowViewModel => DataContext as PdfWindowViewModel;
 
-        protected PdfDocumentViewModel Model => WindowViewModel?.Document as PdfDocumentViewModel;
+        /// <summary>
+        /// The open document's model; before a document opens, an empty one with no PDF document.
+        /// </summary>
+        protected PdfDocumentViewModel Model => WindowViewModel?.Document as PdfDocumentViewModel ?? noDocument;
 
         protected PDF.Core.Document PdfDocument => Model?.PdfDocument;
 
@@ -181,12 +187,26 @@ namespace PDFCommon
 
         protected ActiveEditorTooltip TooltipInfo { get; } = new();
 
+        /// <summary>
+        /// The page element being edited: the document view's active editor.
+        /// </summary>
+        protected Control selectedPageElementEditor => DocumentView.ActiveEditor;
+
+        /// <summary>
+        /// The edit mode the edit command enters.
+        /// </summary>
+        protected virtual DocumentViewInteractionMode PreferredEditMode => DocumentViewInteractionMode.Edit;
+
         protected SideBarBase ActiveSideBar { get; private set; }
 
-        public override Task OpenOrRecoverLocalFile(string fileName, bool addToRecentFiles)
+        /// <summary>
+        /// Opens the PDF the registered converter gives for the file; nothing opens when it gives none.
+        /// </summary>
+        public override async Task OpenOrRecoverLocalFile(string fileName, bool addToRecentFiles)
         {
-            WindowViewModel?.Open(new PDF.Core.Document(), new OfficeFile(fileName, new LocalFileSystem()));
-            return Task.CompletedTask;
+            var pdf = await CommonServiceLocator.ServiceLocator.Current.GetInstance<PDFCommon.Document.IOpenFileConverter>().ConvertAsync(fileName);
+            if (pdf != null)
+                WindowViewModel?.Open(new PDF.Core.Document(), new OfficeFile(pdf, new LocalFileSystem()));
         }
 
         /// <summary>
@@ -312,6 +332,35 @@ namespace PDFCommon
             ActiveSideBar = sideBar;
             if (sideBar != null)
                 sideBar.Visibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// The editor layer's commands, bound after the app's own so that the app's handlers answer
+        /// first: the editing modes, the properties side bar and paste.
+        /// </summary>
+        protected override void OnInitialized(EventArgs e)
+        {
+            base.OnInitialized(e);
+            CommandBindings.Add(new CommandBinding(PDFCommands.SwitchEditing, (_, args) => SetInteractionMode((DocumentViewInteractionMode)args.Parameter, false), (_, args) => args.CanExecute = CanEnterEditMode()));
+            CommandBindings.Add(new CommandBinding(PDFCommands.FormEdit, (_, _) => SetInteractionMode(DocumentViewInteractionMode.Forms, false), (_, args) => args.CanExecute = CanFormEdit()));
+            CommandBindings.Add(new CommandBinding(PDFCommands.EnterPreferredEditMode, (_, _) => SetInteractionMode(PreferredEditMode, false)));
+            CommandBindings.Add(new CommandBinding(PDFCommands.ShowObjectProperties, (_, _) => ShowSideBarInCorrespondingPanel(propertiesSideBar), (_, args) => args.CanExecute = PdfDocument != null));
+            CommandBindings.Add(new CommandBinding(ApplicationCommands.Paste, (_, _) => Paste(), (_, args) => args.CanExecute = PdfDocument != null));
+        }
+
+        /// <summary>
+        /// Pastes what the clipboard holds where the mouse is over the document: a picture, text,
+        /// or else the page content copied in the editor.
+        /// </summary>
+        private void Paste()
+        {
+            var point = Mouse.GetPosition(DocumentView);
+            if (Clipboard.ContainsImage())
+                OnDocumentViewPasteImage(point, new Rect(DocumentView.RenderSize));
+            else if (Clipboard.ContainsText())
+                OnDocumentViewPasteText(point);
+            else
+                OnDocumentViewPasteAnnotation(point);
         }
 
         protected virtual void OnDocumentViewPasteText(Point pt)

@@ -288,16 +288,17 @@ namespace MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport
     }
 
     /// <summary>
-    /// The tools the full edition offers: all of them; whether the user may use a tool is the
-    /// feature locker's and the premium commands' to decide.
+    /// The tools the user's mode offers: form editing and conversion where the mode supports
+    /// them, the paid conversion engines in the ultimate mode; the others for everyone, where
+    /// the premium commands and the feature locker decide whether the user may use them.
     /// </summary>
-    public class FunctionalitySupport : IFunctionalitySupport
+    public class FunctionalitySupport(MSAppNS.AppMode.IApplicationMode applicationMode) : IFunctionalitySupport
     {
-        public bool SupportsForms => true;
+        public bool SupportsForms => applicationMode.IsEditFormsPdfSupported;
 
-        public bool SupportsConvert => true;
+        public bool SupportsConvert => applicationMode.IsPdfConvertSupported;
 
-        public bool SupportsConvertPaidEngines => true;
+        public bool SupportsConvertPaidEngines => applicationMode.IsUltimate;
 
         public bool SupportsTranslate => true;
 

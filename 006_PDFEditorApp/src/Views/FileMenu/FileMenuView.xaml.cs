@@ -152,6 +152,15 @@ namespace PDFEditorApp.Views.FileMenu
         }
 
         /// <summary>
+        /// The page the user picks in the menu's list is shown.
+        /// </summary>
+        private void OnMenuKeyPicked(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.AddedItems.Count == 1)
+                SelectFileMenu((string)e.AddedItems[0]);
+        }
+
+        /// <summary>
         /// Passes the original sender through, so subscribers receive the view model, not this
         /// view.
         /// </summary>

@@ -1,4 +1,8 @@
+using System.Windows;
+using System.Windows.Controls;
+using MSAppNS.Commands;
 using MSAppNS.DialogServices;
+using PDFEditorApp.Dialogs.Parameters;
 
 namespace PDFEditorApp.Views.FileMenu.Home
 {
@@ -10,6 +14,17 @@ namespace PDFEditorApp.Views.FileMenu.Home
         public ToolsDialog()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Checking a tool's pin box pins the tool, clearing it unpins it.
+        /// </summary>
+        private void OnPinClick(object sender, RoutedEventArgs e)
+        {
+            var pin = (CheckBox)sender;
+            var parameters = (ToolsDialogParameters)DataContext;
+            var command = pin.IsChecked == true ? parameters.PinFeatureCommand : parameters.UnPinFeatureCommand;
+            command.Execute(new EventToCommandArgs(e, pin.DataContext));
         }
     }
 }

@@ -14,5 +14,6 @@ namespace PDFEditorApp.Views.Ribbon.Tabs
         Convert,
         Protect,
         View,
+        SearchForTools,
     }
 }

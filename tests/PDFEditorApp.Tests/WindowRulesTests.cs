@@ -1,0 +1,57 @@
+/*
+ * Tests of what the compiler does not check in the editor window's views: the ribbon's tab ids
+ * against the tabs the window model selects, and the binding paths of the file menu, the tools
+ * list and the window against the data they are shown with.
+ */
+using System.IO;
+using System.Text.RegularExpressions;
+using MSAppNS;
+using PDFEditorApp.Dialogs.Parameters;
+using PDFEditorApp.FileMenu;
+using PDFEditorApp.ViewModels;
+using PDFEditorApp.Views.Ribbon.Tabs;
+using Xunit;
+
+namespace PDFEditorApp.Tests
+{
+    public class WindowRulesTests
+    {
+        private static readonly string Views = Path.Combine(FindRoot(AppContext.BaseDirectory), "006_PDFEditorApp", "src");
+
+        [Fact]
+        public void Ribbon_EachTabIdNamesOneTabTheWindowModelSelects()
+        {
+            var tabIds = Regex.Matches(Read("Views/NewRibbon/PDFExtraFluentRibbonView.xaml"), "TabId=\"(\\w+)\"").Select(m => m.Groups[1].Value).ToList();
+
+            Assert.All(tabIds, id => Assert.True(Enum.TryParse<PDfExtraTab>(id, out _), id));
+            Assert.Equal(Enum.GetNames<PDfExtraTab>().Order(), tabIds.Order());
+        }
+
+        [Fact]
+        public void Views_BindOnlyToMembersOfTheirData()
+        {
+            var views = new (string View, Type[] Data)[]
+            {
+                ("Views/FileMenu/FileMenuView.xaml", [typeof(FileMenuWindowViewModel)]),
+                ("Views/FileMenu/Home/FileMenuHome.xaml", [typeof(HomeFileMenuItem)]),
+                ("Views/FileMenu/Home/FeaturesViewHome.xaml", [typeof(FeaturesListViewModel), typeof(FeatureItem)]),
+                ("Views/FileMenu/Home/ToolsDialog.xaml", [typeof(ToolsDialogParameters), typeof(FeatureItem)]),
+                ("PDFEditorWindow.xaml", [typeof(PdfExtraWindowViewModel)]),
+                ("Views/Ribbon/CreateGroup.xaml", [typeof(PdfExtraWindowViewModel)]),
+            };
+
+            foreach (var (view, data) in views)
+            {
+                var paths = Regex.Matches(Read(view), "\\{Binding\\s+(?:Path=)?(\\w+)").Select(m => m.Groups[1].Value).ToList();
+
+                Assert.NotEmpty(paths);
+                Assert.All(paths, path => Assert.True(data.Any(type => type.GetProperties().Any(p => p.Name == path)), view + ": " + path));
+            }
+        }
+
+        private static string Read(string view) => File.ReadAllText(Path.Combine(Views, view));
+
+        private static string FindRoot(string directory) =>
+            File.Exists(Path.Combine(directory, "QuareFen.slnx")) ? directory : FindRoot(Path.GetDirectoryName(directory.TrimEnd(Path.DirectorySeparatorChar)));
+    }
+}
