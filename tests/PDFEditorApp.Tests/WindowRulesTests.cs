@@ -34,9 +34,9 @@ namespace PDFEditorApp.Tests
             {
                 ("Views/FileMenu/FileMenuView.xaml", [typeof(FileMenuWindowViewModel)]),
                 ("Views/FileMenu/Home/FileMenuHome.xaml", [typeof(HomeFileMenuItem)]),
-                ("Views/FileMenu/Home/FeaturesViewHome.xaml", [typeof(FeaturesListViewModel), typeof(FeatureItem)]),
+                ("Views/FileMenu/Home/FeaturesViewHome.xaml", [typeof(FeaturesListViewModel), typeof(FeatureItem), typeof(WebCartViewModel)]),
                 ("Views/FileMenu/Home/ToolsDialog.xaml", [typeof(ToolsDialogParameters), typeof(FeatureItem)]),
-                ("PDFEditorWindow.xaml", [typeof(PdfExtraWindowViewModel)]),
+                ("PDFEditorWindow.xaml", [typeof(PdfExtraWindowViewModel), typeof(WebCartViewModel)]),
                 ("Views/Ribbon/CreateGroup.xaml", [typeof(PdfExtraWindowViewModel)]),
             };
 
