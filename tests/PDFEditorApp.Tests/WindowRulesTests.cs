@@ -1,11 +1,14 @@
 /*
  * Tests of what the compiler does not check in the editor window's views: the ribbon's tab ids
  * against the tabs the window model selects, and the binding paths of the file menu, the tools
- * list and the window against the data they are shown with.
+ * list, the window and the offer dialogs against the data they are shown with.
  */
 using System.IO;
 using System.Text.RegularExpressions;
 using MSAppNS;
+using PDFEditorApp.Dialogs.MultiplePlans.FaceliftedPlans;
+using PDFEditorApp.Dialogs.MultiplePlans.Pricelist2026;
+using PDFEditorApp.Dialogs.MultiplePlans.UpgradePlan;
 using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.FileMenu;
 using PDFEditorApp.ViewModels;
@@ -38,6 +41,9 @@ namespace PDFEditorApp.Tests
                 ("Views/FileMenu/Home/ToolsDialog.xaml", [typeof(ToolsDialogParameters), typeof(FeatureItem)]),
                 ("PDFEditorWindow.xaml", [typeof(PdfExtraWindowViewModel), typeof(WebCartViewModel)]),
                 ("Views/Ribbon/CreateGroup.xaml", [typeof(PdfExtraWindowViewModel)]),
+                ("Dialogs/MultiplePlans/Pricelist2026Dialog.xaml", [typeof(Pricelist2026DialogViewModel)]),
+                ("Dialogs/MultiplePlans/FaceliftedPlans/FaceliftedPlansDialog.xaml", [typeof(FaceliftedPlansDialogViewModel)]),
+                ("Dialogs/MultiplePlans/UpgradePlan/UpgradeToUltimateDialog.xaml", [typeof(UpgradeToUltimateDialogViewModel)]),
             };
 
             foreach (var (view, data) in views)

@@ -126,7 +126,8 @@ namespace MSAppNS.DialogServices
 namespace MSAppNS
 {
     /// <summary>
-    /// The maker's plain dialog window: centred on its owner, not in the taskbar.
+    /// The maker's plain dialog window: centred on its owner, not in the taskbar. A window whose
+    /// XAML gives it no content shows its view model, through the app's data templates.
     /// </summary>
     public class TileWindow : Window
     {
@@ -134,6 +135,7 @@ namespace MSAppNS
         {
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             ShowInTaskbar = false;
+            SetBinding(ContentProperty, new System.Windows.Data.Binding());
         }
     }
 }
