@@ -7,25 +7,18 @@ using System.Diagnostics;
 using MSAppNS.AppMode;
 using MSAppNS.Installations;
 using MSAppNS.Settings;
-using OfficeSuite.MSConnect.Data;
 using QuareFen.MSConnect;
 using QuareFen.Modules;
 using QuareFen.Notifications;
 using QuareFen.Notifications.TrialExpiredNotification;
 using Windows;
+using Tests.Shared;
 using Xunit;
 
 namespace Notifications.Tests
 {
     public class TrialExpiredNotificationTests
     {
-        private static ApplicationMode ExpiredTrialMode()
-        {
-            var mode = new ApplicationMode();
-            mode.Update(new Purchase([], false, [], [new ExpiredSubscription(0, true, 1, false)]));
-            return mode;
-        }
-
         private sealed class SignedInUser(string account) : IUserProvider
         {
             public User User { get; } = new(true, account);
@@ -36,7 +29,7 @@ namespace Notifications.Tests
         /// it fails, so these tests only follow the paths that show nothing.
         /// </summary>
         private sealed class TrialExpiredNotificationService(ModuleLauncher launcher, TrialExpiredNotificationSettingsService settings, IUserProvider user, TrialExpiredDialogSettingsService dialog)
-            : TrialExpiredNotificationServiceBase(ExpiredTrialMode(), launcher, settings, user, dialog)
+            : TrialExpiredNotificationServiceBase(new TestApplicationMode { IsTrialWithoutCardExpiredSubscription = true }, launcher, settings, user, dialog)
         {
             protected override ActionNotification CreateTrialExpiredNotification() => throw new InvalidOperationException("shown");
         }

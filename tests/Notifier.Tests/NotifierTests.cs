@@ -1,7 +1,7 @@
 /*
  * The notifier's jobs through its own container (DependencyConfig.Setup, as App starts it) and
- * services: what App and its base resolve, the abandoned-purchase reminder and the long-term free
- * user promo. The popups are WPF controls, which cannot be made here: a service that goes to show
+ * services: what App and its base resolve, the PDF strings among its localization sources, the
+ * abandoned-purchase reminder and the long-term free user promo. The popups are WPF controls, which cannot be made here: a service that goes to show
  * one fails loading WPF, which is how these tests see that it would have been shown.
  */
 using System.Collections.Concurrent;
@@ -15,9 +15,10 @@ using MSAppNS.TagManager.Providers.ReceivedFilesNotification;
 using MSAppNS.Utils.Analytics;
 using OfficeSuite;
 using OfficeSuite.DependencyInjection;
-using OfficeSuite.MSConnect.Data;
+using OfficeSuite.Localization;
 using OfficeSuite.Settings;
 using OfficeSuite.TagManager.Firebase;
+using Pdf.Localization.Resources;
 using PDFCommon.Settings;
 using PDFEditor.Apps.Common.Settings;
 using PdfExtra.Notifier.DIConfig;
@@ -27,6 +28,7 @@ using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.Diagnostics;
 using QuareFen.Notifications.Firebase;
 using QuareFen.Telemetry;
+using Tests.Shared;
 using Xunit;
 
 namespace Notifier.Tests
@@ -69,14 +71,22 @@ namespace Notifier.Tests
         }
 
         [Fact]
+        public void ContainerRegistersThePdfStringsForLocalization()
+        {
+            using IRegistrationContainer container = DependencyConfig.Setup();
+
+            Assert.Equal(PdfStrings.LongTermFreeUsersPromoTitle2, LocalizersRegistry.Localize(nameof(PdfStrings.LongTermFreeUsersPromoTitle2)));
+            Assert.NotEqual(nameof(PdfStrings.LongTermFreeUsersPromoTitle2), PdfStrings.LongTermFreeUsersPromoTitle2);
+        }
+
+        [Fact]
         public void AbandonedCartIsRemindedAfterTheDelayToAUserWhoIsNotPremium()
         {
             using IRegistrationContainer container = DependencyConfig.Setup();
-            var premium = new ApplicationMode();
-            premium.Update(new Purchase([ApplicationMode.PremiumFeature], false, [], []));
+            var premium = new TestApplicationMode().Change(TestApplicationMode.Premium);
 
-            Assert.Null(StartAndWaitForReminder(container, new ApplicationMode(), cartLeftSecondsAgo: 0));
-            AssertGoesToShowPopup(StartAndWaitForReminder(container, new ApplicationMode(), cartLeftSecondsAgo: PurchaseReminderDelay + 1));
+            Assert.Null(StartAndWaitForReminder(container, container.GetInstance<IApplicationMode>(), cartLeftSecondsAgo: 0));
+            AssertGoesToShowPopup(StartAndWaitForReminder(container, container.GetInstance<IApplicationMode>(), cartLeftSecondsAgo: PurchaseReminderDelay + 1));
             StartAndWaitForReminder(container, premium, cartLeftSecondsAgo: PurchaseReminderDelay + 1)();
         }
 

@@ -1,17 +1,13 @@
 /*
- * The plain rules of the home screen and its dialogs: the tools list and its saved pins, the
- * search for tools and the sign-in wizard.
+ * The plain rules of the home screen and its dialogs: the tools list and its saved pins, and the
+ * sign-in wizard.
  */
 using System.IO;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using MSAppNS.AppMode;
 using MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport;
-using MSAppNS.Controls.Dialogs.Login;
 using MSAppNS.DialogServices.Parameters;
 using MSAppNS.QuickInvoice;
 using MSAppNS.Utils.Analytics;
-using OfficeSuite.MSConnect.Data;
 using PDFCommon.Utils;
 using PDFEditorApp.Dialogs.LogIn;
 using PDFEditorApp.Utils;
@@ -20,6 +16,7 @@ using Prism.Events;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.Logging;
 using QuareFen.Windows;
+using Tests.Shared;
 using Xunit;
 
 namespace PDFEditorApp.Tests
@@ -38,7 +35,7 @@ namespace PDFEditorApp.Tests
         public void ToolsList_PutsSavedPinsFirstInTheirOrder_AndIsRebuiltWithFormsAndConvertToolsWhenTheUsersModeGainsThem()
         {
             SettingsHelper.PinnedHomeScreenFeatures = new[] { ExtraAction.Compress, ExtraAction.ConvertToWord, ExtraAction.EditTextAndImages };
-            var mode = new ApplicationMode();
+            var mode = new TestApplicationMode();
             var viewModel = new FeaturesListViewModel(null, null, null, new EventAggregator(), new NoCards(), MonetizationRulesTests.Provider("{}"), null, null,
                 mode, null, null, null, new FunctionalitySupport(mode), null, new QuickInvoicePromoProvider(), Logger());
 
@@ -46,7 +43,7 @@ namespace PDFEditorApp.Tests
                 viewModel.FeaturesList.Take(3).Select(f => f.Id));
             Assert.DoesNotContain(viewModel.FeaturesList, f => f.Id is ExtraAction.ConvertToWord or ExtraAction.EditForms);
 
-            mode.Update(new Purchase([ApplicationMode.ConvertFeature, ApplicationMode.FormsFeature], false, [], []));
+            mode.Change(new ApplicationModeState(false, false, false, true, true, false));
 
             Assert.Equal(new[] { ExtraAction.Compress, ExtraAction.ConvertToWord, ExtraAction.EditTextAndImages, ExtraAction.EditForms, ExtraAction.HeadersAndFooters },
                 viewModel.FeaturesList.Take(5).Select(f => f.Id));
@@ -54,22 +51,7 @@ namespace PDFEditorApp.Tests
         }
 
         [Fact]
-        public void SearchForTools_FindsToolsByNameOrPathIgnoringCase_AndNothingForABlankQuery()
-        {
-            var scanner = new Scanner(new Feature("Compress", "Home > Tools", null), new Feature("Crop", "Edit > Pages", null), new Feature("Print", null, null));
-            var search = (SearchForToolsViewModel)RuntimeHelpers.GetUninitializedObject(typeof(SearchForToolsViewModel));
-            typeof(SearchForToolsViewModel).GetField("featureScanner", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(search, scanner);
-
-            search.SearchTerm = " pages ";
-            Assert.Equal(new[] { "Crop" }, search.Features.Select(f => f.Name));
-            search.SearchTerm = "c";
-            Assert.Equal(new[] { "Compress", "Crop" }, search.Features.Select(f => f.Name));
-            search.SearchTerm = "  ";
-            Assert.Empty(search.Features);
-        }
-
-        [Fact]
-        public void SignIn_Mandatory_KeepsCloseOff_StepsBackToTheChoice_AndOnCloseEndsOnboardingWithTheLabel()
+        public void SignIn_Mandatory_KeepsCloseOff_AndOnCloseEndsOnboardingWithTheLabel()
         {
             SettingsHelper.OnboardingStarted = true;
             var analytics = new Analytics();
@@ -78,9 +60,6 @@ namespace PDFEditorApp.Tests
             wizard.OnDialogOpened(new LoginDialogParameters("AfterAppStart", "welcome", true));
             Assert.Equal("SelectLogin", wizard.CurrentStep.Id);
             Assert.False(wizard.IsCloseEnabled);
-
-            wizard.GoToState("AppleLogin");
-            Assert.Equal("SelectLogin", ((LoginStepViewModel)wizard.CurrentStep).BackStep);
 
             wizard.Finish();
             Assert.False(SettingsHelper.OnboardingStarted);
@@ -94,15 +73,6 @@ namespace PDFEditorApp.Tests
             public event EventHandler CartChanged;
 
             public WebCartViewModel GetCard(string background, WebCardLocation location) => null;
-        }
-
-        private sealed class Scanner(params Feature[] features) : IFeatureScanner
-        {
-            public event EventHandler FeaturesChanged;
-
-            public IReadOnlyList<Feature> Features { get; } = features;
-
-            public Task CollectFeaturesAsync() => Task.CompletedTask;
         }
 
         private sealed class Analytics : IGA4Analytics

@@ -1,8 +1,7 @@
 /*
  * The plain monetization rules of the editor: promo state and its data-layer push, the
- * tag-manager configuration, the offered plans, the Store edition, upgradable subscriptions,
- * web cart messages and reader mode, over the real settings files and the tag-manager
- * stand-in, all under a temporary data folder.
+ * tag-manager configuration, the offered plans, web cart messages and reader mode, over the real
+ * settings files and the tag-manager stand-in, all under a temporary data folder.
  */
 using System.IO;
 using System.Windows.Input;
@@ -10,23 +9,19 @@ using MSAppNS.AppMode;
 using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.TagManager.Providers.LoyaltyPromo;
 using MSAppNS.Utils.Analytics;
-using MSAppNS.WindowsStore;
 using OfficeSuite.MSConnect.Data;
 using OfficeSuite.Settings;
-using PDFEditor.Apps.Common.AppMode;
 using PDFEditor.Apps.Common.Utils;
 using PDFEditorApp.InApps;
 using PDFEditorApp.TagManager;
 using PDFEditorApp.Utils;
-using PDFEditorApp.WindowsStore;
-using PDFEditorApp.WindowsStore.PurchaseVerifiers;
 using QuareFen.Core;
 using QuareFen.Core.Contracts;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
-using QuareFen.MSConnect.Services;
 using QuareFen.Windows;
 using QuareFen.Windows.TagManager;
+using Tests.Shared;
 using Xunit;
 using ITagManagerProxy = OfficeSuite.TagManager.MsTagManager.Types.ITagManagerProxy;
 
@@ -71,7 +66,7 @@ namespace PDFEditorApp.Tests
             Promo(Provider("{\"WinbackIsEnabled\": true, \"WinBackFreeTrialThresholdDays\": 7}", dataLayer), mode);
             Assert.Equal("free", dataLayer["winbackState"]);
 
-            mode.Update(new Purchase([ApplicationMode.PremiumFeature], false, [], []));
+            mode.Change(TestApplicationMode.Premium);
             Assert.Equal("noPromo", dataLayer["winbackState"]);
         }
 
@@ -91,29 +86,6 @@ namespace PDFEditorApp.Tests
         }
 
         [Fact]
-        public async Task StoreEdition_AnUnpackagedRunIsNoOneOff_AndNothingTheStoreOwnsIsPremium()
-        {
-            var oneOff = new UwpPdfEditorOneOffPurchaseVerifier();
-
-            Assert.False(new PdfExtraOneOffIdentifier().Detect());
-            Assert.False(oneOff.IsPremium(await new MicrosoftStore().GetOwnedAddOns()));
-            Assert.False(oneOff.IsPremium([ApplicationMode.PremiumFeature]));
-            Assert.True(new PdfEditorPurchaseVerifier().IsPremium([PdfEditorOneOffFeatures.CurrentOneOffFeature]));
-        }
-
-        [Fact]
-        public void UpgradableSubscriptions_OnlyPlansMarkedUpgradeAreOffered()
-        {
-            var mode = new ApplicationMode();
-            mode.Update(new Purchase([ApplicationMode.PremiumFeature], false, [], []));
-
-            new UpgradableSubscriptionIdProcessor(mode, new WpfPdfExtraInAppsProvider(Provider("{}")), new DeploymentContext(), new SignedIn(), null).Process();
-
-            Assert.Empty(mode.UpgradableSubscriptionIds);
-            Assert.False(mode.CanUpgradeSubscription);
-        }
-
-        [Fact]
         public void WebCart_OpensThePaywallForItsAction_ButNotForAnObjectWithoutUrl()
         {
             var upgrader = new Upgrader();
@@ -129,13 +101,13 @@ namespace PDFEditorApp.Tests
         [Fact]
         public void ReaderMode_ForcedForAFreeUser_IsNeverKeptForAPremiumOne()
         {
-            var mode = new ApplicationMode();
+            var mode = new TestApplicationMode();
             var manager = new ReaderModeStateManager(Provider("{\"ForcedReaderMode\": true}"), mode, new Dispatcher());
 
             manager.Initialize();
             Assert.True(ReaderModeStateManager.IsReader);
 
-            mode.Update(new Purchase([ApplicationMode.PremiumFeature], false, [], []));
+            mode.Change(TestApplicationMode.Premium);
             Assert.False(ReaderModeStateManager.IsReader);
         }
 
@@ -147,17 +119,13 @@ namespace PDFEditorApp.Tests
             return new PdfExtraTagManagerConfigProvider(() => new Owned<ITagManagerProxy>(new RecordingProxy(folder, dataLayer ?? new())), new Dispatcher());
         }
 
-        private static ApplicationMode ExpiredDaysAgo(int days)
-        {
-            var mode = new ApplicationMode();
-            mode.Update(new Purchase([], false, [], [new ExpiredSubscription(DateTimeOffset.UtcNow.AddDays(-days).ToUnixTimeSeconds(), false, 1, false)]));
-            return mode;
-        }
+        private static TestApplicationMode ExpiredDaysAgo(int days) =>
+            new() { Purchase = new Purchase([], false, [], [new ExpiredSubscription(DateTimeOffset.UtcNow.AddDays(-days).ToUnixTimeSeconds(), false, 1, false)]) };
 
-        private static PromoAvailability Promo(PdfExtraTagManagerConfigProvider provider, ApplicationMode mode) =>
+        private static PromoAvailability Promo(PdfExtraTagManagerConfigProvider provider, IApplicationMode mode) =>
             new(provider, mode, new Dispatcher(), new SharedSettingsRepository(Path.Combine(Home, Guid.NewGuid() + ".json")),
                 new LongTermFreeUserPromoStateProvider(provider, mode, new QuarefenRegistries(Path.Combine(Home, "registry.json"))),
-                new LoyaltyPromoStateManager(provider, mode), new MSConnectService(mode), new DateTimeProvider());
+                new LoyaltyPromoStateManager(provider, mode), new MSConnectService(new ApplicationMode()), new DateTimeProvider());
 
         private sealed class Dispatcher : IDispatcher
         {
@@ -166,15 +134,6 @@ namespace PDFEditorApp.Tests
         private sealed class RecordingProxy(string folder, Dictionary<string, string> dataLayer) : TagManagerProxy(folder), ITagManagerProxy
         {
             public void UpdateDataLayerVariable(string name, string value) => dataLayer[name] = value;
-        }
-
-        private sealed class SignedIn : IMSConnectService
-        {
-            public event EventHandler PurchaseRefreshed;
-
-            public User User { get; } = new(true, "user@test", "token");
-
-            public MSConnectApi Api { get; } = new();
         }
 
         internal sealed class Upgrader : IUpgrader

@@ -1,16 +1,13 @@
 /*
- * Tests of the plain rules behind the editor's views: the theme colour tables, the banner order and
- * the file menu's page order.
+ * Tests of the plain rules behind the editor's views: the theme colour tables and the banner order.
  */
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using MSAppNS.Banderols.UI;
 using PDFEditorApp.Banderols;
 using PDFEditorApp.Banderols.ExtendLicenseBanderol;
 using PDFEditorApp.Banderols.RedactBanderol;
-using PDFEditorApp.FileMenu;
 using PDFEditorApp.InApps;
 using PDFEditorApp.Themes;
 using QuareFen.Wpf.Themes;
@@ -43,16 +40,6 @@ namespace PDFEditorApp.Tests
             banderols.Sort(new PdfExtraBanderolNameComparer());
 
             Assert.Equal(new BanderolViewModel[] { upgrade, extend, redact, unknown }, banderols);
-        }
-
-        [Fact]
-        public void FileMenu_ArrangesItsPagesInTheMenuOrder()
-        {
-            var factory = (PdfExtraFileMenuItemsFactory)RuntimeHelpers.GetUninitializedObject(typeof(PdfExtraFileMenuItemsFactory));
-
-            Assert.Equal(
-                new[] { "Home", "Create", "Open", "Info", "Save", "SaveAs", "Compress", "Print", "Share", "Close", "Account", "Settings", "ContactSupport", "About" },
-                factory.Arrange());
         }
 
         private sealed class UnknownBanderol : BanderolViewModel

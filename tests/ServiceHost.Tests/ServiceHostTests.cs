@@ -3,7 +3,7 @@
  * own worker with its own log, retries of a failing service, and shutdown by SIGTERM or by
  * message 4 from another process.
  */
-using QuareFen.Windows.Threading;
+using System.IO.Pipes;
 
 namespace ServiceHost.Tests;
 
@@ -49,8 +49,13 @@ public class ServiceHostTests
         var host = run.Start();
         HostRun.WaitFor(() => run.Log("ServiceHost").Contains(Started), "the host to start");
 
-        using var broadcaster = new CrossProcessDataBroadcasterFactory().CreateCrossProcessDataBroadcaster();
-        broadcaster.Broadcast(new Message(4));
+        // What another process sends: the message's id, a line on the broadcaster's pipe.
+        using (var pipe = new NamedPipeClientStream(".", "QuareFen.CrossProcessData", PipeDirection.Out))
+        {
+            pipe.Connect(5000);
+            using var writer = new StreamWriter(pipe);
+            writer.WriteLine(4);
+        }
 
         HostRun.WaitForExit(host);
         Assert.Contains("NullService Run method completed", run.Log("MicrosoftOfficeAddinRemovalService"));

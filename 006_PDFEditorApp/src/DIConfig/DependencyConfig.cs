@@ -136,6 +136,10 @@ using System.Collections.Generic;
 using MSAppNS.TagManager.Configurations.OneOffDownload;
 using PDFEditorApp.Banderols;
 using MSAppNS.TagManager.Providers.AppLinks;
+using PDF.Monetization.Purchases;
+// The Store registrations name the shared premium features and the Store's purchase verifier so.
+using UwpPdfEditorGeneralPremiumFeatures = PDFEditorApp.GoPremium.PdfEditorGeneralPremiumFeatures;
+using UwpPdfEditorPurchaseVerifier = PDF.Monetization.Purchases.MicrosoftStorePdfEditorPurchaseVerifier;
 
 namespace PDFEditorApp.DIConfig;
 
@@ -379,7 +383,7 @@ public static class DependencyConfig
             services.AddSingleton<IUwpInAppIdsProvider>(sp => new PdfExtraStoreInAppIds(AppConfiguration.SupportedPdfExtraSubscriptionIds));
 
             //GoPremium
-            services.AddTransient<IGeneralPremiumFeatures, PdfEditorGeneralPremiumFeatures>();
+            services.AddTransient<IGeneralPremiumFeatures, UwpPdfEditorGeneralPremiumFeatures>();
             // Store builds are split again into the one-off purchase edition and the subscription
             // edition; purchase verification, default in-app features and app info must all come
             // from the same edition.
@@ -393,7 +397,7 @@ public static class DependencyConfig
             }
             else
             {
-                services.AddTransient<IPurchaseVerifier, PdfEditorPurchaseVerifier>();
+                services.AddTransient<IPurchaseVerifier, UwpPdfEditorPurchaseVerifier>();
                 services.AddTransient<IInAppDefaultFeatures, PdfEditorInAppDefaultFeatures>();
                 services.AddTransient<IAppInfo, MicrosoftStoreMobiPDFAppInfo>();
             }

@@ -1,7 +1,6 @@
 /*
  * The Store ids the notifier's purchase check counts: the subscriptions and the one-off product it
- * is given. The one-off's in-app id is the editor's, which sells it; the notifier sells nothing and
- * has none.
+ * is given.
  */
 using System.Collections.Generic;
 using MSAppNS.WindowsStore.InApps;
@@ -17,8 +16,6 @@ namespace PdfExtra.Notifier.WindowsStore
         }
 
         public string OneOffStoreProductId { get; }
-
-        public string OneOffInAppId => null;
 
         public IEnumerable<string> SupportedInAppIds { get; }
     }

@@ -39,15 +39,13 @@ namespace MSAppNS.Controls.Dialogs.Login
     }
 
     /// <summary>
-    /// A page of the sign-in wizard, and the page it came from.
+    /// A page of the sign-in wizard.
     /// </summary>
     public abstract class LoginStepViewModel(IStepTransition stepTransition, string backStep) : BindableBase, IWizardStep
     {
         protected readonly IStepTransition stepTransition = stepTransition;
 
         public abstract string Id { get; }
-
-        public string BackStep { get; } = backStep;
     }
 
     /// <summary>

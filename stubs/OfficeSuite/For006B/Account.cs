@@ -15,15 +15,10 @@ namespace MSAppNS.AppMode.Purchases
 {
     public interface IPurchaseVerifier
     {
-        /// <summary>
-        /// Whether the owned features make the user premium with this product.
-        /// </summary>
-        bool IsPremium(IReadOnlyCollection<string> ownedFeatures);
     }
 
     /// <summary>
-    /// Premium when a premium feature of the product (or the one-off edition) is owned; nothing is
-    /// owned unless the Store or the account says so, which here they never do.
+    /// The features of a product that make its user premium, and its one-off edition.
     /// </summary>
     public abstract class PurchaseVerifier : IPurchaseVerifier
     {
@@ -36,8 +31,6 @@ namespace MSAppNS.AppMode.Purchases
         protected abstract IEnumerable<string> ProductPremiumFeatures { get; }
 
         protected abstract IEnumerable<string> PreviousOneOffs { get; }
-
-        public bool IsPremium(IReadOnlyCollection<string> ownedFeatures) => PremiumFeatures.Concat(PreviousOneOffs).Any(ownedFeatures.Contains);
     }
 }
 

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the maker's Microsoft Store layer (MSAppNS.WindowsStore.*) and the Store's purchase
- * API (Windows.Services.Store): the Store is a host, so no add-on is owned, none is priced with a
- * trial and a purchase request ends not purchased; the package is never the one-off edition's.
+ * API (Windows.Services.Store): the Store is a host, so no add-on is priced with a trial and a
+ * purchase request ends not purchased; the package is never the one-off edition's.
  */
 using System.Windows.Input;
 using MSAppNS.AppMode;
@@ -33,19 +33,15 @@ namespace Windows.Services.Store
 namespace MSAppNS.WindowsStore
 {
     /// <summary>
-    /// The Store: which add-ons the user owns and the purchase request.
+    /// The Store's purchase request.
     /// </summary>
     public interface IMicrosoftStore
     {
-        Task<IReadOnlyCollection<string>> GetOwnedAddOns();
-
         Task<StorePurchaseStatus> RequestPurchaseAsync(string inApp);
     }
 
     public class MicrosoftStore : IMicrosoftStore
     {
-        public Task<IReadOnlyCollection<string>> GetOwnedAddOns() => Task.FromResult<IReadOnlyCollection<string>>([]);
-
         public Task<StorePurchaseStatus> RequestPurchaseAsync(string inApp) => Task.FromResult(StorePurchaseStatus.NotPurchased);
     }
 
@@ -64,8 +60,6 @@ namespace MSAppNS.WindowsStore.InApps
     public interface IUwpInAppIdsProvider
     {
         string OneOffStoreProductId { get; }
-
-        string OneOffInAppId { get; }
 
         IEnumerable<string> SupportedInAppIds { get; }
     }

@@ -229,15 +229,12 @@ namespace MSAppNS.Controls.FileMenuWindow.Info
     }
 
     /// <summary>
-    /// The info page's content: the current document, read through the factory when asked.
+    /// The info page's content.
     /// </summary>
     public class InfoViewModel(IEventAggregator messenger, IFileLocationFactory fileLocationFactory, IMSConnectService msConnect,
         IRecoveryFilesManager recoveryFilesManager, IProfileImages profileImages, IApplicationMode applicationMode,
         IShowFileVersionsDialog showFileVersionsDialog, Func<OfficeDocumentViewModel> documentVmFactory, bool showFileVersions = true)
     {
-        public OfficeDocumentViewModel Document => documentVmFactory();
-
-        public bool ShowFileVersions { get; } = showFileVersions;
     }
 }
 

@@ -2,8 +2,7 @@
  * Stand-in for the maker's framework parts the notifier (010) registers that stand on this
  * assembly's contracts: its container registrations (settings, connection, application mode,
  * clock), the analytics client (events go to the log, nothing is sent), the installer's data (from
- * the registry stand-in), the PDF editor's purchase verifiers (unpaid unless a premium feature is
- * owned) and the file types the suite's apps open.
+ * the registry stand-in) and the file types the suite's apps open.
  */
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Win32;
@@ -161,30 +160,6 @@ namespace MSAppNS.OfficeSuiteUrl
 {
     public class MobiOfficeUrlBuilder : IOfficeSuiteUrlBuilder
     {
-    }
-}
-
-namespace PDF.Monetization.Purchases
-{
-    using MSAppNS.AppMode.Purchases;
-    using MSAppNS.WindowsStore.InApps;
-
-    /// <summary>
-    /// Premium with the PDF editor's premium or ultimate feature.
-    /// </summary>
-    public class PdfEditorPurchaseVerifier : IPurchaseVerifier
-    {
-        protected virtual IEnumerable<string> PremiumFeatures => [ApplicationMode.PremiumFeature, ApplicationMode.UltimateFeature];
-
-        public bool IsPremium(IReadOnlyCollection<string> ownedFeatures) => PremiumFeatures.Any(ownedFeatures.Contains);
-    }
-
-    /// <summary>
-    /// Store installs also count the Store's subscriptions and one-off product.
-    /// </summary>
-    public class MicrosoftStorePdfEditorPurchaseVerifier(IUwpInAppIdsProvider inAppIds) : PdfEditorPurchaseVerifier
-    {
-        protected override IEnumerable<string> PremiumFeatures => base.PremiumFeatures.Concat(inAppIds.SupportedInAppIds).Append(inAppIds.OneOffStoreProductId);
     }
 }
 

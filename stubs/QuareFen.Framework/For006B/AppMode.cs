@@ -2,7 +2,6 @@
  * Stand-in for the maker's application mode and account connection (MSAppNS.AppMode,
  * QuareFen.MSConnect, OfficeSuite.MSConnect.Data): the mode follows the verified purchase, which
  * the account service never has here, so the user stays signed out, free and without a trial.
- * Only test code hands the mode a purchase.
  */
 using MSAppNS.AppMode;
 using OfficeSuite.MSConnect.Data;
@@ -61,7 +60,7 @@ namespace MSAppNS.AppMode
 
         public ApplicationModeState State { get; private set; } = From(Purchase.None, NoUpgrades);
 
-        public Purchase Purchase { get; private set; } = Purchase.None;
+        public Purchase Purchase { get; } = Purchase.None;
 
         public IReadOnlyDictionary<string, IEnumerable<string>> UpgradableSubscriptionIds { get; private set; } = NoUpgrades;
 
@@ -87,12 +86,6 @@ namespace MSAppNS.AppMode
         public bool IsTrialWithoutCardExpiredSubscription => IsFree && Purchase.ExpiredSubscriptions.Any(s => s.WasInTrialPeriod == true);
 
         public virtual bool IsNonConvertingUser() => IsFree && Purchase.ExpiredSubscriptions.Count == 0;
-
-        public void Update(Purchase purchase)
-        {
-            Purchase = purchase ?? Purchase.None;
-            SetState(From(Purchase, UpgradableSubscriptionIds));
-        }
 
         public void UpdateUpgradableSubscriptionIds(IReadOnlyDictionary<string, IEnumerable<string>> upgradableSubscriptionIds)
         {
@@ -146,7 +139,7 @@ namespace QuareFen.MSConnect
 
     /// <summary>
     /// The account connection: the signed-in user (nobody here), the application mode it keeps and
-    /// the account server's calls. PurchaseRefreshed is raised after the purchase is read again.
+    /// the account server's calls.
     /// </summary>
     public class MSConnectService(ApplicationMode applicationMode) : IMSConnectService, IUserProvider
     {
@@ -159,15 +152,6 @@ namespace QuareFen.MSConnect
         public MSConnectApi Api { get; } = new();
 
         public ChannelProduct ChannelProduct { get; } = new("direct", null);
-
-        /// <summary>
-        /// Re-reads the purchase: with nobody signed in there is none.
-        /// </summary>
-        public void RefreshPurchase()
-        {
-            ApplicationMode.Update(OfficeSuite.MSConnect.Data.Purchase.None);
-            PurchaseRefreshed?.Invoke(this, EventArgs.Empty);
-        }
 
         public Task<string> GetTrustpilotReviewInvitationLink() => Task.FromResult<string>(null);
     }

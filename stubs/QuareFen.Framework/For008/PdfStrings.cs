@@ -71,8 +71,6 @@ namespace QuareFen.Core
 {
     public interface IResourceManager
     {
-        CultureInfo CultureInfo { get; set; }
-
         string GetString(string name);
     }
 

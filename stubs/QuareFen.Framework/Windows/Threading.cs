@@ -11,8 +11,6 @@ namespace QuareFen.Windows.Threading
     public interface ICrossProcessDataBroadcaster : IDisposable
     {
         event EventHandler<Message>? MessageReceived;
-
-        void Broadcast(Message message);
     }
 
     public interface ICrossProcessDataBroadcasterFactory
@@ -32,7 +30,7 @@ namespace QuareFen.Windows.Threading
             private Task? listening;
 
             /// <summary>
-            /// Listening starts with the first handler, so a process that only sends takes no pipe.
+            /// Listening starts with the first handler.
             /// </summary>
             public event EventHandler<Message>? MessageReceived
             {
@@ -43,14 +41,6 @@ namespace QuareFen.Windows.Threading
                 }
 
                 remove => messageReceived -= value;
-            }
-
-            public void Broadcast(Message message)
-            {
-                using var client = new NamedPipeClientStream(".", PipeName, PipeDirection.Out);
-                client.Connect(5000);
-                using var writer = new StreamWriter(client);
-                writer.WriteLine(message.Id);
             }
 
             private async Task ListenAsync(CancellationToken cancellationToken)
