@@ -62,10 +62,7 @@ namespace Fluent
     public enum RibbonGroupBoxState
     {
         Large,
-        Middle,
-        Small,
         Collapsed,
-        QuickAccess,
     }
 
     /// <summary>

@@ -13,7 +13,6 @@ namespace Windows.System
         X64 = 9,
         Neutral = 11,
         Arm64 = 12,
-        X86OnArm64 = 14,
         Unknown = 65535,
     }
 

@@ -1,7 +1,7 @@
 /*
  * The plain rules behind the editor's purchase screens: the web cart hosted in the side panel runs
  * its page's message with the side panel as the trigger, and the licence-expired dialog opens on
- * its step with the plans it is given.
+ * its step with the discount it is given.
  */
 using MSAppNS.Controls.Dialogs.GoPremium.Features;
 using MSAppNS.Utils.Analytics;
@@ -29,14 +29,14 @@ namespace PDFEditorApp.Tests
         }
 
         [Fact]
-        public void LicenceExpired_OpensOnItsStepWithThePlansAndDiscount()
+        public void LicenceExpired_OpensOnItsStepWithTheDiscountAndFeatures()
         {
             var wizard = new PdfExtraWpfSubscriptionExpiredDialogViewModel(new PdfEditorGeneralPremiumFeatures(), null, null, null, null);
 
             wizard.OnDialogOpened(new PdfExtraMultiplePlansDialogParameters { UltimatePersonal = new PlanInfo("ultimate", false), DiscountCode = "WB" });
 
             var step = Assert.IsType<PdfExtraWpfSubscriptionExpiredViewModel>(wizard.CurrentStep);
-            Assert.Equal(("ultimate", "WB"), (step.PlansInfos.Ultimate.InApp, step.DiscountCode));
+            Assert.Equal("WB", step.DiscountCode);
             Assert.NotEmpty(step.Features);
         }
     }

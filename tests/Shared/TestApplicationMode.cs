@@ -30,10 +30,6 @@ namespace Tests.Shared
 
         public bool InTrial => State.InTrial;
 
-        public bool CanUpgrade => State.CanUpgrade;
-
-        public bool CanUpgradeSubscription => State.CanUpgradeSubscription;
-
         public bool IsPdfConvertSupported => State.IsPdfConvertSupported;
 
         public bool IsEditFormsPdfSupported => State.IsEditFormsPdfSupported;

@@ -155,11 +155,6 @@ namespace PDFEditorApp.Dialogs
             UriUtils.OpenSafe("ms-settings:defaultapps");
         }
 
-        public void ShowSelectFormFieldsDialog(SelectFormFieldsDialogParameters parameters, Action<IDialogResult> callback)
-        {
-            Show(new TileWindow(), new SelectFormFieldsViewModel(), parameters, callback);
-        }
-
         public void ShowUwpGoPremiumDialog(UwpPdfExtraGoPremiumParameters parameters)
         {
             Show<PdfExtraGoPremiumUWPDialog, UwpPdfExtraGoPremiumWizardViewModel>(parameters);

@@ -37,13 +37,9 @@ namespace PDFEditorApp.InApps
 
         bool WinBackBanderolAvailable { get; }
 
-        bool WinBackDialogAvailable { get; }
-
         DateTime WinBackExpirationDateTime { get; }
 
         WinbackState WinbackState { get; }
-
-        bool MobiOfficePromoDialogAvailable { get; }
 
         LongTermFreeUserPromoState LongTermFreeUserPromoState { get; }
     }

@@ -14,7 +14,6 @@ namespace PDFEditorApp.Main
 {
     public class PdfEditorProductId : IProductId
     {
-        public string ProductId => "MobiPDF";
     }
 
     public class PdfExtraFeatures : IProductRelevantFeatures

@@ -318,8 +318,6 @@ namespace PDFEditorApp.ViewModels
 
         }
 
-        public FileMenu.PdfExtraFileMenuSettingsViewModel PdfFileMenuSettingsViewModel => FileMenu.PdfExtraFileMenuSettingsViewModel.Instance;
-
         public Task PrintDocument()
         {
             // Returns null rather than a Task when no print view model exists, so callers awaiting

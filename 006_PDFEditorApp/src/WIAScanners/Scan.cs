@@ -68,8 +68,6 @@ namespace PDFEditorApp.WIAScanners.Dialogs
 
         public ICommand CancelCommand { get; }
 
-        public string DeviceName => device.Name;
-
         public IReadOnlyList<string> ScannedFiles { get; private set; } = Array.Empty<string>();
 
         public async void Start()

@@ -1,8 +1,7 @@
 /*
  * Stand-in for the maker's dialog framework (MSAppNS.DialogServices, which some files import as
  * QuareFen.Framework.Wpf.DialogService): dialog view models that ask to close, wizard view models
- * that step between their pages (MSAppNS.Controls.Dialogs), the dialog window contract, and a
- * service that shows a window modally with its view model and hands its result to a callback;
+ * that step between their pages (MSAppNS.Controls.Dialogs) and the dialog window contract;
  * also the main window's and the print dialog's view model parts (MSAppNS.ViewModels).
  */
 using System.Windows;
@@ -20,19 +19,10 @@ namespace MSAppNS.DialogServices
     }
 
     /// <summary>
-    /// A window the dialog service can host; every WPF window already has these members.
+    /// A window a dialog is shown in.
     /// </summary>
     public interface IDialogWindow
     {
-        object DataContext { get; set; }
-
-        Window Owner { get; set; }
-
-        bool? ShowDialog();
-
-        void Close();
-
-        event EventHandler Closed;
     }
 
     /// <summary>
@@ -58,37 +48,6 @@ namespace MSAppNS.DialogServices
         protected virtual void OnRequestClose(IDialogResult dialogResult)
         {
             RequestClose?.Invoke(dialogResult);
-        }
-    }
-
-    /// <summary>
-    /// Shows dialog windows modally: the view model becomes the window's DataContext, is told the
-    /// parameters, and a RequestClose from it closes the window; the callback gets the result.
-    /// </summary>
-    public class DialogsService
-    {
-        public IDialogResult ShowDialog(IDialogWindow window, DialogAware viewModel, IDialogParameters parameters, Action<IDialogResult> callback = null)
-        {
-            IDialogResult result = null;
-            window.DataContext = viewModel;
-            if (window.Owner == null && Application.Current?.MainWindow != window)
-                window.Owner = Application.Current?.MainWindow;
-
-            Action<IDialogResult> close = r =>
-            {
-                result = r;
-                window.Close();
-            };
-            viewModel.RequestClose += close;
-            window.Closed += (_, _) =>
-            {
-                viewModel.RequestClose -= close;
-                viewModel.OnDialogClosed();
-            };
-            viewModel.OnDialogOpened(parameters);
-            window.ShowDialog();
-            callback?.Invoke(result);
-            return result;
         }
     }
 

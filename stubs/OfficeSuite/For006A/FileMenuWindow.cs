@@ -147,8 +147,6 @@ namespace MSAppNS.Controls.FileMenuWindow.About
     public class LibsUsed(Uri source, IReadOnlyList<string> libraries)
     {
         public Uri Source { get; } = source;
-
-        public IReadOnlyList<string> Libraries { get; } = libraries;
     }
 
     public interface ILibrariesUsedProvider

@@ -82,7 +82,6 @@ namespace MSAppNS.Controls.Dialogs.GoPremium.Features
     /// </summary>
     public class FeatureViewModel(string nameResourceKey)
     {
-        public string NameResourceKey { get; } = nameResourceKey;
     }
 
     /// <summary>
@@ -96,19 +95,10 @@ namespace MSAppNS.Controls.Dialogs.GoPremium.Features
     }
 
     /// <summary>
-    /// The plans an offer dialog lists; the alternatives are the other billing periods, if any.
+    /// The plans an offer dialog lists.
     /// </summary>
     public class PlansInfos(PlanInfo ultimate, PlanInfo premium, PlanInfo oneOff, PlanInfo ultimateAlternative = null, PlanInfo premiumAlternative = null)
     {
-        public PlanInfo Ultimate { get; } = ultimate;
-
-        public PlanInfo Premium { get; } = premium;
-
-        public PlanInfo OneOff { get; } = oneOff;
-
-        public PlanInfo UltimateAlternative { get; } = ultimateAlternative;
-
-        public PlanInfo PremiumAlternative { get; } = premiumAlternative;
     }
 }
 
@@ -196,7 +186,6 @@ namespace MSAppNS.Controls.Dialogs.GalleTraPromo
     /// </summary>
     public interface ILoyaltyPromoProductPremiumFeatures
     {
-        IEnumerable<string> PremiumFeatures { get; }
     }
 }
 
@@ -207,15 +196,7 @@ namespace MSAppNS.Controls.Dialogs.Winback
     /// </summary>
     public interface IWinbackAdmission
     {
-        bool IsWinbackEnabled { get; }
-
         bool IsInWinback { get; }
-
-        bool OfferEnabled { get; }
-
-        string LowOfferDiscountCode { get; }
-
-        string HighOfferDiscountCode { get; }
     }
 }
 

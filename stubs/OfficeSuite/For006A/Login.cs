@@ -43,8 +43,6 @@ namespace MSAppNS.Controls.Dialogs.Login
     /// </summary>
     public abstract class LoginStepViewModel(IStepTransition stepTransition, string backStep) : BindableBase, IWizardStep
     {
-        protected readonly IStepTransition stepTransition = stepTransition;
-
         public abstract string Id { get; }
     }
 

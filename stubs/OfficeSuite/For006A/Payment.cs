@@ -136,8 +136,6 @@ namespace MSAppNS.Controls.Dialogs.Payment
         protected readonly IGA4Analytics ga4Analytics = ga4Analytics;
 
         public abstract string Id { get; }
-
-        public string DefaultNavigateBackStep { get; } = defaultNavigateBackStep;
     }
 }
 
@@ -219,7 +217,6 @@ namespace MSAppNS.DialogServices.Parameters
     /// </summary>
     public class ActivateKeyDialogParameters(string clickedBy) : IDialogParameters
     {
-        public string ClickedBy { get; } = clickedBy;
     }
 
     /// <summary>
@@ -253,9 +250,6 @@ namespace MSAppNS.Controls.Dialogs.TransitionArguments
     /// </summary>
     public class TrialStartedArguments(int trialDuration, string trialPeriod)
     {
-        public int TrialDuration { get; } = trialDuration;
-
-        public string TrialPeriod { get; } = trialPeriod;
     }
 }
 
@@ -267,8 +261,5 @@ namespace MSAppNS.Controls.Dialogs.Login.AssociateSubscription
     /// </summary>
     public class AssociationResultArguments(object savePaymentResult, string msConnectAlias)
     {
-        public object SavePaymentResult { get; } = savePaymentResult;
-
-        public string MsConnectAlias { get; } = msConnectAlias;
     }
 }

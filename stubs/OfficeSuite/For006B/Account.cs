@@ -173,7 +173,6 @@ namespace MSAppNS.Analytics
 {
     public interface IProductId
     {
-        string ProductId { get; }
     }
 }
 
@@ -206,7 +205,6 @@ namespace MSAppNS.Utils.EmailAttachment
     /// </summary>
     public class ShareMessageBodyProvider
     {
-        public virtual string GetMessageBody(string fileName) => fileName;
     }
 }
 

@@ -50,7 +50,6 @@ namespace MSAppNS.Banderols.UI
 
     public interface IBanderolsViewModel
     {
-        ObservableCollection<BanderolViewModel> Banderols { get; }
     }
 
     /// <summary>

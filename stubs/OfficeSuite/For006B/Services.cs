@@ -159,7 +159,6 @@ namespace MSAppNS.Partners
     /// </summary>
     public class PartnerDiscount(IPartnerProvider partnerProvider)
     {
-        public bool HasPartner => partnerProvider.TryProvide(out _);
     }
 }
 
@@ -167,7 +166,6 @@ namespace MSAppNS.Partners.EvdeRel
 {
     public interface ISmartPassUrl
     {
-        string Url { get; }
     }
 }
 
@@ -182,12 +180,10 @@ namespace MSAppNS.Utils.ProductName
 {
     public interface IProductNameProvider
     {
-        string ProductName { get; }
     }
 
     public class PdfEditorProductNameProvider : IProductNameProvider
     {
-        public string ProductName => "MobiPDF";
     }
 }
 
@@ -203,13 +199,6 @@ namespace MSAppNS.AutoUpdate
 
     public interface IUpdateMessages
     {
-        string NoUpdateMessage { get; }
-
-        string NoUpdateMessageDays { get; }
-
-        string NoUpdateMessageHours { get; }
-
-        string NoUpdateMessageMinutes { get; }
     }
 
     public interface IServiceLauncher
@@ -221,6 +210,5 @@ namespace MSAppNS.AutoUpdate
     /// </summary>
     public class WpfServiceLauncher(QuareFen.Core.Contracts.Interfaces.ILogger logger, string executableName) : IServiceLauncher
     {
-        public string ExecutablePath { get; } = System.IO.Path.Combine(AppContext.BaseDirectory, executableName);
     }
 }

@@ -34,8 +34,6 @@ namespace MSAppNS.Utils.Analytics
     {
         public string Hint { get; } = hint;
 
-        public TriggeredBySource TriggeredBy { get; } = triggeredBy;
-
         public string ScreenName { get; private set; }
 
         /// <summary>
@@ -55,8 +53,6 @@ namespace MSAppNS.Utils.Analytics
         : GA4UserFlowData(popupName)
     {
         public string TriggerSource { get; } = triggerSource;
-
-        public bool IsPremium { get; } = applicationMode.IsPremium;
     }
 
 }
@@ -89,8 +85,6 @@ namespace MSAppNS.WebServices
     /// </summary>
     public sealed record PlansInfo(IReadOnlyDictionary<string, Plan> Plans)
     {
-        public bool TryGetPlan(string inApp, out Plan plan) => Plans.TryGetValue(inApp, out plan);
-
         public Plan GetPlan(string inApp) => Plans.TryGetValue(inApp, out var plan) ? plan : null;
 
         /// <summary>
@@ -127,7 +121,6 @@ namespace MSAppNS.WebServices
 
     public interface IWebUrlBuilder
     {
-        string Build(string url);
     }
 
     /// <summary>
@@ -150,7 +143,6 @@ namespace MSAppNS.MSConnect.Upgrade
 
     public interface IBackToAppProtocolService
     {
-        string GetProtocolUri();
     }
 
     public sealed record CartRedirectParams(string SuccessUrl = null, int Quantity = 1);
@@ -225,6 +217,5 @@ namespace MSAppNS.MSConnect.Upgrade
     /// </summary>
     public class TrialDurationGetter(ICheckoutService checkoutService)
     {
-        public Task<int> GetTrialDurationDays(string inApp) => checkoutService.GetTrialPeriodDays(inApp);
     }
 }

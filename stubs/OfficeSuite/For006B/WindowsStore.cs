@@ -23,10 +23,7 @@ namespace Windows.Services.Store
     public enum StorePurchaseStatus
     {
         Succeeded,
-        AlreadyPurchased,
         NotPurchased,
-        NetworkError,
-        ServerError,
     }
 }
 
@@ -80,12 +77,10 @@ namespace MSAppNS.WindowsStore.Uet
     /// </summary>
     public interface IUetTracker
     {
-        void TrackConversion(string eventName);
     }
 
     public class UetTracker(ILogger logger) : IUetTracker
     {
-        public void TrackConversion(string eventName) => logger.LogInfo($"UET conversion: {eventName}");
     }
 
     public sealed record UetProductConfiguration(string TagId);
@@ -161,18 +156,10 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt
     {
         protected readonly IStepTransition stepTransition = stepTransition;
         protected readonly string clickedBy = clickedBy;
-        protected readonly GA4UserFlowData userFlowData = userFlowData;
-        protected readonly UwpUpgrader upgrader = upgrader;
 
         public virtual string Id => "Features";
 
         public IEnumerable<FeatureViewModel> Features { get; } = generalPremiumFeatures.GetFeatures();
-
-        public PlansInfos Plans { get; } = plansInfos;
-
-        public bool IsTrialAvailable { get; } = trialAvailability.IsTrialAvailable;
-
-        public string DialogType { get; } = string.Format(dialogTypeFormat, clickedBy);
     }
 
     /// <summary>
@@ -225,8 +212,6 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.UwpPurchase
     {
         public string Id => "UwpPurchaseSucceeded";
 
-        public object Arguments { get; } = arguments;
-
         public ICommand CloseCommand { get; } = new DelegateCommand(stepTransition.Finish);
     }
 }
@@ -239,8 +224,6 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.UwpTrial
     public class UwpTrialStartedViewModel(IStepTransition stepTransition, object arguments) : BindableBase, IWizardStep
     {
         public string Id => "TrialStarted";
-
-        public object Arguments { get; } = arguments;
 
         public ICommand CloseCommand { get; } = new DelegateCommand(stepTransition.Finish);
     }

@@ -83,11 +83,8 @@ namespace PDFCommon.CommandLine.Commands
         IMSConnectService msConnectService, IMobiDriveIntegration telreZoIntegration, Func<IGA4Analytics> analyticsFactory)
     {
         protected readonly MSWindow _window = window;
-        protected readonly IEventAggregator messenger = messenger;
-        protected readonly ILogger logger = logger;
         protected readonly IMSConnectService msConnectService = msConnectService;
         protected readonly IMobiDriveIntegration telreZoIntegration = telreZoIntegration;
-        protected readonly Func<IGA4Analytics> analyticsFactory = analyticsFactory;
 
         public IStartupCommand Create(IEnumerable<string> commandLine)
         {

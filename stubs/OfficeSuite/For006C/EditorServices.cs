@@ -14,12 +14,10 @@ namespace MSAppNS.ApplicationLifetime
 {
     public interface IApplicationLifetime
     {
-        void Shutdown();
     }
 
     public class ApplicationLifetime : IApplicationLifetime
     {
-        public void Shutdown() => Application.Current?.Shutdown();
     }
 }
 
@@ -27,7 +25,6 @@ namespace MSAppNS.EventArguments
 {
     public class UserInfoArgs(UserInfo userInfo) : EventArgs
     {
-        public UserInfo UserInfo { get; } = userInfo;
     }
 }
 
@@ -111,7 +108,6 @@ namespace PDFCommon.Dialogs.Evrotrust
 
     public interface IEvrotrustConfigProvider
     {
-        EvrotrustConfiguration GetEvrotrustConfiguration();
     }
 
     public sealed record RemoteIdentity(string Name);
@@ -190,14 +186,6 @@ namespace PDFCommon
 
 namespace PDFControls.Common.Resources
 {
-    /// <summary>
-    /// The app's resource dictionaries, from the application's resources.
-    /// </summary>
-    public class ApplicationResources
-    {
-        public ResourceDictionary Resources => Application.Current?.Resources;
-    }
-
     /// <summary>
     /// The PDF editor's images, looked up by key in the application's resources.
     /// </summary>

@@ -140,8 +140,6 @@ namespace PDF.Controls
 
         public object GetPieceInfoData(string owner) => pieceInfo.GetValueOrDefault(owner);
 
-        public void SetPieceInfoData(string owner, object data) => pieceInfo[owner] = data;
-
         public void ReleaseLayout()
         {
         }
@@ -159,8 +157,6 @@ namespace PDF.Controls
     /// </summary>
     public class PagedDocument(Document document, PagesCollection pages)
     {
-        public Document Document { get; } = document;
-
         public PagesCollection Pages { get; } = pages;
     }
 
@@ -172,31 +168,13 @@ namespace PDF.Controls
     }
 
     /// <summary>
-    /// Runs over the pages from startPage to endPage, each processed in turn until one ends the
-    /// operation; progress goes from 0 to 1.
+    /// A text operation over the pages from startPage to endPage, each processed in turn.
     /// </summary>
     public abstract class TextOperation(PagesCollection pages, int startPage, int endPage, IProgress<float> progress, CancellationToken cancellationToken)
     {
         protected PagesCollection Pages { get; } = pages;
 
         protected TaskCompletionSource<ProcessPageResult> TaskCompletionSource { get; private set; }
-
-        public async Task<ProcessPageResult> RunAsync()
-        {
-            var result = ProcessPageResult.NotFound;
-            for (var number = startPage; number <= endPage; number++)
-            {
-                cancellationToken.ThrowIfCancellationRequested();
-                TaskCompletionSource = new TaskCompletionSource<ProcessPageResult>();
-                ProcessText(Pages[number]);
-                result = await TaskCompletionSource.Task;
-                progress?.Report((float)(number - startPage + 1) / (endPage - startPage + 1));
-                if (result == ProcessPageResult.SuccessTermination)
-                    break;
-            }
-
-            return result;
-        }
 
         protected abstract void ProcessText(Page page);
     }
@@ -218,8 +196,6 @@ namespace PDF.Controls
 
     public class PageEditorView(Page page) : Panel
     {
-        public Page Page { get; } = page;
-
         public IEnumerable<T> ChildrenOfType<T>() => Children.OfType<T>();
     }
 
@@ -331,10 +307,6 @@ namespace PDF.Controls.Collections
     public class PagesCollection(IEnumerable<PDF.Controls.Page> pages)
     {
         private readonly List<PDF.Controls.Page> pages = pages.ToList();
-
-        public PDF.Controls.Page this[int number] => pages[number - 1];
-
-        public int Count => pages.Count;
 
         /// <summary>
         /// The page's number, counted from 1, or 0 when the page is not here.

@@ -121,13 +121,9 @@ namespace PDFCommon
     /// </summary>
     public class PDFEnginesFileManagerViewModel(List<PDF.Core.IDocument> documents, string fileName, string directory, IFileSystem fileSystem, string filters)
     {
-        public List<PDF.Core.IDocument> Documents { get; } = documents;
-
         public string FileName { get; } = fileName;
 
         public string Directory { get; } = directory;
-
-        public IFileSystem FileSystem { get; } = fileSystem;
 
         public string Filters { get; } = filters;
 

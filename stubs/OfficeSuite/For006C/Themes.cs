@@ -9,7 +9,6 @@ namespace QuareFen.Wpf.Themes
     public enum ApplicationTheme
     {
         Light,
-        Dark,
     }
 
     public interface IApplicationThemesManager

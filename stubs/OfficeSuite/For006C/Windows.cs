@@ -1,11 +1,8 @@
 /*
  * Stand-in for the maker's window management (MSAppNS.Windows): the app's windows announce when
- * they are shown, under a key (the main window's is MainWindow), and a window can be brought to
- * the front or flashed in the task bar.
+ * they are shown, under a key (the main window's is MainWindow).
  */
-using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Interop;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace MSAppNS.Windows
@@ -48,28 +45,14 @@ namespace MSAppNS.Windows
 
     public interface IWindowActivatingService
     {
-        void Activate(Window window);
     }
 
     public interface IWindowFlashingService
     {
-        void Flash(Window window);
     }
 
     public class WindowActivatingService : IWindowActivatingService, IWindowFlashingService
     {
-        public void Activate(Window window)
-        {
-            if (window.WindowState == WindowState.Minimized)
-                window.WindowState = WindowState.Normal;
-
-            window.Activate();
-        }
-
-        public void Flash(Window window) => FlashWindow(new WindowInteropHelper(window).Handle, true);
-
-        [DllImport("user32.dll")]
-        private static extern bool FlashWindow(IntPtr hwnd, bool invert);
     }
 }
 

@@ -66,8 +66,6 @@ namespace MSAppNS.DialogServices
 
     public interface IDialogsService : IShowFileVersionsDialog
     {
-        void ShowUwpSubscriptionExpiredDialog();
-
         void ShowActivateKeyDialog(string activationKey);
 
         void ShowTipOfTheDayDialog(Controls.Dialogs.TipOfTheDay.TipOfTheDayViewModel tipOfTheDay, int trialPeriod);
@@ -189,7 +187,6 @@ namespace MSAppNS.FileOpening
     /// </summary>
     public class SupportedExtensions(IEnumerable<string> extensions) : ISupportedExtensions
     {
-        public IReadOnlyList<string> Extensions { get; } = extensions.ToList();
     }
 }
 
@@ -209,9 +206,6 @@ namespace MSAppNS.MSConnect.AppInfo
 
     public interface IAppInfoProvider
     {
-        string ApplicationName { get; }
-
-        string MsixFilePrefix { get; }
     }
 
     /// <summary>
@@ -219,9 +213,6 @@ namespace MSAppNS.MSConnect.AppInfo
     /// </summary>
     public class AppInfoProvider(string applicationName, string msixFilePrefix) : IAppInfoProvider
     {
-        public string ApplicationName { get; } = applicationName;
-
-        public string MsixFilePrefix { get; } = msixFilePrefix;
     }
 }
 
@@ -260,8 +251,6 @@ namespace MSAppNS.TagManager.Providers.LoyaltyPromo
         }
 
         public bool ShouldShowDialog() => DateTime.UtcNow - lastDialogShown >= TimeSpan.FromDays(configProvider.GetLoyaltyPromoConfig().DialogFrequencyDays);
-
-        public void MarkDialogShown() => lastDialogShown = DateTime.UtcNow;
     }
 }
 

@@ -67,11 +67,7 @@ namespace PDF.Controls
     /// </summary>
     public abstract class Environment(Dispatcher dispatcher, int xObjectCacheSize, string productName, bool registeringPrism)
     {
-        public Dispatcher Dispatcher { get; } = dispatcher;
-
         public int XObjectCacheSize { get; } = xObjectCacheSize;
-
-        public string ProductName { get; } = productName;
 
         public abstract string TesseractDir { get; }
 

@@ -85,10 +85,6 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
 
         public string Id => Key;
 
-        public string AutomationId { get; } = automationId;
-
-        public string TitleResourceKey { get; } = titleResourceKey;
-
         public virtual string ImageResourceKey { get; } = imageResourceKey;
 
         /// <summary>
@@ -185,8 +181,6 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
         : FileMenuItem("Home", "menuFileHome", "miStartFileMenuHome")
     {
         public RecentFilesViewModel RecentFiles { get; } = recentFilesViewModel;
-
-        public IFileMenuHomeScreenNew NewFile { get; } = newFileViewModel;
     }
 
     /// <summary>
@@ -293,7 +287,6 @@ namespace MSAppNS.Controls.FileMenuWindow.Settings.ViewModels
 
     public class FileMenuSettingsViewModel(bool enableReceiveNotificationsOption)
     {
-        public bool EnableReceiveNotificationsOption { get; } = enableReceiveNotificationsOption;
     }
 
     public class FileMenuSettingsItem(Func<FileMenuSettingsViewModel> settingsFactory, INavigationAnalyticsTracker navigationAnalyticsTracker,

@@ -17,8 +17,6 @@ namespace QuareFen.Configuration.Installer
     public interface IInstallConfigurationManager
     {
         InstallConfigurationData? CreateConfigurationData();
-
-        bool Exists();
     }
 
     /// <summary>

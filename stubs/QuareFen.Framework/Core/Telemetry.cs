@@ -8,7 +8,6 @@ namespace QuareFen.Telemetry
 {
     public enum SeverityLevel
     {
-        Verbose,
         Information,
         Warning,
         Error,

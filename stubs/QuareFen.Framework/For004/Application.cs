@@ -283,7 +283,6 @@ namespace MSAppNS.TagManager
 {
     public enum SyncMode
     {
-        Any,
         Wifi,
     }
 }
@@ -292,10 +291,6 @@ namespace OfficeSuite.TagManager.MsTagManager
 {
     public interface ITagManagerLogger
     {
-        void LogDebug(string message);
-        void LogError(string message, Exception exception);
-        void LogInfo(string message);
-        void LogInfo(string message, Exception exception);
     }
 }
 
@@ -342,8 +337,6 @@ namespace OfficeSuite
     public sealed class ApplicationShutDownDisposables : IDisposable
     {
         private readonly List<IDisposable> disposables = new();
-
-        public void Add(IDisposable disposable) => disposables.Add(disposable);
 
         public void Dispose()
         {

@@ -128,7 +128,6 @@ namespace QuareFen.Notifications.Firebase
 {
     public sealed class FirebaseLoggerFactory(ITelemetry telemetry)
     {
-        public ITelemetry Telemetry { get; } = telemetry;
     }
 
     /// <summary>

@@ -147,8 +147,6 @@ namespace QuareFen.MSConnect
 
         public User User { get; private set; } = new(false, null);
 
-        public ApplicationMode ApplicationMode { get; } = applicationMode;
-
         public MSConnectApi Api { get; } = new();
 
         public ChannelProduct ChannelProduct { get; } = new("direct", null);

@@ -35,10 +35,6 @@ namespace OfficeSuite.TagManager.HelpCenter
 
         public string FeedbackVideoRecordUrl { get; protected set; }
 
-        public bool IsInAppFeedbackRecorderEnabled { get; } = isInAppFeedbackRecorderEnabled;
-
-        public bool ShowFeedbackPopOver { get; } = showFeedbackPopOver;
-
         protected static bool ShouldUseDefault(string url) => !Uri.TryCreate(url, UriKind.Absolute, out _);
 
         protected static string UseOrDefault(string url, string defaultUrl) => ShouldUseDefault(url) ? defaultUrl : url;
@@ -124,7 +120,6 @@ namespace MSAppNS.TagManager.Providers
 
     public interface ITempPathConfigProvider
     {
-        bool UsePackageTemp();
     }
 }
 
@@ -142,7 +137,6 @@ namespace MSAppNS.TagManager.Providers.BetaUsers
 {
     public interface IBetaChannelConfigProvider
     {
-        bool GetEnforceBetaChannel();
     }
 }
 
@@ -158,7 +152,6 @@ namespace MSAppNS.TagManager.Providers.HelpCenter
 {
     public interface IFileMenuConfigurationProvider
     {
-        FileMenuConfiguration GetFileMenuConfiguration();
     }
 }
 
@@ -166,7 +159,6 @@ namespace MSAppNS.TagManager.Providers.IAP
 {
     public interface IUseOldMonetizationImages
     {
-        bool UseOldMonetizationImages { get; }
     }
 }
 
@@ -174,7 +166,6 @@ namespace MSAppNS.TagManager.Providers.MessageBox
 {
     public interface IMsiMigrationCleanupConfigProvider
     {
-        MsiMigrationCleanupConfig GetMigrationCleanupConfig();
     }
 }
 
@@ -182,7 +173,6 @@ namespace MSAppNS.TagManager.Providers.ProofingOptions
 {
     public interface IProofingOptionsConfigProvider
     {
-        ProofingOptionsConfiguration GetProofingOptionsConfig();
     }
 }
 
@@ -192,7 +182,6 @@ namespace MSAppNS.TagManager.Providers.QuickInvoice
 
     public interface IQuickInvoiceConfigProvider
     {
-        QuickInvoiceConfiguration GetQuickInvoiceConfiguration();
     }
 }
 
@@ -200,7 +189,6 @@ namespace MSAppNS.TagManager.Providers.Referral
 {
     public interface ICelloReferralConfigProvider
     {
-        bool GetIsCelloReferralEnabled();
     }
 }
 
@@ -209,8 +197,6 @@ namespace MSAppNS.TagManager.Providers.Translation
     public interface ITranslationConfigProvider : MSAppNS.TagManager.Providers.IChangeable
     {
         bool GetIsTranslationEnabled();
-
-        PDFTranslationConfiguration GetPDFTranslationConfiguration();
     }
 }
 
@@ -218,7 +204,6 @@ namespace MSAppNS.TagManager.Providers.UserResearch
 {
     public interface IUserResearchConfigurationProvider
     {
-        UserResearchConfiguration GetUserResearchConfig();
     }
 }
 
@@ -239,7 +224,6 @@ namespace MSAppNS.TagManager.Providers.AppLinks
 
     public interface IWebCartWaitingConfig
     {
-        int WebCartTimeoutInMinutes { get; }
     }
 
     public interface IOfficeSuiteAppsLinksConfigProvider
@@ -251,7 +235,6 @@ namespace MSAppNS.TagManager.Configurations.OneOffDownload
 {
     public interface IOneOffDownloadUrlConfigProvider
     {
-        string GetOneOffDownloadUrl(string oneOffEdition);
     }
 }
 

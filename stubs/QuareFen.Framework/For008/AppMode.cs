@@ -21,10 +21,6 @@ namespace MSAppNS.AppMode
 
         bool InTrial { get; }
 
-        bool CanUpgrade { get; }
-
-        bool CanUpgradeSubscription { get; }
-
         bool IsPdfConvertSupported { get; }
 
         bool IsEditFormsPdfSupported { get; }

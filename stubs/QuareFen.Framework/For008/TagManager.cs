@@ -174,7 +174,6 @@ namespace MSAppNS.Controls.Dialogs.GoPremium.GoPremiumConfigProvider
 {
     public interface IGoPremiumConfigurationProvider
     {
-        GoPremiumConfiguration GetGoPremiumConfig();
     }
 }
 
@@ -183,8 +182,6 @@ namespace MSAppNS.Controls.Dialogs.Trial.TrialConfigProvider
     public interface ITrialConfigurationProvider
     {
         bool IsTrialEnabled { get; }
-
-        TrialConfiguration GetTrialConfig();
     }
 }
 
@@ -206,21 +203,11 @@ namespace MSAppNS.TagManager.Providers.AppLinks
     public interface IPdfExtraAppLinksConfigProvider : IAppLinksConfigProvider
     {
 
-        string GetPdfExtraPlansWhenDownloadOneOffUrl();
-
         string GetContactSupportUrl();
-
-        string GetAccountDashboardUrl();
-
-        string GetMobiDriveDownloadUrl();
     }
 
     public interface ICartLinksConfigProvider
     {
-        bool UseWebCart { get; }
-
-        InAppCartLinksConfig GetInAppCartLinksConfig();
-
         WebCartLinksConfig GetWebCartLinksConfig();
     }
 }
@@ -229,7 +216,6 @@ namespace MSAppNS.TagManager.Providers.RateUs
 {
     public interface IRateUsConfigurationProvider
     {
-        RateUsConfiguration GetRateUsConfig();
     }
 }
 
@@ -245,7 +231,6 @@ namespace MSAppNS.TagManager.Providers.Promotions
 {
     public interface IPromotionsVersionConfigProvider
     {
-        uint GetMsConnectPromotionsVersion();
     }
 }
 

@@ -25,8 +25,6 @@ namespace PDFEditorApp.Banderols.ExtendLicenseBanderol
 
         public DateTime ExpirationDateTime { get; }
 
-        public bool IsExpired => State != WinbackState.before;
-
         public ICommand ExtendCommand { get; }
     }
 }

@@ -9,7 +9,6 @@ namespace PDFEditorApp.Dialogs.MultiplePlans.Plans
 {
     public enum PdfExtraPricingPlan
     {
-        monthly,
         yearly,
         yearlyAlternative,
         ultimatePersonal,
@@ -20,9 +19,6 @@ namespace PDFEditorApp.Dialogs.MultiplePlans.Plans
 
     public interface IPlanInfoWithFeatureSupport
     {
-        IEnumerable<PdfExtraFeatureViewModel> IncludedFeatures { get; }
-
-        IEnumerable<PdfExtraFeatureViewModel> ExcludedFeatures { get; }
     }
 
     public class PdfExtraPlanInfo
