@@ -14,7 +14,6 @@ namespace PDFCommon
         public static RoutedUICommand ShowObjectProperties { get; } = Create(nameof(ShowObjectProperties));
         public static RoutedUICommand FormEdit { get; } = Create(nameof(FormEdit));
         public static RoutedUICommand EnterPreferredEditMode { get; } = Create(nameof(EnterPreferredEditMode));
-        public static RoutedUICommand ReadMode { get; } = Create(nameof(ReadMode));
         public static RoutedUICommand AlignLeft { get; } = Create(nameof(AlignLeft));
         public static RoutedUICommand AlignCenter { get; } = Create(nameof(AlignCenter));
         public static RoutedUICommand AlignRight { get; } = Create(nameof(AlignRight));
