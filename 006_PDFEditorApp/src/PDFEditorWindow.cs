@@ -25,120 +25,120 @@ namespace PDFEditorApp;
 
 public partial class PDFEditorWindow
 {
-    private const string HomeFileMenu = "Home";
+	private const string HomeFileMenu = "Home";
 
-    private readonly IHttpFileTransfer fileTransfer;
-    private readonly IMSConnectService msConnectService;
-    private readonly IRecentFoldersStorage recentFoldersStorage;
-    private readonly IFileSystem fileSystem;
-    private readonly ILogger logger;
-    private readonly IEventAggregator messenger;
-    private readonly ISharedSettingsRepository sharedSettingsRepository;
+	private readonly IHttpFileTransfer fileTransfer;
+	private readonly IMSConnectService msConnectService;
+	private readonly IRecentFoldersStorage recentFoldersStorage;
+	private readonly IFileSystem fileSystem;
+	private readonly ILogger logger;
+	private readonly IEventAggregator messenger;
+	private readonly ISharedSettingsRepository sharedSettingsRepository;
 
-    private MSAppNS.SideBarBase SmartRedactSideBar;
-    private MSAppNS.SideBarBase SearchRedactSideBar;
-    private bool shouldShowRedactTooltip;
+	private MSAppNS.SideBarBase SmartRedactSideBar;
+	private MSAppNS.SideBarBase SearchRedactSideBar;
+	private bool shouldShowRedactTooltip;
 
-    public PDFEditorWindow(PdfExtraWindowViewModel viewModel)
-    {
-        var locator = ServiceLocator.Current;
-        fileTransfer = locator.GetInstance<IHttpFileTransfer>();
-        msConnectService = locator.GetInstance<IMSConnectService>();
-        recentFoldersStorage = locator.GetInstance<IRecentFoldersStorage>();
-        fileSystem = locator.GetInstance<IFileSystem>();
-        logger = locator.GetInstance<ILogger>();
-        messenger = locator.GetInstance<IEventAggregator>();
-        sharedSettingsRepository = locator.GetInstance<ISharedSettingsRepository>();
+	public PDFEditorWindow(PdfExtraWindowViewModel viewModel)
+	{
+		var locator = ServiceLocator.Current;
+		fileTransfer = locator.GetInstance<IHttpFileTransfer>();
+		msConnectService = locator.GetInstance<IMSConnectService>();
+		recentFoldersStorage = locator.GetInstance<IRecentFoldersStorage>();
+		fileSystem = locator.GetInstance<IFileSystem>();
+		logger = locator.GetInstance<ILogger>();
+		messenger = locator.GetInstance<IEventAggregator>();
+		sharedSettingsRepository = locator.GetInstance<ISharedSettingsRepository>();
 
-        DataContext = viewModel;
-        InitializeComponent();
+		DataContext = viewModel;
+		InitializeComponent();
 
-        FileMenuView.FileMenuCloseRequested += (_, _) => HideFileMenu();
-        viewModel.PropertyChanged += OnViewModelPropertyChanged;
-        Loaded += OnLoaded;
-        Closed += (_, _) => sharedSettingsRepository.Write((IPdfExtraCommonSettings settings) => settings.LastClosed = DateTime.UtcNow);
-    }
+		FileMenuView.FileMenuCloseRequested += (_, _) => HideFileMenu();
+		viewModel.PropertyChanged += OnViewModelPropertyChanged;
+		Loaded += OnLoaded;
+		Closed += (_, _) => sharedSettingsRepository.Write((IPdfExtraCommonSettings settings) => settings.LastClosed = DateTime.UtcNow);
+	}
 
-    protected override DocumentViewInteractionMode PreferredEditMode => SettingsHelper.PreferredEditMode;
+	protected override DocumentViewInteractionMode PreferredEditMode => SettingsHelper.PreferredEditMode;
 
-    /// <summary>
-    /// Opens the file, then runs the action the user picked it for.
-    /// </summary>
-    public async Task OpenOrRecoverLocalFile(string fileName, ExtraAction extraAction)
-    {
-        HideFileMenu();
-        await OpenOrRecoverLocalFile(fileName, true);
-        new ActionExecutor(messenger).Execute(extraAction);
-    }
+	/// <summary>
+	/// Opens the file, then runs the action the user picked it for.
+	/// </summary>
+	public async Task OpenOrRecoverLocalFile(string fileName, ExtraAction extraAction)
+	{
+		HideFileMenu();
+		await OpenOrRecoverLocalFile(fileName, true);
+		new ActionExecutor(messenger).Execute(extraAction);
+	}
 
-    /// <summary>
-    /// Every open, from the file menu, the tools list or the command line, counts towards the
-    /// rate-us prompt.
-    /// </summary>
-    public override async Task OpenOrRecoverLocalFile(string fileName, bool addToRecentFiles)
-    {
-        await base.OpenOrRecoverLocalFile(fileName, addToRecentFiles);
-        ServiceLocator.Current.GetInstance<RateUsProcessor>().ProcessOpenDocument();
-    }
+	/// <summary>
+	/// Every open, from the file menu, the tools list or the command line, counts towards the
+	/// rate-us prompt.
+	/// </summary>
+	public override async Task OpenOrRecoverLocalFile(string fileName, bool addToRecentFiles)
+	{
+		await base.OpenOrRecoverLocalFile(fileName, addToRecentFiles);
+		ServiceLocator.Current.GetInstance<RateUsProcessor>().ProcessOpenDocument();
+	}
 
-    /// <summary>
-    /// Opens the cloud file, then runs the action the user picked it for.
-    /// </summary>
-    public async Task OpenOrRecoverCloudFile(DriveFile driveFile, ExtraAction extraAction)
-    {
-        HideFileMenu();
-        await OpenOrRecoverCloudFile(driveFile, (string)null);
-        new ActionExecutor(messenger).Execute(extraAction);
-    }
+	/// <summary>
+	/// Opens the cloud file, then runs the action the user picked it for.
+	/// </summary>
+	public async Task OpenOrRecoverCloudFile(DriveFile driveFile, ExtraAction extraAction)
+	{
+		HideFileMenu();
+		await OpenOrRecoverCloudFile(driveFile, (string)null);
+		new ActionExecutor(messenger).Execute(extraAction);
+	}
 
-    /// <summary>
-    /// Opens the shared file, then runs the action the user picked it for.
-    /// </summary>
-    public async Task OpenOrRecoverSharedLink(SharedFile sharedFile, ExtraAction extraAction)
-    {
-        HideFileMenu();
-        await OpenOrRecoverSharedLink(sharedFile);
-        new ActionExecutor(messenger).Execute(extraAction);
-    }
+	/// <summary>
+	/// Opens the shared file, then runs the action the user picked it for.
+	/// </summary>
+	public async Task OpenOrRecoverSharedLink(SharedFile sharedFile, ExtraAction extraAction)
+	{
+		HideFileMenu();
+		await OpenOrRecoverSharedLink(sharedFile);
+		new ActionExecutor(messenger).Execute(extraAction);
+	}
 
-    private void OnLoaded(object sender, RoutedEventArgs e)
-    {
-        if (DocumentView != null)
-        {
-            DocumentArea.Content = DocumentView;
-            DocumentView.LinkClick += OnLinkClick;
-        }
+	private void OnLoaded(object sender, RoutedEventArgs e)
+	{
+		if (DocumentView != null)
+		{
+			DocumentArea.Content = DocumentView;
+			DocumentView.LinkClick += OnLinkClick;
+		}
 
-        if (((PdfExtraWindowViewModel)DataContext).Document == null)
-        {
-            ShowFileMenu();
-        }
-        else
-        {
-            HideFileMenu();
-        }
-    }
+		if (((PdfExtraWindowViewModel)DataContext).Document == null)
+		{
+			ShowFileMenu();
+		}
+		else
+		{
+			HideFileMenu();
+		}
+	}
 
-    private void OnFileMenuTabClick(object sender, RoutedEventArgs e) => ShowFileMenu();
+	private void OnFileMenuTabClick(object sender, RoutedEventArgs e) => ShowFileMenu();
 
-    private void ShowFileMenu()
-    {
-        FileMenuView.Visibility = Visibility.Visible;
-        FileMenuView.SelectFileMenu(HomeFileMenu);
-    }
+	private void ShowFileMenu()
+	{
+		FileMenuView.Visibility = Visibility.Visible;
+		FileMenuView.SelectFileMenu(HomeFileMenu);
+	}
 
-    private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
-    {
-        if (e.PropertyName == nameof(PdfExtraWindowViewModel.Document) && ((PdfExtraWindowViewModel)sender).Document != null)
-            HideFileMenu();
-    }
+	private void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
+	{
+		if (e.PropertyName == nameof(PdfExtraWindowViewModel.Document) && ((PdfExtraWindowViewModel)sender).Document != null)
+			HideFileMenu();
+	}
 
-    private void HideFileMenu()
-    {
-        if (FileMenuView.Visibility != Visibility.Visible)
-            return;
+	private void HideFileMenu()
+	{
+		if (FileMenuView.Visibility != Visibility.Visible)
+			return;
 
-        FileMenuView.Visibility = Visibility.Collapsed;
-        FileMenuView.FileMenuDeactivated();
-    }
+		FileMenuView.Visibility = Visibility.Collapsed;
+		FileMenuView.FileMenuDeactivated();
+	}
 }

@@ -7,17 +7,17 @@ using MSAppNS.DialogServices;
 
 namespace PDFEditorApp.WindowsStore.GoPremium
 {
-    public class UwpPdfExtraGoPremiumParameters : IDialogParameters
-    {
-        public UwpPdfExtraGoPremiumParameters(string featureId, GA4UserFlowData userFlowData, string discountCode)
-        {
-            FeatureId = featureId;
-            UserFlowData = userFlowData;
-            DiscountCode = discountCode;
-        }
+	public class UwpPdfExtraGoPremiumParameters : IDialogParameters
+	{
+		public UwpPdfExtraGoPremiumParameters(string featureId, GA4UserFlowData userFlowData, string discountCode)
+		{
+			FeatureId = featureId;
+			UserFlowData = userFlowData;
+			DiscountCode = discountCode;
+		}
 
-        public string FeatureId { get; }
-        public GA4UserFlowData UserFlowData { get; }
-        public string DiscountCode { get; }
-    }
+		public string FeatureId { get; }
+		public GA4UserFlowData UserFlowData { get; }
+		public string DiscountCode { get; }
+	}
 }

@@ -18,31 +18,31 @@ using QuareFen.MSConnect;
 
 namespace PDFEditorApp.WindowsStore.GoPremium
 {
-    public class UwpPdfExtraGoPremiumWizardViewModel : UwpPdfExtraGoPremiumWizardViewModelBase
-    {
-        private UwpPdfExtraGoPremiumParameters parameters;
+	public class UwpPdfExtraGoPremiumWizardViewModel : UwpPdfExtraGoPremiumWizardViewModelBase
+	{
+		private UwpPdfExtraGoPremiumParameters parameters;
 
-        public UwpPdfExtraGoPremiumWizardViewModel(ILogger logger, ITrialAvailability trialAvailability, IGA4Analytics ga4Analytics,
-            IMSConnectService msConnectService, IMicrosoftStore store, IUwpInAppsConfigProvider inAppsConfigProvider, UwpUpgrader upgrader,
-            IGeneralPremiumFeatures premiumFeatures, ITagManagerBoolProvider tagManagerBoolProvider)
-            : base(logger, trialAvailability, ga4Analytics, msConnectService, store, inAppsConfigProvider, upgrader, premiumFeatures, tagManagerBoolProvider)
-        {
-        }
+		public UwpPdfExtraGoPremiumWizardViewModel(ILogger logger, ITrialAvailability trialAvailability, IGA4Analytics ga4Analytics,
+			IMSConnectService msConnectService, IMicrosoftStore store, IUwpInAppsConfigProvider inAppsConfigProvider, UwpUpgrader upgrader,
+			IGeneralPremiumFeatures premiumFeatures, ITagManagerBoolProvider tagManagerBoolProvider)
+			: base(logger, trialAvailability, ga4Analytics, msConnectService, store, inAppsConfigProvider, upgrader, premiumFeatures, tagManagerBoolProvider)
+		{
+		}
 
-        public override async void OnDialogOpened(IDialogParameters dialogParameters)
-        {
-            parameters = dialogParameters as UwpPdfExtraGoPremiumParameters;
-            await InitializeAddOns();
-            InitializeFirstStep("Features");
-        }
+		public override async void OnDialogOpened(IDialogParameters dialogParameters)
+		{
+			parameters = dialogParameters as UwpPdfExtraGoPremiumParameters;
+			await InitializeAddOns();
+			InitializeFirstStep("Features");
+		}
 
-        protected override IWizardStep CreateStepViewModel(string stepId) => stepId switch
-        {
-            "Features" => new UwpFeaturesViewModel(this, premiumFeatures, new PlansInfos(Ultimate, Premium, OneOff), trialAvailability,
-                ga4Analytics, logger, parameters?.FeatureId, parameters?.UserFlowData, upgrader, "GoPremium", msConnectService),
-            "UwpPurchaseSucceeded" => new UwpPurchaseSucceededViewModel(this, null),
-            "TrialStarted" => new UwpTrialStartedViewModel(this, null),
-            _ => throw new ArgumentException("Not supported step"),
-        };
-    }
+		protected override IWizardStep CreateStepViewModel(string stepId) => stepId switch
+		{
+			"Features" => new UwpFeaturesViewModel(this, premiumFeatures, new PlansInfos(Ultimate, Premium, OneOff), trialAvailability,
+				ga4Analytics, logger, parameters?.FeatureId, parameters?.UserFlowData, upgrader, "GoPremium", msConnectService),
+			"UwpPurchaseSucceeded" => new UwpPurchaseSucceededViewModel(this, null),
+			"TrialStarted" => new UwpTrialStartedViewModel(this, null),
+			_ => throw new ArgumentException("Not supported step"),
+		};
+	}
 }

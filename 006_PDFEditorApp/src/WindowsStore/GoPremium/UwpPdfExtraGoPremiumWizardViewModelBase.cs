@@ -16,46 +16,46 @@ using QuareFen.MSConnect;
 
 namespace PDFEditorApp.WindowsStore.GoPremium
 {
-    public abstract class UwpPdfExtraGoPremiumWizardViewModelBase : WizardViewModel
-    {
-        protected readonly ILogger logger;
-        protected readonly ITrialAvailability trialAvailability;
-        protected readonly IGA4Analytics ga4Analytics;
-        protected readonly IMSConnectService msConnectService;
-        protected readonly IMicrosoftStore store;
-        protected readonly IUwpInAppsConfigProvider inAppsConfigProvider;
-        protected readonly UwpUpgrader upgrader;
-        protected readonly IGeneralPremiumFeatures premiumFeatures;
-        protected readonly ITagManagerBoolProvider tagManagerBoolProvider;
+	public abstract class UwpPdfExtraGoPremiumWizardViewModelBase : WizardViewModel
+	{
+		protected readonly ILogger logger;
+		protected readonly ITrialAvailability trialAvailability;
+		protected readonly IGA4Analytics ga4Analytics;
+		protected readonly IMSConnectService msConnectService;
+		protected readonly IMicrosoftStore store;
+		protected readonly IUwpInAppsConfigProvider inAppsConfigProvider;
+		protected readonly UwpUpgrader upgrader;
+		protected readonly IGeneralPremiumFeatures premiumFeatures;
+		protected readonly ITagManagerBoolProvider tagManagerBoolProvider;
 
-        protected UwpPdfExtraGoPremiumWizardViewModelBase(ILogger logger, ITrialAvailability trialAvailability, IGA4Analytics ga4Analytics,
-            IMSConnectService msConnectService, IMicrosoftStore store, IUwpInAppsConfigProvider inAppsConfigProvider, UwpUpgrader upgrader,
-            IGeneralPremiumFeatures premiumFeatures, ITagManagerBoolProvider tagManagerBoolProvider)
-        {
-            this.logger = logger;
-            this.trialAvailability = trialAvailability;
-            this.ga4Analytics = ga4Analytics;
-            this.msConnectService = msConnectService;
-            this.store = store;
-            this.inAppsConfigProvider = inAppsConfigProvider;
-            this.upgrader = upgrader;
-            this.premiumFeatures = premiumFeatures;
-            this.tagManagerBoolProvider = tagManagerBoolProvider;
-        }
+		protected UwpPdfExtraGoPremiumWizardViewModelBase(ILogger logger, ITrialAvailability trialAvailability, IGA4Analytics ga4Analytics,
+			IMSConnectService msConnectService, IMicrosoftStore store, IUwpInAppsConfigProvider inAppsConfigProvider, UwpUpgrader upgrader,
+			IGeneralPremiumFeatures premiumFeatures, ITagManagerBoolProvider tagManagerBoolProvider)
+		{
+			this.logger = logger;
+			this.trialAvailability = trialAvailability;
+			this.ga4Analytics = ga4Analytics;
+			this.msConnectService = msConnectService;
+			this.store = store;
+			this.inAppsConfigProvider = inAppsConfigProvider;
+			this.upgrader = upgrader;
+			this.premiumFeatures = premiumFeatures;
+			this.tagManagerBoolProvider = tagManagerBoolProvider;
+		}
 
-        protected PlanInfo Ultimate { get; private set; }
+		protected PlanInfo Ultimate { get; private set; }
 
-        protected PlanInfo Premium { get; private set; }
+		protected PlanInfo Premium { get; private set; }
 
-        protected PlanInfo OneOff { get; private set; }
+		protected PlanInfo OneOff { get; private set; }
 
-        protected Task InitializeAddOns()
-        {
-            var config = inAppsConfigProvider.GetUwpInAppsConfig();
-            Ultimate = new PlanInfo(config.UltimateInApp, trialAvailability.CanStartTrial(config.UltimateInApp));
-            Premium = new PlanInfo(config.PremiumInApp, trialAvailability.CanStartTrial(config.PremiumInApp));
-            OneOff = new PlanInfo(config.OneOffInApp, false);
-            return Task.CompletedTask;
-        }
-    }
+		protected Task InitializeAddOns()
+		{
+			var config = inAppsConfigProvider.GetUwpInAppsConfig();
+			Ultimate = new PlanInfo(config.UltimateInApp, trialAvailability.CanStartTrial(config.UltimateInApp));
+			Premium = new PlanInfo(config.PremiumInApp, trialAvailability.CanStartTrial(config.PremiumInApp));
+			OneOff = new PlanInfo(config.OneOffInApp, false);
+			return Task.CompletedTask;
+		}
+	}
 }

@@ -11,21 +11,21 @@ using QuareFen.Core.Contracts.Interfaces;
 
 namespace PDFEditorApp.WindowsStore.SubscriptionExpired
 {
-    public class UwpPdfExtraAssociateSubscriptionFailedViewModel : BindableBase, IWizardStep
-    {
-        public UwpPdfExtraAssociateSubscriptionFailedViewModel(IStepTransition stepTransition, object arguments, ILogger logger, HelpCenter helpCenter)
-        {
-            Arguments = arguments;
-            HelpCenter = helpCenter;
-            CloseCommand = new DelegateCommand(stepTransition.Finish);
-        }
+	public class UwpPdfExtraAssociateSubscriptionFailedViewModel : BindableBase, IWizardStep
+	{
+		public UwpPdfExtraAssociateSubscriptionFailedViewModel(IStepTransition stepTransition, object arguments, ILogger logger, HelpCenter helpCenter)
+		{
+			Arguments = arguments;
+			HelpCenter = helpCenter;
+			CloseCommand = new DelegateCommand(stepTransition.Finish);
+		}
 
-        public string Id => "AssociateSubscriptionFailed";
+		public string Id => "AssociateSubscriptionFailed";
 
-        public object Arguments { get; }
+		public object Arguments { get; }
 
-        public HelpCenter HelpCenter { get; }
+		public HelpCenter HelpCenter { get; }
 
-        public ICommand CloseCommand { get; }
-    }
+		public ICommand CloseCommand { get; }
+	}
 }
