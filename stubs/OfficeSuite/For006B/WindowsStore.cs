@@ -1,7 +1,7 @@
 /*
  * Stand-in for the maker's Microsoft Store layer (MSAppNS.WindowsStore.*) and the Store's purchase
- * API (Windows.Services.Store): the Store is a host, so no add-on is owned, none is priced with a
- * trial and a purchase request ends not purchased; the package is never the one-off edition's.
+ * API (Windows.Services.Store): the Store is a host, so no add-on is priced with a trial and a
+ * purchase request ends not purchased; the package is never the one-off edition's.
  */
 using System.Windows.Input;
 using MSAppNS.AppMode;
@@ -23,29 +23,22 @@ namespace Windows.Services.Store
     public enum StorePurchaseStatus
     {
         Succeeded,
-        AlreadyPurchased,
         NotPurchased,
-        NetworkError,
-        ServerError,
     }
 }
 
 namespace MSAppNS.WindowsStore
 {
     /// <summary>
-    /// The Store: which add-ons the user owns and the purchase request.
+    /// The Store's purchase request.
     /// </summary>
     public interface IMicrosoftStore
     {
-        Task<IReadOnlyCollection<string>> GetOwnedAddOns();
-
         Task<StorePurchaseStatus> RequestPurchaseAsync(string inApp);
     }
 
     public class MicrosoftStore : IMicrosoftStore
     {
-        public Task<IReadOnlyCollection<string>> GetOwnedAddOns() => Task.FromResult<IReadOnlyCollection<string>>([]);
-
         public Task<StorePurchaseStatus> RequestPurchaseAsync(string inApp) => Task.FromResult(StorePurchaseStatus.NotPurchased);
     }
 
@@ -64,8 +57,6 @@ namespace MSAppNS.WindowsStore.InApps
     public interface IUwpInAppIdsProvider
     {
         string OneOffStoreProductId { get; }
-
-        string OneOffInAppId { get; }
 
         IEnumerable<string> SupportedInAppIds { get; }
     }
@@ -86,12 +77,10 @@ namespace MSAppNS.WindowsStore.Uet
     /// </summary>
     public interface IUetTracker
     {
-        void TrackConversion(string eventName);
     }
 
     public class UetTracker(ILogger logger) : IUetTracker
     {
-        public void TrackConversion(string eventName) => logger.LogInfo($"UET conversion: {eventName}");
     }
 
     public sealed record UetProductConfiguration(string TagId);
@@ -167,18 +156,10 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt
     {
         protected readonly IStepTransition stepTransition = stepTransition;
         protected readonly string clickedBy = clickedBy;
-        protected readonly GA4UserFlowData userFlowData = userFlowData;
-        protected readonly UwpUpgrader upgrader = upgrader;
 
         public virtual string Id => "Features";
 
         public IEnumerable<FeatureViewModel> Features { get; } = generalPremiumFeatures.GetFeatures();
-
-        public PlansInfos Plans { get; } = plansInfos;
-
-        public bool IsTrialAvailable { get; } = trialAvailability.IsTrialAvailable;
-
-        public string DialogType { get; } = string.Format(dialogTypeFormat, clickedBy);
     }
 
     /// <summary>
@@ -231,8 +212,6 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.UwpPurchase
     {
         public string Id => "UwpPurchaseSucceeded";
 
-        public object Arguments { get; } = arguments;
-
         public ICommand CloseCommand { get; } = new DelegateCommand(stepTransition.Finish);
     }
 }
@@ -245,8 +224,6 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.UwpTrial
     public class UwpTrialStartedViewModel(IStepTransition stepTransition, object arguments) : BindableBase, IWizardStep
     {
         public string Id => "TrialStarted";
-
-        public object Arguments { get; } = arguments;
 
         public ICommand CloseCommand { get; } = new DelegateCommand(stepTransition.Finish);
     }

@@ -85,10 +85,6 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
 
         public string Id => Key;
 
-        public string AutomationId { get; } = automationId;
-
-        public string TitleResourceKey { get; } = titleResourceKey;
-
         public virtual string ImageResourceKey { get; } = imageResourceKey;
 
         /// <summary>
@@ -185,8 +181,6 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
         : FileMenuItem("Home", "menuFileHome", "miStartFileMenuHome")
     {
         public RecentFilesViewModel RecentFiles { get; } = recentFilesViewModel;
-
-        public IFileMenuHomeScreenNew NewFile { get; } = newFileViewModel;
     }
 
     /// <summary>
@@ -229,15 +223,12 @@ namespace MSAppNS.Controls.FileMenuWindow.Info
     }
 
     /// <summary>
-    /// The info page's content: the current document, read through the factory when asked.
+    /// The info page's content.
     /// </summary>
     public class InfoViewModel(IEventAggregator messenger, IFileLocationFactory fileLocationFactory, IMSConnectService msConnect,
         IRecoveryFilesManager recoveryFilesManager, IProfileImages profileImages, IApplicationMode applicationMode,
         IShowFileVersionsDialog showFileVersionsDialog, Func<OfficeDocumentViewModel> documentVmFactory, bool showFileVersions = true)
     {
-        public OfficeDocumentViewModel Document => documentVmFactory();
-
-        public bool ShowFileVersions { get; } = showFileVersions;
     }
 }
 
@@ -296,7 +287,6 @@ namespace MSAppNS.Controls.FileMenuWindow.Settings.ViewModels
 
     public class FileMenuSettingsViewModel(bool enableReceiveNotificationsOption)
     {
-        public bool EnableReceiveNotificationsOption { get; } = enableReceiveNotificationsOption;
     }
 
     public class FileMenuSettingsItem(Func<FileMenuSettingsViewModel> settingsFactory, INavigationAnalyticsTracker navigationAnalyticsTracker,
