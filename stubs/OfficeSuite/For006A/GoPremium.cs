@@ -82,6 +82,7 @@ namespace MSAppNS.Controls.Dialogs.GoPremium.Features
     /// </summary>
     public class FeatureViewModel(string nameResourceKey)
     {
+        public string NameResourceKey { get; } = nameResourceKey;
     }
 
     /// <summary>
