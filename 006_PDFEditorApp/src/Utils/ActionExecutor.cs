@@ -1,8 +1,8 @@
 /*
  * Runs the extra action a file was opened for: the document actions bring up the ribbon tab that
- * holds the tool, printing opens the print dialog and compressing saves a compressed copy.
+ * holds the tool, printing opens the print dialog and compressing saves a compressed copy through
+ * the window's compress command, which a free user meets locked.
  */
-using System.Windows;
 using PDFCommon;
 using PDFEditorApp.PubSubEvents;
 using PDFEditorApp.ViewModels;
@@ -57,7 +57,7 @@ namespace PDFEditorApp.Utils
             }
             else if (action == ExtraAction.Compress)
             {
-                PDFCommands.CompressAndSaveAs.Execute(null, Application.Current?.MainWindow);
+                (PDFApplication.WindowViewModel as PdfExtraWindowViewModel)?.SaveAndCompressCommand.Execute(null);
             }
         }
     }

@@ -106,6 +106,7 @@ namespace PDFEditorApp.ViewModels
             createFromClipboardCommand = new DelegateCommand(CreateFromClipboard, CanCreateFromClipboard);
             CreateFromClipboardCommand = new PremiumFeatureCommand(createFromClipboardCommand, "Create From Clipboard");
             CreateFromOfficeDocumentCommand = new PremiumFeatureCommand(new DelegateCommand(CreateFromOfficeDocument), "Convert Documents To Pdf");
+            SaveAndCompressCommand = new PremiumFeatureCommand(new DelegateCommand(() => PDFCommands.CompressAndSaveAs.Execute(null, PDFApplication.MainWindow)), "Compress");
 
             // Without this subscription the clipboard command's enabled state would stay at
             // whatever the clipboard held when the window was built.

@@ -1,10 +1,13 @@
 /*
- * File-menu entry that saves a compressed copy of the document: it closes the menu and sends
- * CompressAndSaveAs to the main window, whose command binding does the saving.
+ * File-menu entry that saves a compressed copy of the document: it closes the menu and, past the
+ * locked-feature check of compressing, sends CompressAndSaveAs to the main window, whose command
+ * binding does the saving.
  */
 using System.Windows;
+using MSAppNS.Commands;
 using MSAppNS.Controls.FileMenuWindow;
 using MSAppNS.Controls.FileMenuWindow.ViewModels;
+using Prism.Commands;
 
 namespace PDFCommon.FileMenu
 {
@@ -24,12 +27,12 @@ namespace PDFCommon.FileMenu
         protected override void OnActivate()
         {
             fileMenu.Close();
-            Application.Current.Dispatcher.InvokeAsync(() =>
+            new PremiumFeatureCommand(new DelegateCommand(() => Application.Current.Dispatcher.InvokeAsync(() =>
             {
                 var window = Application.Current.MainWindow;
                 if (PDFCommands.CompressAndSaveAs.CanExecute(null, window))
                     PDFCommands.CompressAndSaveAs.Execute(null, window);
-            });
+            })), "Compress").Execute(null);
         }
     }
 }

@@ -207,7 +207,7 @@ namespace MSAppNS.Commands
 
     /// <summary>
     /// Runs a premium feature's command only where the user may use the feature: the locked-feature
-    /// dialog is shown when needed, and the command runs if it was not shown or the user went on.
+    /// dialog is shown when needed, and the command runs only if it was not shown.
     /// </summary>
     public class PremiumFeatureCommand(ICommand command, string featureName) : ICommand
     {
@@ -223,7 +223,7 @@ namespace MSAppNS.Commands
         {
             var lockedFeatures = ServiceLocator.Current.GetInstance<ILockedFeatureDialogService>();
             var result = lockedFeatures.ShowLockedFeatureDialogIfNeeded(featureName, null, TriggeredBySource.LockedFeature);
-            if (!result.IsDisplayed || result.Continue)
+            if (!result.IsDisplayed)
                 command.Execute(parameter);
         }
     }

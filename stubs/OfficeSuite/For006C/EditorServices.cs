@@ -70,7 +70,7 @@ namespace PDFCommon.Document
 
     /// <summary>
     /// Gives the PDF to open for a file: a PDF as it is; another file only where the user may
-    /// convert documents (none, when the locked-feature prompt is not gone past). The engine that
+    /// convert documents (none, when the locked-feature prompt was shown). The engine that
     /// converts is not here: the file opens as an empty document under its own name, as every
     /// file does here.
     /// </summary>
@@ -82,7 +82,7 @@ namespace PDFCommon.Document
                 return Task.FromResult(filePath);
 
             var result = lockedFeatures.ShowLockedFeatureDialogIfNeeded("Convert Documents To Pdf", null, MSAppNS.Utils.Analytics.TriggeredBySource.LockedFeature);
-            return Task.FromResult(!result.IsDisplayed || result.Continue ? filePath : null);
+            return Task.FromResult(!result.IsDisplayed ? filePath : null);
         }
     }
 }

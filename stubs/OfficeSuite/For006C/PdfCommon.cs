@@ -281,7 +281,7 @@ namespace PDFCommon
 
         protected bool CanEnterEditMode() => PdfDocument != null && !DocumentView.HasOperationInProgress;
 
-        protected bool CanFormEdit() => CanEnterEditMode();
+        protected bool CanFormEdit() => CanEnterEditMode() && CommonServiceLocator.ServiceLocator.Current.GetInstance<MSAppNS.AppMode.IApplicationMode>().IsEditFormsPdfSupported;
 
         protected bool CanInsertAnnotation(InsertAnnotationMode mode) => CanEnterEditMode();
 

@@ -27,9 +27,9 @@ namespace PDFEditorApp.CommandLine.Commands
         {
             var lockedFeatureResult = lockedFeatureDialogService.ShowLockedFeatureDialogIfNeeded("Create Blank Document", null, TriggeredBySource.Welcome);
            
-            // The page is created when no locked-feature dialog appeared or the user chose to
-            // continue in it.
-            if(!lockedFeatureResult.IsDisplayed || lockedFeatureResult.Continue)
+            // The page is created only when no locked-feature dialog appeared, even if the user
+            // chose to continue in it.
+            if(!lockedFeatureResult.IsDisplayed)
             {
                 this.Create(this.width, this.height);
             }

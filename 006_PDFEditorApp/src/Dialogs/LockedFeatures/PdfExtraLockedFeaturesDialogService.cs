@@ -1,13 +1,17 @@
 /*
  * The locked-feature prompt: a feature the user's mode does not unlock shows the prompt of the
  * build's dialog factory over the owner; the caller goes on only when the user chose to continue
- * from it. The installer build's prompt offers no continue, so the feature stays locked.
+ * from it. The installer build's prompt shows the feature with an Upgrade to the upgrader's offer
+ * and offers no continue, so the feature stays locked.
  */
 using System.Windows;
+using System.Windows.Input;
 using MSAppNS;
 using MSAppNS.AppLocking.Interfaces;
 using MSAppNS.LockedFeatures;
+using MSAppNS.MSConnect.Upgrade;
 using MSAppNS.Utils.Analytics;
+using Prism.Commands;
 
 namespace PDFEditorApp.Dialogs.LockedFeatures
 {
@@ -36,7 +40,30 @@ namespace PDFEditorApp.Dialogs.LockedFeatures
 
     public class WpfMobiPdfLockedFeatureDialogFactory : ILockedFeatureDialogFactory
     {
-        public TileWindow Create(LockedFeatureViewModel lockedFeature, TriggeredBySource triggeredBy = TriggeredBySource.LockedFeature) =>
-            new TileWindow { DataContext = lockedFeature, Content = lockedFeature };
+        private readonly IUpgrader upgrader;
+
+        public WpfMobiPdfLockedFeatureDialogFactory(IUpgrader upgrader)
+        {
+            this.upgrader = upgrader;
+        }
+
+        /// <summary>
+        /// Upgrade closes the prompt, then opens the upgrader's offer for what the prompt was shown for.
+        /// </summary>
+        public TileWindow Create(LockedFeatureViewModel lockedFeature, TriggeredBySource triggeredBy = TriggeredBySource.LockedFeature)
+        {
+            var window = new TileWindow();
+            window.DataContext = new WpfLockedFeaturePrompt(lockedFeature.FeatureId, new DelegateCommand(() =>
+            {
+                window.Close();
+                upgrader.GoPremiumCommand.Execute(triggeredBy);
+            }));
+            return window;
+        }
     }
+
+    /// <summary>
+    /// What the installer build's prompt shows: the locked feature and its Upgrade.
+    /// </summary>
+    public sealed record WpfLockedFeaturePrompt(string FeatureId, ICommand UpgradeCommand);
 }

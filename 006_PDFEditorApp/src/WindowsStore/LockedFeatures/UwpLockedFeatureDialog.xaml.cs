@@ -25,6 +25,14 @@ namespace PDFEditorApp.WindowsStore.LockedFeatures
 				ServiceLocator.Current.GetInstance<IGA4Analytics>(),
 				ServiceLocator.Current.GetInstance<ITrialAvailability>(),
 				ServiceLocator.Current.GetInstance<IApplicationMode>());
+
+			// The prompt asks to close by setting PerformClose, on upgrade as on continue.
+			var prompt = (LockedFeaturePromptViewModel)DataContext;
+			prompt.PropertyChanged += (_, _) =>
+			{
+				if (prompt.PerformClose)
+					Close();
+			};
 		}
 	}
 	
