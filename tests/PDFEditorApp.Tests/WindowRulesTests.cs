@@ -13,6 +13,7 @@ using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.FileMenu;
 using PDFEditorApp.ViewModels;
 using PDFEditorApp.Views.Ribbon.Tabs;
+using PDFEditorApp.WindowsStore.LockedFeatures;
 using Xunit;
 
 namespace PDFEditorApp.Tests
@@ -41,6 +42,9 @@ namespace PDFEditorApp.Tests
                 ("Views/FileMenu/Home/ToolsDialog.xaml", [typeof(ToolsDialogParameters), typeof(FeatureItem)]),
                 ("PDFEditorWindow.xaml", [typeof(PdfExtraWindowViewModel), typeof(WebCartViewModel)]),
                 ("Views/Ribbon/CreateGroup.xaml", [typeof(PdfExtraWindowViewModel)]),
+                ("Views/Ribbon/ShareGroup.xaml", [typeof(PdfExtraWindowViewModel)]),
+                ("Views/NewRibbon/Tabs/ConvertTab.xaml", [typeof(PdfExtraWindowViewModel)]),
+                ("WindowsStore/LockedFeatures/UwpLockedFeatureDialog.xaml", [typeof(LockedFeaturePromptViewModel)]),
                 ("Dialogs/MultiplePlans/Pricelist2026Dialog.xaml", [typeof(Pricelist2026DialogViewModel)]),
                 ("Dialogs/MultiplePlans/FaceliftedPlans/FaceliftedPlansDialog.xaml", [typeof(FaceliftedPlansDialogViewModel)]),
                 ("Dialogs/MultiplePlans/UpgradePlan/UpgradeToUltimateDialog.xaml", [typeof(UpgradeToUltimateDialogViewModel)]),
