@@ -48,7 +48,8 @@ namespace PDFEditorApp.Dialogs.LockedFeatures
         }
 
         /// <summary>
-        /// Upgrade closes the prompt, then opens the upgrader's offer for what the prompt was shown for.
+        /// Upgrade closes the prompt, then opens the upgrader's offer for what the prompt was shown
+        /// for.
         /// </summary>
         public TileWindow Create(LockedFeatureViewModel lockedFeature, TriggeredBySource triggeredBy = TriggeredBySource.LockedFeature)
         {
