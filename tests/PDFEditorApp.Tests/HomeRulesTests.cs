@@ -5,6 +5,7 @@
 using System.IO;
 using MSAppNS.AppMode;
 using MSAppNS.Controls.Dialogs.GoPremium.FunctionalitySupport;
+using MSAppNS.Controls.Dialogs.Login.SelectLogin;
 using MSAppNS.DialogServices.Parameters;
 using MSAppNS.QuickInvoice;
 using MSAppNS.Utils.Analytics;
@@ -61,7 +62,7 @@ namespace PDFEditorApp.Tests
             Assert.Equal("SelectLogin", wizard.CurrentStep.Id);
             Assert.False(wizard.IsCloseEnabled);
 
-            wizard.Finish();
+            Assert.IsType<SelectLoginViewModelUpdate2023>(wizard.CurrentStep).CloseCommand.Execute(null);
             Assert.False(SettingsHelper.OnboardingStarted);
             Assert.Contains("TrackMandatoryLoginFinished(welcome)", analytics.Events);
         }

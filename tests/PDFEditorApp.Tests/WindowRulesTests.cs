@@ -1,7 +1,7 @@
 /*
  * Tests of what the compiler does not check in the editor window's views: the ribbon's tab ids
  * against the tabs the window model selects, and the binding paths of the file menu, the tools
- * list, the window and the offer dialogs against the data they are shown with.
+ * list, the window, the offer dialogs and the Store's tip against the data they are shown with.
  */
 using System.IO;
 using System.Text.RegularExpressions;
@@ -13,6 +13,7 @@ using PDFEditorApp.Dialogs.Parameters;
 using PDFEditorApp.FileMenu;
 using PDFEditorApp.ViewModels;
 using PDFEditorApp.Views.Ribbon.Tabs;
+using PDFEditorApp.WindowsStore.TipOfTheDay;
 using Xunit;
 
 namespace PDFEditorApp.Tests
@@ -44,6 +45,7 @@ namespace PDFEditorApp.Tests
                 ("Dialogs/MultiplePlans/Pricelist2026Dialog.xaml", [typeof(Pricelist2026DialogViewModel)]),
                 ("Dialogs/MultiplePlans/FaceliftedPlans/FaceliftedPlansDialog.xaml", [typeof(FaceliftedPlansDialogViewModel)]),
                 ("Dialogs/MultiplePlans/UpgradePlan/UpgradeToUltimateDialog.xaml", [typeof(UpgradeToUltimateDialogViewModel)]),
+                ("WindowsStore/TipOfTheDay/UwpPdfExtraTipOfTheDayDialog.xaml", [typeof(UwpTipOfTheDayViewModel)]),
             };
 
             foreach (var (view, data) in views)

@@ -103,7 +103,7 @@ namespace PDFEditorApp.Dialogs
 
         public Task ShowPlansDialog(string clickedBy, GA4UserFlowData userFlowData)
         {
-            return ShowMultiplePlansDialog(clickedBy, userFlowData);
+            return Show<FaceliftedPlansDialog, ClassicPlansDialogViewModel>(new PaywallDialogParameters(clickedBy, userFlowData));
         }
 
         public Task ShowUpgradePremiumToUltimateDialog(string clickedBy, GA4UserFlowData userFlowData)

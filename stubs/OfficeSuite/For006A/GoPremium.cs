@@ -219,6 +219,7 @@ namespace MSAppNS.Controls.Dialogs.Welcome
     /// </summary>
     public class WelcomeDialogViewModel : MSAppNS.DialogServices.DialogAware
     {
+        public System.Windows.Input.ICommand CloseCommand => new Prism.Commands.DelegateCommand(() => RaiseRequestClose(null));
     }
 
     /// <summary>

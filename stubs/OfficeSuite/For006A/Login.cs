@@ -124,6 +124,7 @@ namespace MSAppNS.Controls.Dialogs.Login.SelectLogin
         Func<ISingleSignStore> singleSignStoreFactory, IEmailConsentDialogProvider emailConsentDialogProvider, IApplicationMode applicationMode)
         : SelectLoginViewModel(stepTransition, backStep)
     {
+        public System.Windows.Input.ICommand CloseCommand { get; } = new Prism.Commands.DelegateCommand(stepTransition.Finish);
     }
 }
 

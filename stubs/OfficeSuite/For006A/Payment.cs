@@ -162,7 +162,8 @@ namespace MSAppNS.Controls.Dialogs.Payment.Checkout
 namespace MSAppNS.Controls.Dialogs.Payment.WebCheckout
 {
     /// <summary>
-    /// The web checkout page. The web cart is not here, so NavigateToSuccessStep is never reached.
+    /// The web checkout page. The web cart is not here, so NavigateToSuccessStep is never reached;
+    /// Leave runs the abandon-cart action the page is handed.
     /// </summary>
     public class WebCheckoutViewModel(IStepTransition stepTransition, string defaultNavigateBackStep, WebCartLinksConfig cartLinks,
         CartParams cartParams, IMSConnectService msConnectService, IWebUrlBuilder webUrlBuilder, string abTestGroup,
@@ -173,6 +174,8 @@ namespace MSAppNS.Controls.Dialogs.Payment.WebCheckout
         : CheckoutStepViewModel(stepTransition, defaultNavigateBackStep, ga4Analytics)
     {
         public override string Id => StripePaymentDialogViewModel.WebCheckoutStep;
+
+        public ICommand LeaveCommand { get; } = new Prism.Commands.DelegateCommand(abandonCartAction);
 
         protected virtual void NavigateToSuccessStep(PaymentTransitionArguments paymentTransitionArguments)
         {

@@ -1,8 +1,8 @@
 /*
  * Stand-in for the maker's purchase path (MSAppNS.MSConnect.Upgrade, MSAppNS.WebServices,
  * MSAppNS.Utils.Analytics): the upgrade contract, cart parameters and the cart flow, the checkout
- * and pricing services and the analytics events. The services are hosts: no price, no trial and
- * no purchase comes back, and the analytics send nothing.
+ * and pricing services and the analytics events. The services are hosts: prices come from a file in
+ * the app's data folder, no trial and no purchase comes back, and the analytics send nothing.
  */
 using System.Windows;
 using System.Windows.Input;
@@ -99,11 +99,20 @@ namespace MSAppNS.WebServices
     }
 
     /// <summary>
-    /// The pricing server is a host: it prices nothing here.
+    /// The pricing server is a host: it prices the asked in-apps that Prices.json in the app's data
+    /// folder lists (in-app id: Price and Currency), with no trial; without the file nothing is priced.
     /// </summary>
     public class PricingInfoService : IPricingInfoService
     {
-        public Task<PlansInfo> GetPlansInfo(IEnumerable<string> inApps) => Task.FromResult(new PlansInfo(new Dictionary<string, Plan>()));
+        public Task<PlansInfo> GetPlansInfo(IEnumerable<string> inApps)
+        {
+            var file = System.IO.Path.Combine(PathConstants.ApplicationDataDirectory, "Prices.json");
+            var prices = System.IO.File.Exists(file) ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, PriceEntry>>(System.IO.File.ReadAllText(file)) : [];
+            return Task.FromResult(new PlansInfo(inApps.Where(inApp => inApp != null && prices.ContainsKey(inApp)).Distinct()
+                .ToDictionary(inApp => inApp, inApp => new Plan(inApp, prices[inApp].Price, new Currency(prices[inApp].Currency, prices[inApp].Currency + " "), 0))));
+        }
+
+        private sealed record PriceEntry(decimal Price, string Currency);
     }
 
     public interface ICheckoutService

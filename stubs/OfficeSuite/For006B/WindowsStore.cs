@@ -113,14 +113,14 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt
 
     /// <summary>
     /// The Store build's upgrade: the premium offer is the purchase of the first subscription
-    /// add-on through the Store.
+    /// add-on through the Store; with none known, a purchase of nothing, which ends not purchased.
     /// </summary>
     public class UwpUpgraderViewModel(UwpUpgrader upgrader, MSAppNS.WindowsStore.InApps.IUwpInAppIdsProvider inAppIds) : MSAppNS.MSConnect.Upgrade.IUpgrader
     {
         public ICommand GoPremiumCommand => new DelegateCommand(() => ShowPremiumOffers(false, "GoPremium", null));
 
         public Task ShowPremiumOffers(bool isAutoPrompted, string clickedBy, GA4UserFlowData userFlowData) =>
-            upgrader.Upgrade(inAppIds.SupportedInAppIds.First(), clickedBy);
+            upgrader.Upgrade(inAppIds.SupportedInAppIds.FirstOrDefault(), clickedBy);
     }
 
     /// <summary>

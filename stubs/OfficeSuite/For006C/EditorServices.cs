@@ -134,7 +134,6 @@ namespace PDFCommon
     using MSAppNS.DialogServices;
     using MSAppNS.DialogServices.Parameters;
     using MSAppNS.DialogServices.Results;
-    using MSAppNS.Utils.Analytics;
     using PDFCommon.Dialogs.Evrotrust;
 
     /// <summary>
@@ -159,12 +158,6 @@ namespace PDFCommon
         {
             ShowDialog(parameters, windowStartupLocation);
             onClosed?.Invoke(new PaymentDialogResult(false));
-        }
-
-        public Task ShowMultiplePlansDialog(string clickedBy, GA4UserFlowData userFlowData)
-        {
-            ShowDialog(userFlowData);
-            return Task.CompletedTask;
         }
 
         private static void ShowDialog(object content, WindowStartupLocation startupLocation = WindowStartupLocation.CenterOwner)
