@@ -1,7 +1,8 @@
 /*
  * Tests of what the compiler does not check in the editor window's views: the ribbon's tab ids
  * against the tabs the window model selects, and the binding paths of the file menu, the tools
- * list, the window and the offer dialogs against the data they are shown with.
+ * list, the window, the ribbon's compress buttons, the offer dialogs and the Store's locked prompt
+ * and tip against the data they are shown with.
  */
 using System.IO;
 using System.Text.RegularExpressions;
@@ -14,6 +15,7 @@ using PDFEditorApp.FileMenu;
 using PDFEditorApp.ViewModels;
 using PDFEditorApp.Views.Ribbon.Tabs;
 using PDFEditorApp.WindowsStore.LockedFeatures;
+using PDFEditorApp.WindowsStore.TipOfTheDay;
 using Xunit;
 
 namespace PDFEditorApp.Tests
@@ -48,6 +50,7 @@ namespace PDFEditorApp.Tests
                 ("Dialogs/MultiplePlans/Pricelist2026Dialog.xaml", [typeof(Pricelist2026DialogViewModel)]),
                 ("Dialogs/MultiplePlans/FaceliftedPlans/FaceliftedPlansDialog.xaml", [typeof(FaceliftedPlansDialogViewModel)]),
                 ("Dialogs/MultiplePlans/UpgradePlan/UpgradeToUltimateDialog.xaml", [typeof(UpgradeToUltimateDialogViewModel)]),
+                ("WindowsStore/TipOfTheDay/UwpPdfExtraTipOfTheDayDialog.xaml", [typeof(UwpTipOfTheDayViewModel)]),
             };
 
             foreach (var (view, data) in views)
