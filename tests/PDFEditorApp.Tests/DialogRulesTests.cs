@@ -1,7 +1,7 @@
 /*
  * The plain rules behind the editor's purchase screens: the web cart hosted in the side panel runs
- * its page's message with the side panel as the trigger, and the licence-expired dialog opens on
- * its step with the discount it is given.
+ * its page's message with the side panel as the trigger, an object message runs its action, and
+ * the licence-expired dialog opens on its step with the discount it is given.
  */
 using MSAppNS.Controls.Dialogs.GoPremium.Features;
 using MSAppNS.Utils.Analytics;
@@ -24,6 +24,16 @@ namespace PDFEditorApp.Tests
 
             Assert.Null(manager.GetCard("white", WebCardLocation.HomeScreen));
             manager.GetCard("white", WebCardLocation.SidePanel).ExecuteActionCommand.Execute(new PDFExtraWebViewEventArgs("\"openPaywall\"", "SidePanel"));
+
+            Assert.Equal(TriggeredBySource.SidePanel, upgrader.Trigger);
+        }
+
+        [Fact]
+        public void WebCart_AnObjectMessageInItsJsonFormRunsItsAction()
+        {
+            var upgrader = new MonetizationRulesTests.Upgrader();
+
+            new WebCartMessageExecutor(upgrader).ExecuteMessage("{\"action\": \"openPaywall\", \"url\": \"\"}", TriggeredBySource.SidePanel);
 
             Assert.Equal(TriggeredBySource.SidePanel, upgrader.Trigger);
         }

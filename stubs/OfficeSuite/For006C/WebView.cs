@@ -1,7 +1,8 @@
 /*
  * Stand-in for the maker's web view control (QuareFen.WebView): a WebView2 browser that reports
- * when it is ready and shown, passes the page's messages on as button clicks, and records its
- * state for the behaviours that watch it; and the visual-tree helpers its callers use.
+ * when it is ready and shown, passes the page's messages on as button clicks (in their JSON form,
+ * a string or an object), and records its state for the behaviours that watch it; and the
+ * visual-tree helpers its callers use.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -48,7 +49,7 @@ namespace QuareFen.WebView
                 if (e.IsSuccess)
                     WebViewShown?.Invoke(this, EventArgs.Empty);
             };
-            browser.WebMessageReceived += (_, e) => WebViewButtonClicked?.Invoke(this, new WebViewEventArgs(e.TryGetWebMessageAsString()));
+            browser.WebMessageReceived += (_, e) => WebViewButtonClicked?.Invoke(this, new WebViewEventArgs(e.WebMessageAsJson));
         }
 
         public event EventHandler WebViewInitialized;
