@@ -1,7 +1,7 @@
 /*
  * The editor's application-wide resources: the side bars, compressed-name suffix, help drop-down,
  * search template, icons and price-control styles that the code looks up by key. The help drop-down binds to the help
- * center view model from the container the first time it is shown.
+ * center view model from the container each time it is shown.
  */
 using System.Windows;
 using CommonServiceLocator;
@@ -16,7 +16,7 @@ namespace PDFEditorApp
             InitializeComponent();
 
             var help = (FrameworkElement)this["HelpDropDownContent"];
-            help.Loaded += (_, _) => help.DataContext ??= ServiceLocator.Current.GetInstance<HelpCenterViewModel>();
+            help.Loaded += (_, _) => help.DataContext = ServiceLocator.Current.GetInstance<HelpCenterViewModel>();
         }
     }
 }

@@ -1,8 +1,8 @@
 /*
  * The main window's construction and lifetime: the services its commands use, the view model
  * from the container's factory, the home file menu shown until a document opens and from the file
- * tab, the edit mode the user prefers, the document view placed in the window, and the close time
- * written for the suite's other apps.
+ * tab, the edit mode and new text's font the user prefers, the document view and side bars placed
+ * in the window, and the close time written for the suite's other apps.
  */
 using System.ComponentModel;
 using System.Windows;
@@ -62,6 +62,17 @@ public partial class PDFEditorWindow
 	protected override DocumentViewInteractionMode PreferredEditMode => SettingsHelper.PreferredEditMode;
 
 	/// <summary>
+	/// New text starts in the font set on the settings page.
+	/// </summary>
+	protected override PDF.Core.RichTextStyle CreateNewTextBlockStyle()
+	{
+		var style = base.CreateNewTextBlockStyle();
+		style.FontFamily = SettingsHelper.NewTextFontFamily;
+		style.FontSize = SettingsHelper.NewTextFontSize;
+		return style;
+	}
+
+	/// <summary>
 	/// Opens the file, then runs the action the user picked it for.
 	/// </summary>
 	public async Task OpenOrRecoverLocalFile(string fileName, ExtraAction extraAction)
@@ -108,6 +119,8 @@ public partial class PDFEditorWindow
 			DocumentArea.Content = DocumentView;
 			DocumentView.LinkClick += OnLinkClick;
 		}
+
+		SideBarArea.Content = SideBarPanel;
 
 		if (((PdfExtraWindowViewModel)DataContext).Document == null)
 		{

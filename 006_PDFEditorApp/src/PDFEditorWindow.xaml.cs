@@ -633,7 +633,12 @@ public partial class PDFEditorWindow : PDFMainWindow
 
 	private void CopyAnnotationContentsExecuted(object sender, ExecutedRoutedEventArgs e)
 	{
-		// This assumes an annotation view is active; no null check is made here.
+		// CanCopyAnnotationContents lets this run only while an annotation view is active.
 		ClipboardSafe.SetText(this.CommentsView.ActiveAnnotationView.AnnotationContents);
+	}
+
+	private void CanCopyAnnotationContents(object sender, CanExecuteRoutedEventArgs e)
+	{
+		e.CanExecute = this.CommentsView.ActiveAnnotationView != null;
 	}
 }

@@ -1,9 +1,11 @@
 /*
  * What the editor (006) writes for the notifier to read, each program with its own settings
  * repository on the suite's shared file as two processes have: the editor's start is the module
- * the notifier brings forward and the first start it dates promos from, and a cart the editor
- * closes unpaid is reminded of by the running notifier.
+ * the notifier brings forward and the first start it dates promos from, a cart the editor
+ * closes unpaid is reminded of by the running notifier, and the received-files notifications the
+ * editor's settings page switches on reach the running notifier.
  */
+using System.Collections.Concurrent;
 using MSAppNS;
 using MSAppNS.AppMode;
 using MSAppNS.Settings;
@@ -13,6 +15,7 @@ using OfficeSuite.DependencyInjection;
 using OfficeSuite.Settings;
 using PDFEditorApp.Configuration;
 using PDFEditorApp.GoPremium;
+using PDFEditorApp.ViewModels.FileMenu;
 using PdfExtra.Notifier.DIConfig;
 using PdfExtra.Notifier.PurchaseNotification;
 using QuareFen.Notifications;
@@ -66,6 +69,24 @@ namespace Notifier.Tests
             schedule();
             Assert.True(uiThread.Posted.TryTake(out var showIfDue, TimeSpan.FromSeconds(5)));
             NotifierTests.AssertGoesToShowPopup(showIfDue);
+        }
+
+        [Fact]
+        public void ReceivedFilesNotificationsSwitchedOnInTheEditorsSettingsReachTheRunningNotifier()
+        {
+            using IRegistrationContainer container = DependencyConfig.Setup();
+            var notifierSettings = container.GetInstance<ISharedSettingsRepository>();
+            notifierSettings.Write((IGeneralOfficeSettings s) => s.ReceiveNotificationForDownloadedFiles = false);
+            using var editorSettings = EditorSharedSettings();
+            var page = new PdfExtraFileMenuSettingsViewModel(true, null, null, editorSettings, null, null);
+            var changed = new BlockingCollection<IEnumerable<string>>();
+            using var subscription = notifierSettings.SubscribeForNotifications<IGeneralOfficeSettings>(changed.Add);
+
+            page.ReceiveNotifications = true;
+
+            Assert.True(changed.TryTake(out var names, TimeSpan.FromSeconds(5)));
+            Assert.Contains(nameof(IGeneralOfficeSettings.ReceiveNotificationForDownloadedFiles), names);
+            Assert.True(notifierSettings.Read<IGeneralOfficeSettings>().ReceiveNotificationForDownloadedFiles);
         }
     }
 }

@@ -6,6 +6,10 @@
 using System.IO;
 using System.Text.RegularExpressions;
 using MSAppNS;
+using MSAppNS.Controls.FileMenuWindow.About;
+using MSAppNS.Controls.FileMenuWindow.Account.ViewModels;
+using MSAppNS.Controls.FileMenuWindow.Settings.ViewModels;
+using PDF.Controls;
 using PDFEditorApp.Dialogs.MultiplePlans.FaceliftedPlans;
 using PDFEditorApp.Dialogs.MultiplePlans.Pricelist2026;
 using PDFEditorApp.Dialogs.MultiplePlans.UpgradePlan;
@@ -14,6 +18,7 @@ using PDFEditorApp.FileMenu;
 using PDFEditorApp.ViewModels;
 using PDFEditorApp.Views.Ribbon.Tabs;
 using Xunit;
+using Pages = MSAppNS.Controls.FileMenuWindow.ViewModels;
 
 namespace PDFEditorApp.Tests
 {
@@ -35,11 +40,13 @@ namespace PDFEditorApp.Tests
         {
             var views = new (string View, Type[] Data)[]
             {
-                ("Views/FileMenu/FileMenuView.xaml", [typeof(FileMenuWindowViewModel)]),
+                ("Views/FileMenu/FileMenuView.xaml", [typeof(FileMenuWindowViewModel), typeof(Pages.OpenFileMenuItem), typeof(Pages.RecentFilesViewModel),
+                    typeof(AccountFileMenuItem), typeof(FileMenuSettingsViewModel), typeof(Pages.FileMenuAboutViewModel), typeof(LibsUsed)]),
+                ("Views/FileMenu/Create/FileMenuCreate.xaml", [typeof(PdfExtraWindowViewModel)]),
                 ("Views/FileMenu/Home/FileMenuHome.xaml", [typeof(HomeFileMenuItem)]),
                 ("Views/FileMenu/Home/FeaturesViewHome.xaml", [typeof(FeaturesListViewModel), typeof(FeatureItem), typeof(WebCartViewModel)]),
                 ("Views/FileMenu/Home/ToolsDialog.xaml", [typeof(ToolsDialogParameters), typeof(FeatureItem)]),
-                ("PDFEditorWindow.xaml", [typeof(PdfExtraWindowViewModel), typeof(WebCartViewModel)]),
+                ("PDFEditorWindow.xaml", [typeof(PdfExtraWindowViewModel), typeof(WebCartViewModel), typeof(CommentsView)]),
                 ("Views/Ribbon/CreateGroup.xaml", [typeof(PdfExtraWindowViewModel)]),
                 ("Dialogs/MultiplePlans/Pricelist2026Dialog.xaml", [typeof(Pricelist2026DialogViewModel)]),
                 ("Dialogs/MultiplePlans/FaceliftedPlans/FaceliftedPlansDialog.xaml", [typeof(FaceliftedPlansDialogViewModel)]),

@@ -1,6 +1,6 @@
 /*
- * The user's editor choices (preferred edit mode, collapsed panes, onboarding, pinned home-screen
- * tools), kept in a settings file of the app's data folder.
+ * The user's editor choices (preferred edit mode, collapsed panes, onboarding, the font of new
+ * text, pinned home-screen tools), kept in a settings file of the app's data folder.
  */
 using System.IO;
 using MSAppNS;
@@ -41,6 +41,21 @@ namespace PDFCommon.Utils
         {
             get => Get(nameof(OnboardingStarted), false);
             set => Set(nameof(OnboardingStarted), value);
+        }
+
+        /// <summary>
+        /// The font new text starts in, as the settings page sets it.
+        /// </summary>
+        public static string NewTextFontFamily
+        {
+            get => Get(nameof(NewTextFontFamily), "Arial");
+            set => Set(nameof(NewTextFontFamily), value);
+        }
+
+        public static double NewTextFontSize
+        {
+            get => Get(nameof(NewTextFontSize), 12.0);
+            set => Set(nameof(NewTextFontSize), value);
         }
 
         /// <summary>

@@ -147,6 +147,8 @@ namespace MSAppNS.Controls.FileMenuWindow.About
     public class LibsUsed(Uri source, IReadOnlyList<string> libraries)
     {
         public Uri Source { get; } = source;
+
+        public IReadOnlyList<string> Libraries { get; } = libraries;
     }
 
     public interface ILibrariesUsedProvider

@@ -1,9 +1,10 @@
 /*
  * Stand-in for the PDF editor layer's window, window model and document bases (PDFCommon,
- * MSAppNS.ViewModels): the main window that hosts the document view and hands its events to the
- * app, the window model that makes and holds the open document, the editor's routed commands, and
- * the tools list the search looks through. Opening reads no file: a document is an empty model
- * under the name of the PDF the registered converter gives for the file.
+ * MSAppNS.ViewModels): the main window that hosts the document view and the side bar shown (the
+ * object properties one holds the comments pane), lists the files it opens among the recent ones
+ * and hands its events to the app, the window model that makes and holds the open document, the
+ * editor's routed commands, and the tools list the search looks through. Opening reads no file: a
+ * document is an empty model under the name of the PDF the registered converter gives for the file.
  */
 using System.ComponentModel;
 using System.Windows;
@@ -169,6 +170,7 @@ namespace PDFCommon
 
         public PDFMainWindow()
         {
+            propertiesSideBar.Content = CommentsView;
             DocumentView.HighlightSelectionChanged += DocumentView_HighlightSelectionChanged;
             DocumentView.MouseDoubleClick += PDFDocumentView_MouseDoubleClick;
             DataContextChanged += (_, _) =>
@@ -210,13 +212,21 @@ namespace PDFCommon
         protected SideBarBase ActiveSideBar { get; private set; }
 
         /// <summary>
-        /// Opens the PDF the registered converter gives for the file; nothing opens when it gives none.
+        /// Where the active side bar shows; the window places it beside the document.
+        /// </summary>
+        protected ContentControl SideBarPanel { get; } = new();
+
+        /// <summary>
+        /// Opens the PDF the registered converter gives for the file, listed among the recent files
+        /// when asked; nothing opens when it gives none.
         /// </summary>
         public override async Task OpenOrRecoverLocalFile(string fileName, bool addToRecentFiles)
         {
             var pdf = await CommonServiceLocator.ServiceLocator.Current.GetInstance<PDFCommon.Document.IOpenFileConverter>().ConvertAsync(fileName);
             if (pdf != null)
                 WindowViewModel?.Open(new PDF.Core.Document(), new OfficeFile(pdf, new LocalFileSystem()));
+            if (pdf != null && addToRecentFiles)
+                MSAppNS.Controls.FileMenuWindow.ViewModels.RecentFilesViewModel.Add(fileName);
         }
 
         /// <summary>
@@ -287,7 +297,7 @@ namespace PDFCommon
 
         protected bool CanSaveAsExecute() => PdfDocument != null;
 
-        protected RichTextStyle CreateNewTextBlockStyle() => new() { FontFamily = "Arial", FontSize = 12, Color = new Rgb(0, 0, 0) };
+        protected virtual RichTextStyle CreateNewTextBlockStyle() => new() { FontFamily = "Arial", FontSize = 12, Color = new Rgb(0, 0, 0) };
 
         /// <summary>
         /// The clipboard's image, scaled down to fit the area (never up).
@@ -340,6 +350,7 @@ namespace PDFCommon
                 ActiveSideBar.Visibility = Visibility.Collapsed;
 
             ActiveSideBar = sideBar;
+            SideBarPanel.Content = sideBar;
             if (sideBar != null)
                 sideBar.Visibility = Visibility.Visible;
         }
@@ -409,6 +420,8 @@ namespace PDFCommon
 
             hookedModel = Model;
             DocumentView.Document = hookedModel?.PdfDocument;
+            CommentsView.Comments.Clear();
+            CommentsView.ActiveAnnotationView = null;
             if (hookedModel != null)
                 hookedModel.PropertyChanged += Model_PropertyChanged;
         }
@@ -416,12 +429,15 @@ namespace PDFCommon
 
     /// <summary>
     /// The side bar that finds text to redact: it selects what it finds in the document and marks
-    /// it with the configured redaction.
+    /// it with the configured redaction. The engine holds no page text here, so MarkCommand marks
+    /// the document once for what the side bar would find.
     /// </summary>
     public class SearchRedactViewModel(Func<PdfDocumentViewModel> getDocument, Action<int, int, int> selectText,
         Action<PDF.Core.Document, RedactAnnotation> configureRedact) : Prism.Mvvm.BindableBase
     {
         protected Func<PdfDocumentViewModel> GetDocument { get; } = getDocument;
+
+        public ICommand MarkCommand => new Prism.Commands.DelegateCommand(() => GetDocument()?.PdfDocument?.Annotations.Add(CreateRedaction()));
 
         public void Select(int pageIndex, int offset, int length) => selectText(pageIndex, offset, length);
 

@@ -1,9 +1,11 @@
 /*
  * Stand-in for the maker's platform helpers the editor app names (MSAppNS, MSAppNS.FileSystemIO,
- * MSAppNS.Utils, PDF.Controls): the local file system, side bars, the comments pane, and opening
- * an address in the browser.
+ * MSAppNS.Utils, PDF.Controls): the local file system, side bars, the comments pane (its comments,
+ * and the one picked or just added), and opening an address in the browser.
  */
+using System.Collections.ObjectModel;
 using System.Windows.Controls;
+using System.Windows.Input;
 using PDF.Controls.Annotations;
 
 namespace MSAppNS
@@ -57,10 +59,31 @@ namespace MSAppNS.Utils
 namespace PDF.Controls
 {
     /// <summary>
-    /// The comments pane: the annotation picked in it.
+    /// The comments pane: the document's comments and the active one, the comment picked in the
+    /// list or just added.
     /// </summary>
-    public class CommentsView
+    public class CommentsView : Prism.Mvvm.BindableBase
     {
-        public MarkupAnnotationView ActiveAnnotationView { get; set; }
+        private MarkupAnnotationView activeAnnotationView;
+
+        public ObservableCollection<MarkupAnnotationView> Comments { get; } = new();
+
+        public MarkupAnnotationView ActiveAnnotationView
+        {
+            get => activeAnnotationView;
+            set => SetProperty(ref activeAnnotationView, value);
+        }
+
+        /// <summary>
+        /// The text of the comment AddCommand adds.
+        /// </summary>
+        public string NewComment { get; set; }
+
+        public ICommand AddCommand => new Prism.Commands.DelegateCommand(() =>
+        {
+            var comment = new MarkupAnnotationView { AnnotationContents = NewComment, IsNewAnnotation = true };
+            Comments.Add(comment);
+            ActiveAnnotationView = comment;
+        });
     }
 }

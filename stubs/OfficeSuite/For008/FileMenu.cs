@@ -1,9 +1,10 @@
 /*
  * Stand-in for the maker's backstage file menu (MSAppNS.Controls.FileMenuWindow.*): the menu and
- * item contracts, and the stock pages. Activating a page shows its content (Content); the pages
- * draw nothing here.
+ * item contracts, and the stock pages with what their views show and run. Activating a page shows
+ * its content (Content); the app's views draw the pages.
  */
 using System.Windows;
+using System.Windows.Input;
 using MSAppNS.AppMode;
 using MSAppNS.AutoUpdate;
 using MSAppNS.Cloud;
@@ -21,11 +22,14 @@ using MSAppNS.OfficeSuiteUrl;
 using MSAppNS.Partners;
 using MSAppNS.RecentFiles.RecentFileStorages.LocalStorage;
 using MSAppNS.Services;
+using MSAppNS.Settings;
 using MSAppNS.TagManager.Providers.LoyaltyPromo;
 using MSAppNS.Utils;
 using MSAppNS.Utils.Analytics;
+using MSAppNS.Utils.Threading;
 using MSAppNS.ViewModels;
 using OfficeSuite.Settings;
+using Prism.Commands;
 using Prism.Events;
 using QuareFen.Core.Contracts.Interfaces;
 using QuareFen.MSConnect;
@@ -39,6 +43,8 @@ namespace MSAppNS
         /// Prints the active document; the printer is not here, so nothing is sent.
         /// </summary>
         public Task PrintTheDocument() => Task.CompletedTask;
+
+        public ICommand PrintCommand => new DelegateCommand(() => PrintTheDocument());
     }
 
     public interface IFileMenuHomeScreenNew
@@ -110,9 +116,34 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
         public virtual FrameworkElement DropDownContent => null;
     }
 
+    /// <summary>
+    /// The files the windows opened in this run, latest first; OpenCommand closes the menu and
+    /// opens the one picked.
+    /// </summary>
     public class RecentFilesViewModel
     {
+        private static readonly List<string> Opened = new();
+
         public IFileMenu FileMenu { get; set; }
+
+        public IReadOnlyList<string> Files => Opened.ToList();
+
+        public string SelectedFile { get; set; }
+
+        public ICommand OpenCommand => new DelegateCommand(() =>
+        {
+            if (SelectedFile == null)
+                return;
+
+            FileMenu?.Close();
+            ((MSWindow)MSApplication.Current.MainWindow).OpenOrRecoverLocalFile(SelectedFile, true).Forget(CommonServiceLocator.ServiceLocator.Current.GetInstance<ILogger>());
+        });
+
+        public static void Add(string fileName)
+        {
+            Opened.Remove(fileName);
+            Opened.Insert(0, fileName);
+        }
     }
 
     public class FileMenuAboutViewModel() : FileMenuItem("About", "menuFileAbout", "miStartFileMenuAbout")
@@ -169,6 +200,11 @@ namespace MSAppNS.Controls.FileMenuWindow.ViewModels
         INavigationAnalyticsTracker navigationAnalyticsTracker, string imageResourceKey)
         : FileMenuItem("Open", "menuFileOpen", "miStartFileMenuOpen", imageResourceKey)
     {
+        /// <summary>
+        /// Picks files to open, from the folder the document dialog last used.
+        /// </summary>
+        public ICommand BrowseCommand => new DelegateCommand(() => openFileFromDirectory(null));
+
         protected override void OnActivate() => Content = recentFilesViewModel;
     }
 
@@ -229,6 +265,7 @@ namespace MSAppNS.Controls.FileMenuWindow.Info
         IRecoveryFilesManager recoveryFilesManager, IProfileImages profileImages, IApplicationMode applicationMode,
         IShowFileVersionsDialog showFileVersionsDialog, Func<OfficeDocumentViewModel> documentVmFactory, bool showFileVersions = true)
     {
+        public OfficeDocumentViewModel Document => documentVmFactory();
     }
 }
 
@@ -278,15 +315,31 @@ namespace MSAppNS.Controls.FileMenuWindow.Account.ViewModels
     public class AccountFileMenuItem(IMSConnectService msConnect, IApplicationMode applicationMode, IAppInfo appInfo, IDialogsService dialogsService,
         IUpdateChannelStore updateChannelStore, Func<IBetaChannelViewModel> betaChannelFactory, IPartnerProvider partnerProvider,
         Func<UserInfo> currentUserFactory, IFunctionalitySupport functionalitySupport, INavigationAnalyticsTracker navigationAnalyticsTracker)
-        : FileMenuItem("Account", "menuFileAccount", "miStartFileMenuAccount");
+        : FileMenuItem("Account", "menuFileAccount", "miStartFileMenuAccount")
+    {
+        public User User => msConnect.User;
+
+        public ICommand SignInCommand => new DelegateCommand(() => dialogsService.ShowLogInDialog("FileMenuAccount"));
+    }
 }
 
 namespace MSAppNS.Controls.FileMenuWindow.Settings.ViewModels
 {
     using MSAppNS.Controls.FileMenuWindow.ViewModels;
 
-    public class FileMenuSettingsViewModel(bool enableReceiveNotificationsOption)
+    /// <summary>
+    /// The settings page: where offered, whether the notifier tells of PDF files downloaded, kept
+    /// in the suite's shared settings that the notifier watches.
+    /// </summary>
+    public class FileMenuSettingsViewModel(bool enableReceiveNotificationsOption, ISharedSettingsRepository sharedSettingsRepository)
     {
+        public bool EnableReceiveNotificationsOption { get; } = enableReceiveNotificationsOption;
+
+        public bool ReceiveNotifications
+        {
+            get => sharedSettingsRepository.Read<IGeneralOfficeSettings>().ReceiveNotificationForDownloadedFiles;
+            set => sharedSettingsRepository.Write((IGeneralOfficeSettings settings) => settings.ReceiveNotificationForDownloadedFiles = value);
+        }
     }
 
     public class FileMenuSettingsItem(Func<FileMenuSettingsViewModel> settingsFactory, INavigationAnalyticsTracker navigationAnalyticsTracker,

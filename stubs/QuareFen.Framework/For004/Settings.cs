@@ -155,6 +155,8 @@ namespace MSAppNS.Settings
 
         public static T Read<T>(this ISettingsRepository repository) where T : class, IGeneralOfficeSettings => repository.Load(Factory) as T;
 
+        public static void Write(this ISettingsRepository repository, Action<IGeneralOfficeSettings> action) => repository.LoadAndStore(action, Factory);
+
         public static IDisposable SubscribeForNotifications<T>(this ISettingsRepository repository, Action<IEnumerable<string>> action, SynchronizationContext observeOnSynchronizationContext = null)
             where T : class, IGeneralOfficeSettings
         {
