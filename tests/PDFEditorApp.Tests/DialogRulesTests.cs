@@ -1,9 +1,9 @@
 /*
  * The plain rules behind the editor's purchase screens: the web cart hosted in the side panel runs
- * its page's message with the side panel as the trigger, the licence-expired dialog opens on its
- * step with the discount it is given, the classic plans are priced from the pricing stand-in's file
- * and continue to the cart with the plan, and the Store's go-premium with no subscription known
- * ends without a purchase.
+ * its page's message with the side panel as the trigger, an object message runs its action, the
+ * licence-expired dialog opens on its step with the discount it is given, the classic plans are
+ * priced from the pricing stand-in's file and continue to the cart with the plan, and the Store's
+ * go-premium with no subscription known ends without a purchase.
  */
 using System.IO;
 using System.Text.Json;
@@ -39,6 +39,16 @@ namespace PDFEditorApp.Tests
 
             Assert.Null(manager.GetCard("white", WebCardLocation.HomeScreen));
             manager.GetCard("white", WebCardLocation.SidePanel).ExecuteActionCommand.Execute(new PDFExtraWebViewEventArgs("\"openPaywall\"", "SidePanel"));
+
+            Assert.Equal(TriggeredBySource.SidePanel, upgrader.Trigger);
+        }
+
+        [Fact]
+        public void WebCart_AnObjectMessageInItsJsonFormRunsItsAction()
+        {
+            var upgrader = new MonetizationRulesTests.Upgrader();
+
+            new WebCartMessageExecutor(upgrader).ExecuteMessage("{\"action\": \"openPaywall\", \"url\": \"\"}", TriggeredBySource.SidePanel);
 
             Assert.Equal(TriggeredBySource.SidePanel, upgrader.Trigger);
         }
