@@ -1,7 +1,7 @@
 /*
  * The editor's application-wide resources: the side bars, compressed-name suffix, help drop-down,
- * search template, icons and price-control styles that the code looks up by key. The help drop-down binds to the help
- * center view model from the container each time it is shown.
+ * search template, icons and price-control styles that the code looks up by key. Each help drop-down
+ * binds to the help center view model from the container when it is shown.
  */
 using System.Windows;
 using CommonServiceLocator;
@@ -14,9 +14,9 @@ namespace PDFEditorApp
         public ApplicationResources()
         {
             InitializeComponent();
-
-            var help = (FrameworkElement)this["HelpDropDownContent"];
-            help.Loaded += (_, _) => help.DataContext = ServiceLocator.Current.GetInstance<HelpCenterViewModel>();
         }
+
+        private void OnHelpLoaded(object sender, RoutedEventArgs e) =>
+            ((FrameworkElement)sender).DataContext = ServiceLocator.Current.GetInstance<HelpCenterViewModel>();
     }
 }
