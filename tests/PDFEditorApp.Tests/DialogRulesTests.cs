@@ -2,8 +2,9 @@
  * The plain rules behind the editor's purchase screens: the web cart hosted in the side panel runs
  * its page's message with the side panel as the trigger, an object message runs its action, the
  * licence-expired dialog opens on its step with the discount it is given, the classic plans are
- * priced from the pricing stand-in's file and continue to the cart with the plan, and the Store's
- * go-premium with no subscription known ends without a purchase.
+ * priced from the pricing stand-in's file and continue to the cart with the plan, the Store's
+ * go-premium with no subscription known ends without a purchase, and the Store's go-premium and
+ * expired wizards buy the plan picked and stay on their step when the Store answers not purchased.
  */
 using System.IO;
 using System.Text.Json;
@@ -23,6 +24,8 @@ using PDFEditorApp.GoPremium;
 using PDFEditorApp.InApps;
 using PDFEditorApp.Utils;
 using PDFEditorApp.WindowsStore;
+using PDFEditorApp.WindowsStore.GoPremium;
+using PDFEditorApp.WindowsStore.SubscriptionExpired;
 using Tests.Shared;
 using Xunit;
 
@@ -104,6 +107,54 @@ namespace PDFEditorApp.Tests
             var upgrader = new UwpUpgraderViewModel(new UwpUpgrader(new MicrosoftStore()), new PdfExtraStoreInAppIds(AppConfiguration.SupportedPdfExtraSubscriptionIds));
 
             await upgrader.ShowPremiumOffers(false, "GoPremium", null);
+        }
+
+        [Fact]
+        public void StoreGoPremium_APickedPlanIsAskedOfTheStore_TheOneOffLeadsToItsStep_NotPurchasedStaysOnTheStep()
+        {
+            var store = new Store();
+            var config = MonetizationRulesTests.Provider("{}");
+            var wizard = new UwpPdfExtraGoPremiumWizardViewModel(null, new NoTrial(), new MSGA4AnalyticsImpl(null, null, false), null, store, config,
+                new UwpUpgrader(store), new PdfEditorGeneralPremiumFeatures(), null);
+            wizard.OnDialogOpened(new UwpPdfExtraGoPremiumParameters("Compress", new GA4UserFlowData("Locked feature"), null));
+            var step = Assert.IsAssignableFrom<UwpFeaturesViewModelBase>(wizard.CurrentStep);
+
+            step.PickPlanCommand.Execute(step.Plans.Ultimate);
+            Assert.Same(step, wizard.CurrentStep);
+            step.PickPlanCommand.Execute(step.Plans.OneOff);
+            var oneOff = Assert.IsAssignableFrom<OneOffPlanViewModelBase>(wizard.CurrentStep);
+            oneOff.ContinueCommand.Execute(null);
+
+            Assert.Same(oneOff, wizard.CurrentStep);
+            Assert.Equal([config.GetUwpInAppsConfig().UltimateInApp, config.GetUwpInAppsConfig().OneOffInApp], store.Asked);
+        }
+
+        [Fact]
+        public void StoreExpired_BuysThePickedPlanOnItsStep_TheOneOffToo_NotPurchasedStaysOnTheStep()
+        {
+            var store = new Store();
+            var config = MonetizationRulesTests.Provider("{}");
+            var wizard = new UwpPdfExtraSubscriptionExpiredWizardViewModel(null, new NoTrial(), new MSGA4AnalyticsImpl(null, null, false), null, store, config,
+                new UwpUpgrader(store), new PdfEditorGeneralPremiumFeatures(), null, null);
+            wizard.OnDialogOpened(null);
+            var step = Assert.IsAssignableFrom<UwpFeaturesViewModelBase>(wizard.CurrentStep);
+
+            step.PickPlanCommand.Execute(step.Plans.Premium);
+            step.PickPlanCommand.Execute(step.Plans.OneOff);
+
+            Assert.Same(step, wizard.CurrentStep);
+            Assert.Equal([config.GetUwpInAppsConfig().PremiumInApp, config.GetUwpInAppsConfig().OneOffInApp], store.Asked);
+        }
+
+        private sealed class Store : IMicrosoftStore
+        {
+            public List<string> Asked { get; } = new();
+
+            public Task<Windows.Services.Store.StorePurchaseStatus> RequestPurchaseAsync(string inApp)
+            {
+                Asked.Add(inApp);
+                return Task.FromResult(Windows.Services.Store.StorePurchaseStatus.NotPurchased);
+            }
         }
 
         private sealed class NoTrial : ITrialAvailability

@@ -100,6 +100,11 @@ namespace MSAppNS.Controls.Dialogs.GoPremium.Features
     /// </summary>
     public class PlansInfos(PlanInfo ultimate, PlanInfo premium, PlanInfo oneOff, PlanInfo ultimateAlternative = null, PlanInfo premiumAlternative = null)
     {
+        public PlanInfo Ultimate { get; } = ultimate;
+
+        public PlanInfo Premium { get; } = premium;
+
+        public PlanInfo OneOff { get; } = oneOff;
     }
 }
 

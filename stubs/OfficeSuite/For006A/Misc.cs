@@ -27,18 +27,25 @@ namespace MSAppNS.Controls.Dialogs.TipOfTheDay
     }
 
     /// <summary>
-    /// The tips the app has, by number; none are shipped with the stand-in.
+    /// The tips the app has, by number. The tips' content is the maker's, which is not here: the
+    /// stand-in has one tip for each premium feature the app lists, in its order, named by the
+    /// feature's id.
     /// </summary>
     public class TipsOfTheDay
     {
-        private readonly List<TipOfTheDayViewModel> tips = new();
-
         public bool TryGetTipOfTheDay(int tipOfTheDayId, out TipOfTheDayViewModel tipOfTheDay)
         {
+            var tips = ServiceLocator.Current.GetInstance<GoPremium.Features.IGeneralPremiumFeatures>().GetFeatures()
+                .Select(feature => new TipOfTheDayViewModel(feature.NameResourceKey)).ToList();
             tipOfTheDay = tipOfTheDayId >= 0 && tipOfTheDayId < tips.Count ? tips[tipOfTheDayId] : null;
             return tipOfTheDay != null;
         }
     }
+
+    /// <summary>
+    /// What the tip dialog shows: the tip and the trial days offered beside it.
+    /// </summary>
+    public sealed record TipOfTheDayDialogContent(TipOfTheDayViewModel Tip, int TrialPeriod);
 
     /// <summary>
     /// When the last tip was shown and which comes next, kept beside the app's data.

@@ -148,7 +148,10 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt
     }
 
     /// <summary>
-    /// The wizard step listing the plans and the premium features.
+    /// The wizard step listing the premium features and offering the plans it is handed. Picking a
+    /// plan buys its add-on through the Store (the one-off too, unless the step leads to a step of
+    /// its own for it); a purchase that went through moves to the trial or purchase outcome, and
+    /// any other answer leaves the step as it is.
     /// </summary>
     public abstract class UwpFeaturesViewModelBase(IStepTransition stepTransition, IGeneralPremiumFeatures generalPremiumFeatures, PlansInfos plansInfos,
         ITrialAvailability trialAvailability, IGA4Analytics ga4Analytics, ILogger logger, string clickedBy, GA4UserFlowData userFlowData, UwpUpgrader upgrader,
@@ -160,6 +163,26 @@ namespace MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt
         public virtual string Id => "Features";
 
         public IEnumerable<FeatureViewModel> Features { get; } = generalPremiumFeatures.GetFeatures();
+
+        public PlansInfos Plans { get; } = plansInfos;
+
+        public ICommand PickPlanCommand => new DelegateCommand<PlanInfo>(plan =>
+        {
+            if (plan == Plans.OneOff)
+                PickOneOff(plan);
+            else
+                Buy(plan);
+        });
+
+        protected virtual void PickOneOff(PlanInfo oneOff) => Buy(oneOff);
+
+        private async void Buy(PlanInfo plan)
+        {
+            ga4Analytics.TrackPremiumClicked(userFlowData, plan.IsTrialAvailable);
+            var result = await upgrader.Upgrade(plan.InApp, clickedBy);
+            if (result.StorePurchaseStatus == StorePurchaseStatus.Succeeded)
+                stepTransition.GoToState(plan.IsTrialAvailable ? "TrialStarted" : "UwpPurchaseSucceeded");
+        }
     }
 
     /// <summary>

@@ -148,7 +148,7 @@ namespace PDFCommon
 
         public void ShowActivateWithKeyDialog(ActivateKeyDialogParameters parameters) => ShowDialog(parameters);
 
-        public void ShowTipOfTheDayDialog(TipOfTheDayViewModel tipOfTheDay, int trialPeriod) => ShowDialog(tipOfTheDay);
+        public void ShowTipOfTheDayDialog(TipOfTheDayViewModel tipOfTheDay, int trialPeriod) => ShowDialog(new TipOfTheDayDialogContent(tipOfTheDay, trialPeriod));
 
         public void ShowMsiCleanupDialog() => ShowDialog(null);
 

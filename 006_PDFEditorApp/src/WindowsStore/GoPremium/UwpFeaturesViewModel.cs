@@ -41,5 +41,10 @@ namespace PDFEditorApp.WindowsStore.GoPremium
 				msConnectService)
 		{
 		}
+
+		/// <summary>
+		/// In the go-premium wizard the one-off plan has a step of its own.
+		/// </summary>
+		protected override void PickOneOff(PlanInfo oneOff) => stepTransition.GoToState("OneOffPlan");
 	}
 }

@@ -1,6 +1,7 @@
 /*
  * The Store edition's go-premium wizard: it loads the Store plans, then shows the features step
- * for the feature that asked, and the purchase or trial outcome the step moves to.
+ * for the feature that asked, the one-off plan's step, and the purchase or trial outcome a step
+ * moves to.
  */
 using MSAppNS.Controls.Dialogs;
 using MSAppNS.Controls.Dialogs.GoPremium.Features;
@@ -40,6 +41,8 @@ namespace PDFEditorApp.WindowsStore.GoPremium
 		{
 			"Features" => new UwpFeaturesViewModel(this, premiumFeatures, new PlansInfos(Ultimate, Premium, OneOff), trialAvailability,
 				ga4Analytics, logger, parameters?.FeatureId, parameters?.UserFlowData, upgrader, "GoPremium", msConnectService),
+			"OneOffPlan" => new UwpOneOffPlanViewModel(this, new UwpPdfExtraPlanInfo(OneOff.InApp, OneOff.IsTrialAvailable, 0, null), upgrader,
+				ga4Analytics, parameters?.FeatureId, parameters?.UserFlowData, msConnectService),
 			"UwpPurchaseSucceeded" => new UwpPurchaseSucceededViewModel(this, null),
 			"TrialStarted" => new UwpTrialStartedViewModel(this, null),
 			_ => throw new ArgumentException("Not supported step"),
