@@ -66,8 +66,13 @@ namespace QuareFen.Services
             try
             {
                 // This waits only 1 ms, so a process that finds the mutex held gives up almost at
-                // once; an exception from the wait is treated as not acquired.
+                // once; an exception from the wait is treated as not acquired, except an abandoned
+                // mutex, which the wait has acquired.
                 lockTaken = mutex.WaitOne(1);
+            }
+            catch (AbandonedMutexException)
+            {
+                lockTaken = true;
             }
             catch (Exception)
             {
@@ -95,10 +100,11 @@ namespace QuareFen.Services
 
                     serviceHost = serviceHostFactory.Invoke();
                 }
-                catch
+                catch (Exception ex)
                 {
-                    // If registration or host creation throws, the lock is released and false is
-                    // returned, so the exception never reaches the caller.
+                    // If registration or host creation throws, it is logged, the lock is released
+                    // and false is returned, so the exception never reaches the caller.
+                    logger.LogError(ex);
                     mutex.ReleaseMutex();
                     mutex.Dispose();
                     mutex = null;

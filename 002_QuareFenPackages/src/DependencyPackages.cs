@@ -176,8 +176,9 @@ public class DependencyPackages(ILogger logger)
         foreach (var missingDependency in missingDependencies)
         {
             // Unlike the grouping, this lookup needs both Name and Publisher to match exactly,
-            // with case counting. The first match wins, and its architecture is not checked here.
-            var depInAppInstaller = installer.DependencyPackages.FirstOrDefault(dep => dep.Name == missingDependency.Name && dep.Publisher == missingDependency.Publisher);
+            // with case counting. The first match whose architecture fits the running process wins.
+            var depInAppInstaller = installer.DependencyPackages.FirstOrDefault(dep => dep.Name == missingDependency.Name && dep.Publisher == missingDependency.Publisher
+                && IsPackageProcessorArchitectureMatchingCurrentMachineProcessorArchitecture(ConvertToPackageArchitecture(dep.ProcessorArchitecture)));
 
             if (depInAppInstaller != null)
             {
@@ -199,13 +200,14 @@ public class DependencyPackages(ILogger logger)
 
     private static ProcessorArchitecture ConvertToPackageArchitecture(string packageArchitectureString)
     {
-        // Lowercasing makes "X64" and "x64" equal. Any string not listed, such as "arm64", becomes
-        // Unknown, which the architecture check never accepts.
+        // Lowercasing makes "X64" and "x64" equal. Any string not listed becomes Unknown, which
+        // the architecture check never accepts.
         return packageArchitectureString.ToLower() switch
         {
             "x86" => ProcessorArchitecture.X86,
             "arm" => ProcessorArchitecture.Arm,
             "x64" => ProcessorArchitecture.X64,
+            "arm64" => ProcessorArchitecture.Arm64,
             "neutral" => ProcessorArchitecture.Neutral,
             _ => ProcessorArchitecture.Unknown,
         };
@@ -213,8 +215,8 @@ public class DependencyPackages(ILogger logger)
 
     /// <summary>
     /// Compares against the architecture of the running process. Neutral always matches and Unknown
-    /// never does. An Arm package is accepted on Arm, Armv6 and Arm64 processes, while an X64
-    /// process accepts only X64 or Neutral packages.
+    /// never does. An Arm package is accepted on Arm, Armv6 and Arm64 processes, an Arm64 package
+    /// on Arm64 processes, while an X64 process accepts only X64 or Neutral packages.
     /// </summary>
     private static bool IsPackageProcessorArchitectureMatchingCurrentMachineProcessorArchitecture(ProcessorArchitecture processorArchitecture)
     {
@@ -234,6 +236,11 @@ public class DependencyPackages(ILogger logger)
         }
 
         if (processorArchitecture == ProcessorArchitecture.X86 && currentArchitecture == Architecture.X86)
+        {
+            return true;
+        }
+
+        if (processorArchitecture == ProcessorArchitecture.Arm64 && currentArchitecture == Architecture.Arm64)
         {
             return true;
         }

@@ -66,9 +66,8 @@ class FinalizePreviousPackageUpdateStateHandler : IFinalizePreviousPackageUpdate
                 try
                 {
                     var update = configuration["UpdateSettings:ApplicationName"];
-                    // Blocks on the download. Only HttpRequestException is handled locally; any
-                    // other failure jumps to the outer catch and skips the version comparison
-                    // below.
+                    // Blocks on the download. Any failure is logged here, so the version
+                    // comparison below still runs.
                     var appInstaller = appInstallerDownloader
                      .DownloadAsync(packageUpdateUriProvider.GetUpdateUri(update), cancellationToken).GetAwaiter().GetResult();
                     // Lists optional packages still installed that the installer no longer names;
@@ -83,7 +82,7 @@ class FinalizePreviousPackageUpdateStateHandler : IFinalizePreviousPackageUpdate
                         logger.LogInfo($"Uninstall of deprecated optional packages failed. Deprecated optional package names {string.Join(',', uninstalledOptionalPackageNames.Select(dp => dp.FamilyName))}");
                     }
                 }
-                catch (HttpRequestException e)
+                catch (Exception e)
                 {
                     logger.LogError(e);
                 }

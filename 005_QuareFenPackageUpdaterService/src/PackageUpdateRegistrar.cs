@@ -27,7 +27,6 @@ internal class PackageUpdateRegistrar : IPackageUpdateRegistrar
         PackageManager packageManager = new();
         DeploymentResult? deploymentResult = null;
         bool operationSucceeded = false;
-        bool operationFaulted = false;
 
         try
         {
@@ -50,13 +49,11 @@ internal class PackageUpdateRegistrar : IPackageUpdateRegistrar
         catch (OperationCanceledException) { }
         catch (COMException ex)
         {
-            operationFaulted = true;
             logger.LogError(ex);
             telemetry.SendComException(ex);
         }
         catch (Exception ex)
         {
-            operationFaulted = true;
             this.logger.LogError(ex);
             this.telemetry.SendException(ex);
         }
@@ -64,9 +61,12 @@ internal class PackageUpdateRegistrar : IPackageUpdateRegistrar
         {
             if (deploymentResult == null)
             {
-                // A forced registration that succeeds ends this process, so no result comes back;
-                // an exception or time-out is no success.
-                operationSucceeded = !operationFaulted;
+                // An exception, a time-out or a cancellation left no result: no success.
+                operationSucceeded = false;
+            }
+            else if (deploymentResult.ExtendedErrorCode == null && string.IsNullOrEmpty(deploymentResult.ErrorText))
+            {
+                operationSucceeded = true;
             }
             else
             {

@@ -25,9 +25,12 @@ internal class RegisterStagedUpdateStateHandler(TimeProvider timeProvider,IPacka
             // running app instances to close.
             applicationRecoveryAndRestart.RegisterApplicationRestartMode(null, 0);
             packageUpdateRegistered = packageUpdateRegistrar.TryRegisterPackageUpdate(cancellationToken);
-            // The state moves to registered whatever the registrar returned; when it returned
-            // false, the re-staging block below can still set another state.
-            context.SetUpdateRegisteredState();
+            // Only a registration that went through moves the state on; a failed one stays here
+            // to be tried again, and the re-staging block below can still set another state.
+            if (packageUpdateRegistered)
+            {
+                context.SetUpdateRegisteredState();
+            }
         }
 
         logger.LogDebug("ServiceState Status:RegisterStagedUpdate");

@@ -112,7 +112,7 @@ internal class UninstallDeprecatedOptionalPackagesHandler : IUninstallDeprecated
             // before any other exception leaves the method.
             context.SetCheckForUpdateState();
 
-            if (result != null)
+            if (result?.ExtendedError != null)
             {
                 logger.LogError($"Optional packages uninstall failed.\n ExtendedError Message: {result?.ExtendedError?.Message}");
             }

@@ -47,11 +47,9 @@ internal class UpdateStager : IUpdateStager
             {
                 logger.LogInfo($"UpdateStager: A timeout has occurred during package staging, retry has been scheduled.");
                 telemetry.SendMessage("UpdateStager timeout", SeverityLevel.Information, true);
-                retry = true;
 
-                // If the token is cancelled during this pause, the exception is thrown from inside
-                // a catch block, so the sibling handlers do not see it and it leaves the method.
-                Task.Delay(TimeSpan.FromMinutes(15), cancellationToken).GetAwaiter().GetResult();
+                // A cancellation during this pause ends the loop, so the method returns false.
+                retry = !cancellationToken.WaitHandle.WaitOne(TimeSpan.FromMinutes(15));
                 continue;
             }
             catch (COMException comException)
@@ -90,7 +88,8 @@ internal class UpdateStager : IUpdateStager
     /// Creates a new PackageManager for each call and stages onto the default package volume. It
     /// passes null for the optional package family-name list and the extra package URIs as the last
     /// argument. The 45-minute limit and the caller's token go to
-    /// AsyncMethodExecutor.ExecuteWithTimeoutAsync.
+    /// AsyncMethodExecutor.ExecuteWithTimeoutAsync; when it gives up, the staging is cancelled, so
+    /// a retry never runs beside it.
     /// </summary>
     private async Task<DeploymentResult> StagePackageAsync(Uri packageUri, IEnumerable<Uri> dependencyPackageUris, IEnumerable<Uri> packageUrisToInstall, CancellationToken cancellationToken)
     {
@@ -98,16 +97,24 @@ internal class UpdateStager : IUpdateStager
 
         using var cts = new CancellationTokenSource();
 
-        return await AsyncMethodExecutor.ExecuteWithTimeoutAsync(async () =>
-                await packageManager.StagePackageAsync(
-                    packageUri,
-                    dependencyPackageUris,
-                    DeploymentOptions.None,
-                    packageManager.GetDefaultPackageVolume(),
-                    null,
-                    packageUrisToInstall).AsTask(cts.Token).ConfigureAwait(false),
-                TimeSpan.FromMinutes(45),
-                cancellationToken
-            ).ConfigureAwait(false);
+        try
+        {
+            return await AsyncMethodExecutor.ExecuteWithTimeoutAsync(async () =>
+                    await packageManager.StagePackageAsync(
+                        packageUri,
+                        dependencyPackageUris,
+                        DeploymentOptions.None,
+                        packageManager.GetDefaultPackageVolume(),
+                        null,
+                        packageUrisToInstall).AsTask(cts.Token).ConfigureAwait(false),
+                    TimeSpan.FromMinutes(45),
+                    cancellationToken
+                ).ConfigureAwait(false);
+        }
+        catch (TimeoutException)
+        {
+            cts.Cancel();
+            throw;
+        }
     }
 }

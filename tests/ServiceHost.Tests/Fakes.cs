@@ -1,6 +1,6 @@
 /*
  * Test doubles for the updater's inputs: the installed package's identity, the settings, the feed
- * download, the clock and the running processes; and a logger that writes to a file the test reads.
+ * download, a staging check that finds no update, the clock and the running processes; and a logger that writes to a file the test reads.
  */
 using QuareFen.Configuration;
 using QuareFen.Core.Configuration;
@@ -39,6 +39,11 @@ internal sealed class FakeConfiguration(Dictionary<string, string> values) : IRe
 internal sealed class FakeDownloader(AppInstaller appInstaller) : IAppInstallerDownloader
 {
     public Task<AppInstaller> DownloadAsync(Uri appInstallerUri, CancellationToken cancellationToken) => Task.FromResult(appInstaller);
+}
+
+internal sealed class FakeUpdateManager : IPackageUpdateManager
+{
+    public UpdateResult TryUpdateStagingArea(Version currentVersion, Version stagedVersion, CancellationToken cancellationToken) => new(UpdateResultType.Failed, null!, default, UpdateFailedReason.Unknown);
 }
 
 internal sealed class FakeTime(DateTimeOffset now) : TimeProvider

@@ -1,6 +1,6 @@
 /*
- * The package updater inside the running host against a feed on 127.0.0.1: finalize, check and
- * stage, register (which ends the process, as a forced shutdown does), remove deprecated optional
+ * The package updater inside the running host against a feed on 127.0.0.1: finalize (also when
+ * the feed can't be read), check and stage, register (which ends the process, as a forced shutdown does), remove deprecated optional
  * packages, and the switch that turns updates off.
  */
 namespace ServiceHost.Tests;
@@ -35,6 +35,24 @@ public class PackageUpdateCycleTests
         Assert.Contains("Launched solvalio:", run.WindowsLog);
         Assert.Contains("New update available.", run.WindowsLog);
         Assert.Equal("{\"LastKnownVersion\":\"1.1.0.0\"}", run.UpdateRepository);
+    }
+
+    [Fact]
+    public void AnUpdateIsFinalizedWhenTheFeedCannotBeReadAfterAnUninstall()
+    {
+        using var feed = new Feed();
+        using var run = new HostRun { FeedUri = feed.Uri };
+        feed.SetAppInstaller("unreadable");
+        run.Packages = new() { Current = HostRun.Package("SolvaLio.Package", "1.0.0.0") };
+        Directory.CreateDirectory(run.ProductDirectory);
+        File.WriteAllText(Path.Combine(run.ProductDirectory, "PackageUpdates.json"), "{\"FirstUninstallAttemptDate\":\"2026-12-01T00:00:00+00:00\",\"LastKnownVersion\":\"0.9.0.0\"}");
+
+        var host = run.Start();
+        HostRun.WaitFor(() => run.WindowsLog.Contains("Toast shown"), "the update toast");
+        HostRun.Terminate(host);
+        HostRun.WaitForExit(host);
+
+        Assert.Contains("Package has been updated from 0.9.0.0 to 1.0.0.0", run.Log("PackageUpdaterService"));
     }
 
     [Fact]

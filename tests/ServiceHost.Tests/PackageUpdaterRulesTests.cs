@@ -1,7 +1,8 @@
 /*
  * The rules the update cycle rests on: which dependency packages are still needed, which feed
  * version counts as an update, which feed is valid, when the package may be shut down, how often
- * to check, and that a failed registration or a failing service is not taken for success.
+ * to check, that a failed registration or a failing service is not taken for success, that a
+ * failed registration is tried again, and that a cancelled staging stops.
  */
 using QuareFen.Packages;
 using QuareFen.PackageUpdater.Service;
@@ -25,7 +26,9 @@ public class PackageUpdaterRulesTests
         run.Packages = new() { Installed = [HostRun.Package("QuareFen.A", "1.3.0.0"), HostRun.Package("QuareFen.B", "2.0.0.0")] };
         feed.AddPackage("SolvaLio.Package", "1.1.0.0", dependencies: Feed.Dependency("QuareFen.A", "1.2.0.0") + Feed.Dependency("QuareFen.B", "1.0.0.0"));
         feed.AddPackage("SolvaLio.OptionalA", "1.1.0.0", dependencies: Feed.Dependency("QuareFen.A", "1.4.0.0") + Feed.Dependency("QuareFen.C", "1.0.0.0"));
-        feed.SetAppInstaller("1.1.0.0", feed.Entry("Package", "SolvaLio.OptionalA", "1.1.0.0"), feed.Entry("Package", "QuareFen.A", "1.4.0.0") + feed.Entry("Package", "QuareFen.B", "2.0.0.0"));
+        // The feed lists A for another architecture first, under another file.
+        feed.SetAppInstaller("1.1.0.0", feed.Entry("Package", "SolvaLio.OptionalA", "1.1.0.0"),
+            feed.Entry("Package", "QuareFen.A", "1.4.0.0", "arm").Replace(".msix", ".arm.msix") + feed.Entry("Package", "QuareFen.A", "1.4.0.0") + feed.Entry("Package", "QuareFen.B", "2.0.0.0"));
         var installer = new AppInstallerDownloader().DownloadAsync(new Uri(feed.Uri + "SolvaLio.appinstaller"), default).Result;
         var dependencyPackages = new DependencyPackages(new TestLog().Logger);
         var missing = new List<string>();
@@ -98,12 +101,50 @@ public class PackageUpdaterRulesTests
     }
 
     [Fact]
-    public void ARegistrationThatThrowsIsNoSuccess()
+    public void ARegistrationThatThrowsOrIsCancelledIsNoSuccess()
     {
+        using var run = new HostRun();
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", run.Home);
         var log = new TestLog();
         var registrar = new PackageUpdateRegistrar(log.Logger, new FakeAppInfo(() => throw new InvalidOperationException("no package")), log.Telemetry);
 
         Assert.False(registrar.TryRegisterPackageUpdate(default));
+        using var cancellation = new CancellationTokenSource();
+        var cancelledRegistrar = new PackageUpdateRegistrar(log.Logger, new FakeAppInfo(() => { cancellation.Cancel(); Thread.Sleep(300); return "SolvaLio.Package_1"; }), log.Telemetry);
+        Assert.False(cancelledRegistrar.TryRegisterPackageUpdate(cancellation.Token));
+    }
+
+    [Fact]
+    public void AFailedRegistrationStaysToBeTriedAgain()
+    {
+        using var run = new HostRun();
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", run.Home);
+        var log = new TestLog();
+        var now = new DateTimeOffset(2026, 12, 18, 0, 0, 0, TimeSpan.Zero);
+        var handler = new RegisterStagedUpdateStateHandler(new FakeTime(now), new PackageContainerShutdownGuard(new FakeTime(now), log.Logger, new FakeCriticalProcesses()), new ApplicationRecoveryAndRestart(),
+            new PackageUpdateRegistrar(log.Logger, new FakeAppInfo(), log.Telemetry), log.Logger, new FakeUpdateManager(), new NullAppCloseNotifier());
+        var context = new PackageUpdateContext(null!, null!, handler, null!, new CheckForPackageUpdateIntervalProvider(new FakeConfiguration([]), new FakeConfiguration([])), null!, new FakeAppInfo());
+        context.SetRegisterStagedUpdateState(new Version(1, 1), now);
+
+        context.Handle(default);
+        var failuresAfterOnePass = log.Text.Split("PackageRegistration failed.").Length - 1;
+        context.Handle(default);
+
+        Assert.Equal(2 * failuresAfterOnePass, log.Text.Split("PackageRegistration failed.").Length - 1);
+    }
+
+    [Fact]
+    public void AStagingTheServiceCancelsIsStoppedAndIsNoSuccess()
+    {
+        using var feed = new Feed();
+        using var run = new HostRun();
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", run.Home);
+        feed.AddPackage("SolvaLio.Package", "1.1.0.0");
+        var log = new TestLog();
+
+        Assert.False(new UpdateStager(log.Logger, log.Telemetry).TryStagePackageUpdate(new Uri(feed.Uri + "SolvaLio.Package.msix"), [], [], new CancellationToken(true)));
+        Thread.Sleep(1000);
+        Assert.DoesNotContain("Staged", run.WindowsLog);
     }
 
     [Fact]
