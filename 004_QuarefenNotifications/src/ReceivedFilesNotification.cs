@@ -132,8 +132,10 @@ namespace Quarefen.Notifications
                 rfn.Extension = Path.GetExtension(rfn.FullPath);
                 rfn.FileName = Path.GetFileNameWithoutExtension(rfn.FullPath);
 
-                string directoryPath = Path.GetDirectoryName(rfn.FullPath);
-                int indexOfBackslashBeforeDownloads = directoryPath.LastIndexOf(@"\");
+                // A bare file name or an empty path has no folder, and a folder with no backslash
+                // is all the Downloads part.
+                string directoryPath = Path.GetDirectoryName(rfn.FullPath) ?? string.Empty;
+                int indexOfBackslashBeforeDownloads = Math.Max(directoryPath.LastIndexOf(@"\"), 0);
                 rfn.DirectoryPath = directoryPath.Substring(0, indexOfBackslashBeforeDownloads);
                 rfn.DownloadsPartOfDirectoryPath = directoryPath.Substring(indexOfBackslashBeforeDownloads);
             }

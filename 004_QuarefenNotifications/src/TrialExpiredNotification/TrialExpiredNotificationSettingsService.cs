@@ -30,11 +30,18 @@ namespace QuareFen.Notifications.TrialExpiredNotification
                 Dictionary<string, TrialExpiredNotificationData> notificationDataDictionary = null;
                 if (settings.NotificationData != null)
                 {
-                    notificationDataDictionary = ObjectSerializer.DeserializeFromJson(settings.NotificationData, JsonSourceGenerationContext.Default.DictionaryStringTrialExpiredNotificationData);
+                    try
+                    {
+                        notificationDataDictionary = ObjectSerializer.DeserializeFromJson(settings.NotificationData, JsonSourceGenerationContext.Default.DictionaryStringTrialExpiredNotificationData);
+                    }
+                    catch
+                    {
+                        // Invalid data in settings is replaced below
+                    }
                 }
 
-                // Missing settings and JSON that deserializes to null both start a new empty
-                // dictionary.
+                // Missing settings, invalid JSON and JSON that deserializes to null all start a
+                // new empty dictionary.
                 if (notificationDataDictionary == null)
                 {
                     notificationDataDictionary = new Dictionary<string, TrialExpiredNotificationData>();

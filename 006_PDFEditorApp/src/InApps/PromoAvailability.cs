@@ -191,15 +191,15 @@ namespace PDFEditorApp.InApps
 
             if (daysLeft < config.DaysBeforeExpirationThreshold)
             {
-                var banderolSettings = WinBackSettingsHelper.BanderolSettings;
-                var dialogSettings = WinBackSettingsHelper.DialogSettings;
-
                 // A different expiration means a new subscription period, so the stored view
                 // counts are cleared before this evaluation reads them.
                 if (expirationTime != WinBackSettingsHelper.ExpirationTime)
                 {
                     ClearWinBackSettings(expirationTime);
                 }
+
+                var banderolSettings = WinBackSettingsHelper.BanderolSettings;
+                var dialogSettings = WinBackSettingsHelper.DialogSettings;
 
                 if (ShouldDisplayWinBack(daysLeft, config, banderolSettings))
                 {
@@ -214,11 +214,10 @@ namespace PDFEditorApp.InApps
         }
 
         /// <summary>
-        /// The settings object was read before any clear, so after a new expiration it may still
-        /// hold the previous period's counts. A null settings object means nothing is shown. On the
-        /// same day the per-day cap applies. On another day the earlier display must be more than
-        /// DaysBetweenViews ahead: with DaysBetweenViews = 3 and DisplayDay = 10, a daysLeft of 6
-        /// passes and 7 does not.
+        /// The settings object was read after any clear, so it holds the current period's counts.
+        /// A null settings object means nothing is shown. On the same day the per-day cap applies.
+        /// On another day the earlier display must be more than DaysBetweenViews ahead: with
+        /// DaysBetweenViews = 3 and DisplayDay = 10, a daysLeft of 6 passes and 7 does not.
         /// </summary>
         private static bool ShouldDisplayWinBack(int daysLeft, WinBackConfiguration config, PdfExtraWinBackDisplaySettings settings)
         {

@@ -10,6 +10,11 @@ namespace PDFEditorApp.InApps
 
     public static class WinBackSettingsHelper
     {
+        /// <summary>
+        /// What a period with nothing stored holds: nothing shown yet, so no display day.
+        /// </summary>
+        private static readonly PdfExtraWinBackDisplaySettings NotShown = new(0, int.MaxValue, 0);
+
         public static long ExpirationTime
         {
             get => SettingsHelper.Get(nameof(WinBackSettingsHelper) + nameof(ExpirationTime), 0L);
@@ -18,13 +23,13 @@ namespace PDFEditorApp.InApps
 
         public static PdfExtraWinBackDisplaySettings BanderolSettings
         {
-            get => SettingsHelper.Get<PdfExtraWinBackDisplaySettings>(nameof(WinBackSettingsHelper) + nameof(BanderolSettings), null);
+            get => SettingsHelper.Get<PdfExtraWinBackDisplaySettings>(nameof(WinBackSettingsHelper) + nameof(BanderolSettings), null) ?? NotShown;
             set => SettingsHelper.Set(nameof(WinBackSettingsHelper) + nameof(BanderolSettings), value);
         }
 
         public static PdfExtraWinBackDisplaySettings DialogSettings
         {
-            get => SettingsHelper.Get<PdfExtraWinBackDisplaySettings>(nameof(WinBackSettingsHelper) + nameof(DialogSettings), null);
+            get => SettingsHelper.Get<PdfExtraWinBackDisplaySettings>(nameof(WinBackSettingsHelper) + nameof(DialogSettings), null) ?? NotShown;
             set => SettingsHelper.Set(nameof(WinBackSettingsHelper) + nameof(DialogSettings), value);
         }
     }

@@ -206,11 +206,13 @@ namespace PDFEditorApp.Utils
                     // Show dialog only if the app is in the foreground already
                     if (Application.Current.Windows.Cast<Window>().Any(w => w.IsActive))
                     {
-                        // Unsubscribing and stopping ensures the dialog shows only once; until
-                        // then the timer keeps running indefinitely.
+                        // Unsubscribing and stopping ensures this timer shows the dialog only once;
+                        // until then the timer keeps running indefinitely. A dialog another open
+                        // already showed this session is not shown again.
                         timer.Tick -= onTick;
                         timer.Stop();
-                        ShowRateUsDialog(triggeredBy);
+                        if (!engagementDialogsSessionState.WasEngagementDialogShown)
+                            ShowRateUsDialog(triggeredBy);
                     }
                 }
             };

@@ -72,7 +72,7 @@ namespace PDFEditorApp.Utils
         {
             // Accepts either a JSON object with action and url or a plain JSON string holding just
             // the action.
-            var document = JsonDocument.Parse(message);
+            using var document = JsonDocument.Parse(message);
             var root = document.RootElement;
 
             // "message": "{"action": "openUrl", "url": "..."}"

@@ -79,6 +79,8 @@ namespace PDFCommon.Utils
                     }
                     break;
                 case NotifyCollectionChangedAction.Reset:
+                    foreach (var model in children)
+                        model.UnSubscribe();
                     children.Clear();
                     break;
             }

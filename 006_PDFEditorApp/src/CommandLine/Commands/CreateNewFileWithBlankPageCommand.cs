@@ -31,17 +31,16 @@ namespace PDFEditorApp.CommandLine.Commands
             // chose to continue in it.
             if(!lockedFeatureResult.IsDisplayed)
             {
-                this.Create(this.width, this.height);
+                return this.Create(this.width, this.height);
             }
             
             return Task.CompletedTask;
         }
 
         /// <summary>
-        /// This is async void, so Create returns before the page exists and any exception here
-        /// escapes the returned task.
+        /// The returned task ends once the page exists, and carries any exception to the caller.
         /// </summary>
-        private async void Create(double width, double height)
+        private async Task Create(double width, double height)
         {
             var result = await PDFApplication.MainWindow.CreateWithBlankPage(width, height);
 

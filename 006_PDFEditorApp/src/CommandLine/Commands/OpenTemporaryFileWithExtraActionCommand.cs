@@ -6,6 +6,7 @@ using System;
 using System.Threading.Tasks;
 using CommonServiceLocator;
 using Prism.Events;
+using QuareFen.Core.Contracts.Interfaces;
 
 namespace PDFEditorApp.CommandLine.Commands
 {
@@ -41,8 +42,15 @@ namespace PDFEditorApp.CommandLine.Commands
                     executor.Execute(extraAction);
                 }
             }
-            catch
+            catch (OperationCanceledException)
             {
+                //do not log in this case
+            }
+            catch (Exception ex)
+            {
+                var logger = ServiceLocator.Current.GetInstance<ILogger>();
+                logger.LogError("Failed to open temporary file. Error: ", ex);
+
                 this.Window.Close();
             }
         }

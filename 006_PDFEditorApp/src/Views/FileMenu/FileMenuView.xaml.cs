@@ -36,10 +36,9 @@ namespace PDFEditorApp.Views.FileMenu
     public partial class FileMenuView : UserControl
     {
         /// <summary>
-        /// Static, so every FileMenuView shares one view model and the most recently constructed
-        /// view replaces it for all instances.
+        /// Each view has its own view model, the one its DataContext binds to.
         /// </summary>
-        private static MSAppNS.FileMenuWindowViewModel _fileMenuWindowViewModel;
+        private MSAppNS.FileMenuWindowViewModel _fileMenuWindowViewModel;
 
         public event EventHandler FileMenuCloseRequested;
 

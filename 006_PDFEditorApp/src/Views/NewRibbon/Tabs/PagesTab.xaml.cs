@@ -27,11 +27,13 @@ namespace PDFEditorApp.Views.NewRibbon.Tabs
         }
 
         /// <summary>
-        /// Handlers are attached on every Loaded, so a tab loaded more than once subscribes more
-        /// than once.
+        /// Handlers are attached on every Loaded, each after its earlier attachment is removed,
+        /// so a tab loaded more than once subscribes once.
         /// </summary>
         private void OrganizePagesTab_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
+            ribbonView.IsMinimizedChanged -= RibbonView_IsMinimizedChanged;
+            ribbonView.SelectedTabChanged -= RibbonView_SelectedTabChanged;
             ribbonView.IsMinimizedChanged += RibbonView_IsMinimizedChanged;
             ribbonView.SelectedTabChanged += RibbonView_SelectedTabChanged;
         }
