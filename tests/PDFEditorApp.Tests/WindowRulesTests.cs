@@ -27,7 +27,7 @@ namespace PDFEditorApp.Tests
 {
     public class WindowRulesTests
     {
-        private static readonly string Views = Path.Combine(FindRoot(AppContext.BaseDirectory), "006_PDFEditorApp", "src");
+        private static readonly string Views = Path.Combine(FindRoot(AppContext.BaseDirectory), "PDFEditorApp");
 
         [Fact]
         public void Ribbon_EachTabIdNamesOneTabTheWindowModelSelects()
