@@ -1,6 +1,6 @@
 /*
  * Stand-in for the maker's connection, telemetry and push hosts that the notifications library
- * (004) starts (MSAppNS.MSConnect, QuareFen.Telemetry, QuareFen.Notifications.Firebase), and the
+ * starts (MSAppNS.MSConnect, QuareFen.Telemetry, QuareFen.Notifications.Firebase), and the
  * app-mode and user contracts it reads. Nothing goes over the network: the connection answers as
  * for a signed-out, unpaid user, telemetry is written to the log, and push registers nothing.
  */

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the maker's non-UI framework parts the notifier (010) names: its configuration, the
+ * Stand-in for the maker's non-UI framework parts the notifier names: its configuration, the
  * module starts it asks for (recorded in the Windows stand-in's log), its log file, the product
  * and process identity, first start-up date, and the contracts its container registers for the
  * analytics client, which carry only what the notifier reads.

@@ -1,5 +1,5 @@
 /*
- * Stand-in for the maker's generated typed settings that the notifications library (004) reads and
+ * Stand-in for the maker's generated typed settings that the notifications library reads and
  * writes (MSAppNS.Settings, OfficeSuite.Settings): each interface maps onto one local-storage
  * category of the settings repository, with the Read/Write/ReadWriteAtomic/SubscribeForNotifications
  * members the callers use, and the trial-expired dialog's per-user status over one of them.

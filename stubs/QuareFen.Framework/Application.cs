@@ -1,6 +1,6 @@
 /*
  * Stand-in for the maker's non-UI application framework parts that the notifications library
- * (004) uses: configuration and log setup, known folders, the single-instance check (a named
+ * uses: configuration and log setup, known folders, the single-instance check (a named
  * mutex), UI language and localization, the suite's modules and how they are found, started and
  * brought forward (through the Windows stand-in's package catalogue and log), JSON serialization,
  * the tag manager's periodic downloader (a network host: it downloads nothing) and the shutdown
