@@ -1,5 +1,5 @@
 /*
- * Stand-in for the maker's framework parts the notifier (010) registers that stand on this
+ * Stand-in for the maker's framework parts the notifier registers that stand on this
  * assembly's contracts: its container registrations (settings, connection, application mode,
  * clock), the analytics client (events go to the log, nothing is sent), the installer's data (from
  * the registry stand-in) and the file types the suite's apps open.

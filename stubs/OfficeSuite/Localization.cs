@@ -1,5 +1,5 @@
 /*
- * Stand-in for the maker's WPF localization and paths that the notifications library (004) uses:
+ * Stand-in for the maker's WPF localization and paths that the notifications library uses:
  * the culture selector that applies the user's UI language, and the folder promotion toast images
  * are downloaded to.
  */
