@@ -159,8 +159,8 @@ namespace PDFCommon.ViewModels.FileMenu
                 {
                     "Open", () =>
                     {
-                        var revcentFilesVM = recentFilesViewModelFactory(fileMenu);
-                        return new OpenFileMenuItem(fileMenu, recoveryFilesManager, urlBuilder, revcentFilesVM,
+                        var recentFilesViewModel = recentFilesViewModelFactory(fileMenu);
+                        return new OpenFileMenuItem(fileMenu, recoveryFilesManager, urlBuilder, recentFilesViewModel,
                             OpenFileFromDirectory, fileFilter, mobiDriveIntegration, msConnect, functionalitySupport, messenger, navigationAnalyticsTracker, "FileMenuOpen");
                     }
                 },
@@ -170,14 +170,14 @@ namespace PDFCommon.ViewModels.FileMenu
                         var recentFilesViewModel = recentFilesViewModelFactory(fileMenu);
                         var sharedWithMeFilesVM = CreateSharedWithMeViewModel(fileMenu, dialogService);
                         var appId = ServiceLocator.Current.GetInstance<IAppInfo>().AppId;
-                        var loadConfigProvider = ServiceLocator.Current.GetInstance<ILoyaltyPromoConfigProvider>();
+                        var loyaltyPromoConfigProvider = ServiceLocator.Current.GetInstance<ILoyaltyPromoConfigProvider>();
                         var uriOpener = ServiceLocator.Current.GetInstance<IUriOpener>();
                         var loyaltyPromoStateManager = ServiceLocator.Current.GetInstance<LoyaltyPromoStateManager>();
                         var deviceIdService = ServiceLocator.Current.GetInstance<IDeviceIdService>();
                         
                         return new HomeFileMenuItem(recentFilesViewModel, new PdfFileMenuNewFileViewModel(), sharedWithMeFilesVM, dialogService, msConnect, 
                             dispatcher, OpenFileFromDirectory, MSAppNS.MSApplication.Current.LastUsedDocumentStore, fileMenu, ga4Analytics, applicationMode, 
-                            urlBuilder, loadConfigProvider, uriOpener, loyaltyPromoStateManager, appId, ServiceLocator.Current.GetInstance<Func<UserInfo>>(), deviceIdService);
+                            urlBuilder, loyaltyPromoConfigProvider, uriOpener, loyaltyPromoStateManager, appId, ServiceLocator.Current.GetInstance<Func<UserInfo>>(), deviceIdService);
                     }
                 },
                 {
