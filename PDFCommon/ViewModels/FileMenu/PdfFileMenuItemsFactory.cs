@@ -100,7 +100,7 @@ namespace PDFCommon.ViewModels.FileMenu
 
             // Needs the main window to exist when the factory is built; without an
             // OfficeWindowViewModel the filter stays null.
-            if (((Window)Application.Current.MainWindow).DataContext is OfficeWindowViewModel viewModel)
+            if (Application.Current.MainWindow.DataContext is OfficeWindowViewModel viewModel)
                 fileFilter = viewModel.FileOpenExtensions();
 
             // Each call resolves a RecentFilesViewModel from the container and ties it to the

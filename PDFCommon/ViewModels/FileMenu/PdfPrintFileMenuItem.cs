@@ -37,7 +37,7 @@ namespace PDFCommon.ViewModels.FileMenu
             fileMenu.Close();
             Application.Current.Dispatcher.InvokeAsync(() =>
             {
-                if (((Window)MSAppNS.MSApplication.Current.MainWindow)?.DataContext is OfficeWindowViewModel officeWindowViewModel)
+                if (MSAppNS.MSApplication.Current.MainWindow?.DataContext is OfficeWindowViewModel officeWindowViewModel)
                     officeWindowViewModel.OpenPrintDialogCommand.Execute(null);
             });
         }
