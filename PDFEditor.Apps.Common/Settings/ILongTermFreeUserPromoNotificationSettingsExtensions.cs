@@ -122,13 +122,12 @@ namespace PDFEditor.Apps.Common.Settings
         public static IDisposable SubscribeForNotifications<T>(this ISettingsRepository repository, Action<IEnumerable<string>> action, SynchronizationContext observeOnSynchronizationContext = null)
             where T : class, ILongTermFreeUserPromoNotificationSettings
         {
-            IDisposable subscription = repository.SubscribeForValueChanges(ILongTermFreeUserPromoNotificationSettingsImpl.CategoryName,
-                                                                           (changedKeyNames) =>
-                                                                           {
-                                                                               action(changedKeyNames.Select(keyName => ILongTermFreeUserPromoNotificationSettingsImpl.GetPropertyName(keyName)));
-                                                                           },
-                                                                           observeOnSynchronizationContext);
-            return subscription;
+            return repository.SubscribeForValueChanges(ILongTermFreeUserPromoNotificationSettingsImpl.CategoryName,
+                                                       (changedKeyNames) =>
+                                                       {
+                                                           action(changedKeyNames.Select(keyName => ILongTermFreeUserPromoNotificationSettingsImpl.GetPropertyName(keyName)));
+                                                       },
+                                                       observeOnSynchronizationContext);
         }
 
         public static void Write(this ISettingsRepository repository, ILongTermFreeUserPromoNotificationSettings settings)

@@ -125,13 +125,12 @@ namespace PDFCommon.Settings
         public static IDisposable SubscribeForNotifications<T>(this ISettingsRepository repository, Action<IEnumerable<string>> action, SynchronizationContext observeOnSynchronizationContext = null)
             where T : class, IPdfExtraCommonSettings
         {
-            IDisposable subscription = repository.SubscribeForValueChanges(IPdfExtraCommonSettingsImpl.CategoryName,
-                                                                           (changedKeyNames) =>
-                                                                           {
-                                                                               action(changedKeyNames.Select(keyName => IPdfExtraCommonSettingsImpl.GetPropertyName(keyName)));
-                                                                           },
-                                                                           observeOnSynchronizationContext);
-            return subscription;
+            return repository.SubscribeForValueChanges(IPdfExtraCommonSettingsImpl.CategoryName,
+                                                       (changedKeyNames) =>
+                                                       {
+                                                           action(changedKeyNames.Select(keyName => IPdfExtraCommonSettingsImpl.GetPropertyName(keyName)));
+                                                       },
+                                                       observeOnSynchronizationContext);
         }
 
         public static void Write(this ISettingsRepository repository, IPdfExtraCommonSettings settings)
