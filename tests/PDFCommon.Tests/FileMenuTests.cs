@@ -1,5 +1,5 @@
 /*
- * Job 5: the file menu's print permission check.
+ * The file menu's print permission check.
  */
 using PDF.Controls;
 using PDFCommon.Utils;

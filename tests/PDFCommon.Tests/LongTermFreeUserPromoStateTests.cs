@@ -1,5 +1,5 @@
 /*
- * Job 1: the long-term-free-user promo state from the first start date, the display counters and
+ * The long-term-free-user promo state from the first start date, the display counters and
  * the tag manager's configuration.
  */
 using OfficeSuite.Settings;

@@ -1,5 +1,5 @@
 /*
- * Job 6: outline entries kept in step with the outline items as they are added, moved and removed.
+ * Outline entries kept in step with the outline items as they are added, moved and removed.
  */
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

@@ -1,5 +1,5 @@
 /*
- * Job 2: the settings extensions write and read back through the shared and the application
+ * The settings extensions write and read back through the shared and the application
  * repositories, and report changes by property name.
  */
 using OfficeSuite.Settings;

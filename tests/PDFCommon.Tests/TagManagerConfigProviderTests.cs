@@ -1,5 +1,5 @@
 /*
- * Job 3: the configurations the shared tag-manager provider serves, from tag values and from its
+ * The configurations the shared tag-manager provider serves, from tag values and from its
  * defaults when a tag is missing.
  */
 using OfficeSuite.Localization;
