@@ -206,7 +206,7 @@ namespace PDFEditorApp.Dialogs
             bool created = false;
             try
             {
-                await create((PDFMainWindow)PDFApplication.MainWindow);
+                await create(PDFApplication.MainWindow);
                 created = true;
             }
             catch (Exception ex)
