@@ -14,7 +14,6 @@ using MSAppNS.WindowsStore.GoPremiumUWP.GoPremiumUWPPrompt;
 using Prism.Commands;
 using Prism.Mvvm;
 using QuareFen.Core.Contracts.Interfaces;
-using MSAppNS.DialogServices;
 using QuareFen.MSConnect;
 using Windows.Services.Store;
 

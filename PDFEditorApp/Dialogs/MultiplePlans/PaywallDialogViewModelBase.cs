@@ -16,7 +16,6 @@ using PDFEditorApp.Dialogs.MultiplePlans.Plans;
 using PDFEditorApp.Dialogs.MultiplePlans.Pricelist2026;
 using PDFEditorApp.InApps;
 using QuareFen.Core.Contracts.Interfaces;
-using MSAppNS.DialogServices;
 using QuareFen.Telemetry;
 
 namespace PDFEditorApp.Dialogs.MultiplePlans
