@@ -29,7 +29,7 @@ namespace PDFEditorApp.GoPremium
             IAbandonedPurchaseConfigProvider abandonedPurchaseConfigProvider,
             ICartLinksConfigProvider cartLinksConfigProvider,
             MandatorySignInPaymentCheckoutVMFactory mandatorySignInPaymentCheckoutVMFactory,
-            MandatorySignInWebCheckoutVMFactory mandatorySignWebCheckoutViewModelFactory,
+            MandatorySignInWebCheckoutVMFactory mandatorySignInWebCheckoutViewModelFactory,
             ILogger logger,
             MSAppNS.Controls.Dialogs.FallbackPromo.IFallbackPromoAvailability fallbackPromoAvailability) : base(
                 userProvider,
@@ -38,13 +38,13 @@ namespace PDFEditorApp.GoPremium
                 abandonedPurchaseConfigProvider,
                 cartLinksConfigProvider,
                 paymentCheckoutVMFactory: mandatorySignInPaymentCheckoutVMFactory,
-                webCheckoutViewModelFactory: mandatorySignWebCheckoutViewModelFactory,
+                webCheckoutViewModelFactory: mandatorySignInWebCheckoutViewModelFactory,
                 paymentSuccessVMFactory: null,
                 logger,
                 fallbackPromoAvailability)
         {
             this.inAppCheckoutVMFactory = mandatorySignInPaymentCheckoutVMFactory;
-            this.webCheckoutViewModelFactory = mandatorySignWebCheckoutViewModelFactory;
+            this.webCheckoutViewModelFactory = mandatorySignInWebCheckoutViewModelFactory;
         }
     }
 }

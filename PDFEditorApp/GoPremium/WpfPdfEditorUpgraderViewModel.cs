@@ -81,9 +81,9 @@ namespace PDFEditorApp.GoPremium
             }
             else
             {
-                var receiver = trigger.ToString();
+                var clickedBy = trigger.ToString();
                 GA4UserFlowData userFlowData = new GA4UserFlowData("Comparison table", trigger);
-                await ShowPremiumOffers(false, receiver, userFlowData);
+                await ShowPremiumOffers(false, clickedBy, userFlowData);
             }
         }
 

@@ -15,9 +15,9 @@ public class UwpPdfExtraTipOfTheDayAction : IAction
 	private readonly IPdfEditorDialogService dialogService;
 	private readonly bool isPremium;
 
-	public UwpPdfExtraTipOfTheDayAction(IPdfEditorDialogService dialogsService, bool isPremium)
+	public UwpPdfExtraTipOfTheDayAction(IPdfEditorDialogService dialogService, bool isPremium)
 	{
-		dialogService = dialogsService;
+		this.dialogService = dialogService;
 		this.isPremium = isPremium;
 	}
 
