@@ -18,7 +18,6 @@ namespace PDFEditorApp;
 
 using MSApp = MSAppNS.MSApplication;
 using MSWindow = MSAppNS.MSWindow;
-using OpenFileDialogGen = QuareFen.Windows.GenericFileDialog;
 using TextAlignment = System.Windows.TextAlignment;
 
 /// <summary>
@@ -578,13 +577,13 @@ public partial class PDFEditorWindow : PDFMainWindow
 
 	private async void CompressAndSaveAsExecuted(object sender, ExecutedRoutedEventArgs e)
 	{
-		var filename = MSApp.GetString("SaveStrings_AS_CompressedPdfFilenameSuffix");
+		var filenameSuffix = MSApp.GetString("SaveStrings_AS_CompressedPdfFilenameSuffix");
 
 		// The suggested name is the current name plus the localized compressed suffix and the file
 		// system's default extension.
 		var saveAsViewModel = new PDFEnginesFileManagerViewModel(
 			new List<IDocument>(),
-			Path.GetFileNameWithoutExtension(Model.CurrentFile.FileName) + filename + Model.CurrentFile.FileSystem.DefaultExtension,
+			Path.GetFileNameWithoutExtension(Model.CurrentFile.FileName) + filenameSuffix + Model.CurrentFile.FileSystem.DefaultExtension,
 			Model.CurrentFile.FileName.GetDirectory(),
 			Model.CurrentFile.FileSystem,
 			StringConstants.FileFilters)
@@ -593,7 +592,7 @@ public partial class PDFEditorWindow : PDFMainWindow
 			FileTransfer = this.fileTransfer,
 			RecentFoldersStorage = this.recentFoldersStorage,
 			TransferTaskUpdate = this.msConnectService,
-			GenericFileDialog = new OpenFileDialogGen()
+			GenericFileDialog = new QuareFen.Windows.GenericFileDialog()
 		};
 
 		var uploadMgr = new CompressPdfUploadManger(

@@ -18,12 +18,12 @@ namespace PDFEditorApp.NewFile
         /// <param name="kind">The paper kind.</param>
         /// <param name="width">The image width, in points.</param>
         /// <param name="height">The image height, in points.</param>
-        public PaperSizeItem(PaperKind kind, double width, double height, bool isVisibility = true)
+        public PaperSizeItem(PaperKind kind, double width, double height, bool isVisible = true)
         {
             Kind = kind;
             Width = width;
             Height = height;
-            IsVisible = isVisibility;
+            IsVisible = isVisible;
 
             // Custom uses a shared label; every other kind looks up a key built from its enum
             // name, for example PaperKind.A4 becomes PaperSizeName_A4.

@@ -166,7 +166,7 @@ namespace PDFEditorApp.ViewModels
                 new FeatureItem(ExtraAction.FillAndSign, new DelegateCommand(FillAndSign), editGroupKey),
                 new FeatureItem(ExtraAction.CreateFromImage, new PremiumFeatureCommand(new DelegateCommand(CreateFromImage), "Create From Image"), createGroupKey),
                 new FeatureItem(ExtraAction.CreateFromClipboard, new PremiumFeatureCommand(createFromClipboardCommand, "Create From Clipboard"), createGroupKey),
-                new FeatureItem(ExtraAction.ReviewAndAnnotate, new DelegateCommand(RevewAndAnnotate), readGroupKey),
+                new FeatureItem(ExtraAction.ReviewAndAnnotate, new DelegateCommand(ReviewAndAnnotate), readGroupKey),
                 new FeatureItem(ExtraAction.ReadMode, new DelegateCommand(StartReadMode), readGroupKey),
                 new FeatureItem(ExtraAction.GoToPrint, new DelegateCommand(Print), readGroupKey),
                 new FeatureItem(ExtraAction.Protect, new DelegateCommand(Protect), readGroupKey),
@@ -326,7 +326,7 @@ namespace PDFEditorApp.ViewModels
             ExecuteFeature(ExtraAction.Protect);
         }
 
-        private void RevewAndAnnotate()
+        private void ReviewAndAnnotate()
         {
             ExecuteFeature(ExtraAction.ReviewAndAnnotate);
         }
