@@ -98,7 +98,7 @@ public partial class PDFEditorWindow
 	public async Task OpenOrRecoverCloudFile(DriveFile driveFile, ExtraAction extraAction)
 	{
 		HideFileMenu();
-		await OpenOrRecoverCloudFile(driveFile, (string)null);
+		await OpenOrRecoverCloudFile(driveFile, null);
 		new ActionExecutor(messenger).Execute(extraAction);
 	}
 

@@ -17,7 +17,6 @@ using PDFCommon.ViewModels;
 namespace PDFEditorApp;
 
 using MSApp = MSAppNS.MSApplication;
-using MSWindow = MSAppNS.MSWindow;
 using TextAlignment = System.Windows.TextAlignment;
 
 /// <summary>
@@ -371,7 +370,7 @@ public partial class PDFEditorWindow : PDFMainWindow
 		Model.ShouldApplyRedact = true;
 
 		var fileSaver = new MSAppNS.Utils.FileSaver(
-			(MSWindow)PDFApplication.MainWindow,
+			PDFApplication.MainWindow,
 			this.fileTransfer,
 			this.msConnectService,
 			this.recentFoldersStorage,

@@ -20,7 +20,7 @@ namespace PDFEditorApp.ViewModels
 
         public static void WithBlankPage()
         {
-            new CreateNewFileWithBlankPageCommand((PDFMainWindow)PDFApplication.MainWindow, BlankPageWidth, BlankPageHeight,
+            new CreateNewFileWithBlankPageCommand(PDFApplication.MainWindow, BlankPageWidth, BlankPageHeight,
                 MSAppNS.MSApplication.Current.LockedFeaturesDialogService).Execute();
         }
 
