@@ -342,8 +342,7 @@ public partial class PDFEditorWindow : PDFMainWindow
 		}
 
 		annotation.BorderWidth = 1;
-		var text = AnnotationEditorViewModel.GetDefultPropery<string>(AnnotationEditorType.RedactAnnotation, "OverlayText", string.Empty);
-		annotation.OverlayText = text;
+		annotation.OverlayText = AnnotationEditorViewModel.GetDefultPropery<string>(AnnotationEditorType.RedactAnnotation, "OverlayText", string.Empty);
 		annotation.Repeat = false;
 		// The default overlay text alignment follows the window's flow direction: Left for
 		// left-to-right, Right otherwise.

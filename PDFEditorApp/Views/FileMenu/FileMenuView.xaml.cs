@@ -145,9 +145,7 @@ namespace PDFEditorApp.Views.FileMenu
                     navigationAnalyticsTracker,
                     fileSystem);
 
-            FileMenuWindowViewModel viewModel = new FileMenuWindowViewModel(itemsFactory, applicationMode, true);
-
-            return viewModel;
+            return new FileMenuWindowViewModel(itemsFactory, applicationMode, true);
         }
 
         /// <summary>
