@@ -301,8 +301,8 @@ public static class DependencyConfig
         // The application name and MSIX file prefix are passed by constructor parameter name, so
         // renaming those parameters in AppInfoProvider breaks this override at resolution time
         // rather than at compile time.
-        services.AddSingleton<IAppInfoProvider>(services =>
-            services.GetService<AppInfoProvider>(
+        services.AddSingleton<IAppInfoProvider>(sp =>
+            sp.GetService<AppInfoProvider>(
                 ConstructorParameterOverride.With("applicationName", "com.quarefen.windows.appx.mobipdf"),
                 ConstructorParameterOverride.With("msixFilePrefix", "MobiPDF.Package")));
 

@@ -203,16 +203,16 @@ internal class PdfExtraTagManagerConfigProvider :
 	public RateUsConfiguration GetRateUsConfiguration()
 	{
 		int? doNotShowAfterCloseDays = null;
-		if (MsTagManager.TryGetInt("doNotShowAfterCloseDays", out int doNotShowAfterCloseDays2))
-			doNotShowAfterCloseDays = doNotShowAfterCloseDays2;
+		if (MsTagManager.TryGetInt("doNotShowAfterCloseDays", out int doNotShowAfterCloseDaysValue))
+			doNotShowAfterCloseDays = doNotShowAfterCloseDaysValue;
 
 		int? doNotShowAfterPositiveRateDays = null;
-		if (MsTagManager.TryGetInt("doNotShowAfterPositiveRateDays", out int doNotShowAfterPositiveRateDays2))
-			doNotShowAfterPositiveRateDays = doNotShowAfterPositiveRateDays2;
+		if (MsTagManager.TryGetInt("doNotShowAfterPositiveRateDays", out int doNotShowAfterPositiveRateDaysValue))
+			doNotShowAfterPositiveRateDays = doNotShowAfterPositiveRateDaysValue;
 
 		int? doNotShowAfterNegativeRateDays = null;
-		if (MsTagManager.TryGetInt("doNotShowAfterNegativeRateDays", out int doNotShowAfterNegativeRateDays2))
-			doNotShowAfterNegativeRateDays = doNotShowAfterNegativeRateDays2;
+		if (MsTagManager.TryGetInt("doNotShowAfterNegativeRateDays", out int doNotShowAfterNegativeRateDaysValue))
+			doNotShowAfterNegativeRateDays = doNotShowAfterNegativeRateDaysValue;
 
 		MsTagManager.TryGetString("rateUsNegativeUrlWpf", out string rateUsNegativeUrlWpf);
 		MsTagManager.TryGetString("rateUsNegativeUrlUwp", out string rateUsNegativeUrlUwp);

@@ -63,12 +63,12 @@ namespace PDFEditorApp.Utils
         {
             if (ShouldShowCart)
             {
-                var localCode = MapCodes();
+                var localeCode = MapCodes();
 
                 var cfg = cartProvider.GetWebView2RuntimeCartConfiguration();
                 if (cfg.CartUrlTemplate != null && cfg.Location.HasFlag(location))
                 {
-                    return new WebCartViewModel(executor, cfg.CartUrlTemplate, cfg.CartName, cfg.IsRemoveable, localCode, background);
+                    return new WebCartViewModel(executor, cfg.CartUrlTemplate, cfg.CartName, cfg.IsRemoveable, localeCode, background);
                 }
             }
             return null;
@@ -79,20 +79,20 @@ namespace PDFEditorApp.Utils
         * help us for this mapping*/
         private string MapCodes()
         {
-            var localCode = "en-us";
+            var localeCode = "en-us";
             // Lower-cased because the list holds lower-case codes and Contains is case-sensitive.
-            var appLocalCode = FourLetterLanguageProvider.Instance.Code.ToLower();
-            if (webCodes.Contains(appLocalCode))
+            var appLocaleCode = FourLetterLanguageProvider.Instance.Code.ToLower();
+            if (webCodes.Contains(appLocaleCode))
             {
-                localCode = appLocalCode;
+                localeCode = appLocaleCode;
             }
             // ar-eg is not in the list, so without this it would fall back to English.
-            if (appLocalCode.Equals("ar-eg"))
+            if (appLocaleCode.Equals("ar-eg"))
             {
                 // cart for Egypt have language set to  ar-ar instead of  ar-EG
-                localCode = "ar-ar";
+                localeCode = "ar-ar";
             }
-            return localCode;
+            return localeCode;
         }
     }
 }
