@@ -68,9 +68,7 @@ namespace PDFEditorApp.CommandLine
 
             arguments.TryGetValue("extra-action", out var extraAction);
 
-            var command = new CreateOpenSharedLinkCommand(fileAccount, fileKey, fileName, _window, extraAction, msConnectService);
-
-            return command;
+            return new CreateOpenSharedLinkCommand(fileAccount, fileKey, fileName, _window, extraAction, msConnectService);
         }
 
         /// <summary>

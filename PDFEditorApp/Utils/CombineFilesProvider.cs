@@ -27,7 +27,7 @@ namespace PDFEditorApp.Utils
             if (files.Count == 0)
                 return Task.CompletedTask;
 
-            return ((PDFMainWindow)PDFApplication.MainWindow).CombineFiles(files);
+            return PDFApplication.MainWindow.CombineFiles(files);
         }
     }
 }
