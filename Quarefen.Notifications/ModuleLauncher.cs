@@ -36,13 +36,13 @@ namespace QuareFen.Notifications
             // failed attempt leaves the click with no effect instead of propagating.
             try
             {
-                IEnumerable<Process> runningOfficeSuitApps = AppActivationChecker.GetRunningOfficeSuiteApps(moduleNames);
+                IEnumerable<Process> runningOfficeSuiteApps = AppActivationChecker.GetRunningOfficeSuiteApps(moduleNames);
                 IApplicationUsageSettings applicationUsage = settings.Read<IApplicationUsageSettings>();
                 string lastUsedModule = applicationUsage.LastUsedModule;
 
                 // A fresh launch happens only when nothing is running and a last used module is
                 // known; every other case takes the else branch.
-                if (runningOfficeSuitApps.Count() == 0 && !string.IsNullOrWhiteSpace(lastUsedModule))
+                if (runningOfficeSuiteApps.Count() == 0 && !string.IsNullOrWhiteSpace(lastUsedModule))
                 {
                     LaunchNewApp(lastUsedModule, activationType);
                 }
@@ -50,13 +50,13 @@ namespace QuareFen.Notifications
                 {
                     // Process names are compared with the stored module name by exact,
                     // case-sensitive equality.
-                    var appToActivate = runningOfficeSuitApps.FirstOrDefault(app => app.ProcessName == lastUsedModule);
+                    var appToActivate = runningOfficeSuiteApps.FirstOrDefault(app => app.ProcessName == lastUsedModule);
 
                     if (appToActivate == null)
                     {
                         // Falls back to the first running process: with last used "A" and only "B"
                         // running, "B" is activated.
-                        appToActivate = runningOfficeSuitApps.First();
+                        appToActivate = runningOfficeSuiteApps.First();
                     }
 
                     // The settings are written atomically before the window is brought to the

@@ -232,9 +232,9 @@ namespace Quarefen.Notifications
         /// Because the handler is async void, an exception from Start is not returned to the code
         /// that raised the notification.
         /// </summary>
-        private async void GeneralOfficeSettings_PropertiesChanged(IEnumerable<string> properyNames)
+        private async void GeneralOfficeSettings_PropertiesChanged(IEnumerable<string> propertyNames)
         {
-            if (!properyNames.Any(p => p == nameof(IGeneralOfficeSettings.ReceiveNotificationForDownloadedFiles)))
+            if (!propertyNames.Any(p => p == nameof(IGeneralOfficeSettings.ReceiveNotificationForDownloadedFiles)))
                 return;
 
             if (GetReceiveNotificationForDownloadedFiles() && !string.IsNullOrEmpty(downloadsFolder))
@@ -326,7 +326,7 @@ namespace Quarefen.Notifications
                 logger = ServiceLocator.Current.GetService<ILogger>();
                 var firebaseConfig = ServiceLocator.Current.GetInstance<IFireBaseConfig>();
                 var dispatcher = ServiceLocator.Current.GetService<IDispatcher>();
-                var telemery = ServiceLocator.Current.GetService<ITelemetry>();
+                var telemetry = ServiceLocator.Current.GetService<ITelemetry>();
                 var firebaseLoggerFactory = ServiceLocator.Current.GetService<FirebaseLoggerFactory>();
 
                 firebaseNotifications = new FirebaseNotifications(logger, dispatcher,

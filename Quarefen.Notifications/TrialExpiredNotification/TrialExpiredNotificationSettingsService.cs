@@ -58,13 +58,13 @@ namespace QuareFen.Notifications.TrialExpiredNotification
         {
             userToNotificationDataMapping = null;
             // Reading uses plain read access; only saving goes through the atomic read-write.
-            var setttings = settingsRepository.Read<ITrialExpiredNotificationSettings>();
+            var settings = settingsRepository.Read<ITrialExpiredNotificationSettings>();
 
-            if (setttings.NotificationData != null)
+            if (settings.NotificationData != null)
             {
                 try
                 {
-                    userToNotificationDataMapping = ObjectSerializer.DeserializeFromJson(setttings.NotificationData, JsonSourceGenerationContext.Default.DictionaryStringTrialExpiredNotificationData);
+                    userToNotificationDataMapping = ObjectSerializer.DeserializeFromJson(settings.NotificationData, JsonSourceGenerationContext.Default.DictionaryStringTrialExpiredNotificationData);
                     // True is returned even if the JSON deserializes to null; the base class also
                     // checks the dictionary for null.
                     return true;
