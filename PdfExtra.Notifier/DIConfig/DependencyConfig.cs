@@ -220,9 +220,9 @@ static class DependencyConfig
 
         // The constructor overrides set only applicationName and msixFilePrefix. All other
         // AppInfoProvider parameters are left to the container to resolve.
-        services.AddSingleton<IAppInfoProvider>(services =>
+        services.AddSingleton<IAppInfoProvider>(sp =>
         {
-            var appInfoProvider = services.GetService<AppInfoProvider>(
+            var appInfoProvider = sp.GetService<AppInfoProvider>(
                 ConstructorParameterOverride.With("applicationName", "com.quarefen.windows.appx.mobipdf"),
                 ConstructorParameterOverride.With("msixFilePrefix", "MobiPDF.Package"));
             return appInfoProvider;

@@ -90,7 +90,7 @@ namespace PdfExtra.Notifier.LongTermFreeUserNotification
             // Stops first so a pending tick cannot fire alongside this check. If the user is not
             // eligible, the timer stays stopped.
             notificationTimer.Stop();
-            if (this.ShoudShowNotification(out double checkAgainAfter))
+            if (this.ShouldShowNotification(out double checkAgainAfter))
             {
                 var promoState = longTermFreeUserPromoStateProvider.GetState(settingsRepository.Read<ILongTermFreeUserPromoSettings>());
                 if (promoState != LongTermFreeUserPromoState.noPromo)
@@ -111,7 +111,7 @@ namespace PdfExtra.Notifier.LongTermFreeUserNotification
         /// frequency of 7, a close 10 days ago qualifies, but a display 3 days ago blocks the
         /// offer. A LastClosed left at its default never qualifies.
         /// </summary>
-        private bool ShoudShowNotification(out double checkAgainAfter)
+        private bool ShouldShowNotification(out double checkAgainAfter)
         {
             var now = dateTimeProvider.UtcNow;
             var config = configProvider.GetLongTermFreeUserPromoNotificationConfig();
