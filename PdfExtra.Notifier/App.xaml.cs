@@ -32,7 +32,7 @@ namespace PdfExtra.Notifier
         private const string TelemetryHost = "https://SENTRY_PUBLIC_KEY_PLACEHOLDER@errors.example/3";
         private const string TagManagerContainerId = "GTM-NOTIFIER-PLACEHOLDER";
         private LongTermFreeUserPromoNotificationService? promoNotificationService = null;
-        protected override IEnumerable<string> ProductApps { get; } = ["GalleTra"];
+        protected override IEnumerable<string> ProductApps { get; } = [PdfExtraProcessName];
         protected override string BalloonNotificationIconPath { get; } = "/PDFExtra.ico";
         private IRegistrationContainer? registrationContainer = null;
 
