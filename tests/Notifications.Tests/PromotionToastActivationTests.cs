@@ -1,5 +1,5 @@
 /*
- * Job 4: a click on a promotion toast reaches the notifier; its action opens the promotion's
+ * A click on a promotion toast reaches the notifier; its action opens the promotion's
  * address through the launcher, and Dismiss opens nothing.
  */
 using MSAppNS.Promotions;

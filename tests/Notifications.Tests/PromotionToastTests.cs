@@ -1,5 +1,5 @@
 /*
- * Job 5: a received promotion becomes a Windows toast (title, body, image, action, "ToastArgs:"
+ * A received promotion becomes a Windows toast (title, body, image, action, "ToastArgs:"
  * arguments, localized dismiss button) handed to the toast manager, once per promotion.
  */
 using System.Text.Json;

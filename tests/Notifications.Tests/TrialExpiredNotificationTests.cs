@@ -1,5 +1,5 @@
 /*
- * Job 6: the trial-expired notification's status is kept per user as JSON, it is not shown again
+ * The trial-expired notification's status is kept per user as JSON, it is not shown again
  * once acted on or dismissed after its second showing, and Upgrade's module launcher starts the last
  * used module in expired-trial mode, or brings a running suite app forward.
  */

@@ -1,5 +1,5 @@
 /*
- * What the editor (006) writes for the notifier to read, each program with its own settings
+ * What the editor writes for the notifier to read, each program with its own settings
  * repository on the suite's shared file as two processes have: the editor's start is the module
  * the notifier brings forward and the first start it dates promos from, a cart the editor
  * closes unpaid is reminded of by the running notifier, and the received-files notifications the
