@@ -222,10 +222,9 @@ static class DependencyConfig
         // AppInfoProvider parameters are left to the container to resolve.
         services.AddSingleton<IAppInfoProvider>(sp =>
         {
-            var appInfoProvider = sp.GetService<AppInfoProvider>(
+            return sp.GetService<AppInfoProvider>(
                 ConstructorParameterOverride.With("applicationName", "com.quarefen.windows.appx.mobipdf"),
                 ConstructorParameterOverride.With("msixFilePrefix", "MobiPDF.Package"));
-            return appInfoProvider;
         });
 
         // Registrations made after this call are not in the built container.
