@@ -324,35 +324,35 @@ public partial class PDFEditorWindow : PDFMainWindow
 	/// </summary>
 	private void ConfigureRedact(Document document, RedactAnnotation annotation)
 	{
-		var color = AnnotationEditorViewModel.GetDefultPropery<Color>(AnnotationEditorType.RedactAnnotation, "Color", Colors.Red);
+		var color = AnnotationEditorViewModel.GetDefaultProperty<Color>(AnnotationEditorType.RedactAnnotation, "Color", Colors.Red);
 		if (color != Colors.Transparent)
 		{
 			annotation.SetColor(color.R, color.G, color.B);
 		}
 
-		annotation.StrokeOpacity = AnnotationEditorViewModel.GetDefultPropery<byte>(AnnotationEditorType.RedactAnnotation, "Opacity", 255);
+		annotation.StrokeOpacity = AnnotationEditorViewModel.GetDefaultProperty<byte>(AnnotationEditorType.RedactAnnotation, "Opacity", 255);
 
-		var interiorColor = AnnotationEditorViewModel.GetDefultPropery<Color>(AnnotationEditorType.RedactAnnotation, "AppliedFillColor", Colors.Black);
+		var interiorColor = AnnotationEditorViewModel.GetDefaultProperty<Color>(AnnotationEditorType.RedactAnnotation, "AppliedFillColor", Colors.Black);
 		annotation.InteriorColor = new Rgb(interiorColor.R, interiorColor.G, interiorColor.B);
 
-		var fillColor = AnnotationEditorViewModel.GetDefultPropery<Color>(AnnotationEditorType.RedactAnnotation, "FillColor", Colors.Transparent);
+		var fillColor = AnnotationEditorViewModel.GetDefaultProperty<Color>(AnnotationEditorType.RedactAnnotation, "FillColor", Colors.Transparent);
 		if (fillColor != Colors.Transparent)
 		{
 			annotation.HighlightColor = new Rgb(fillColor.R, fillColor.G, fillColor.B);
 		}
 
 		annotation.BorderWidth = 1;
-		annotation.OverlayText = AnnotationEditorViewModel.GetDefultPropery<string>(AnnotationEditorType.RedactAnnotation, "OverlayText", string.Empty);
+		annotation.OverlayText = AnnotationEditorViewModel.GetDefaultProperty<string>(AnnotationEditorType.RedactAnnotation, "OverlayText", string.Empty);
 		annotation.Repeat = false;
 		// The default overlay text alignment follows the window's flow direction: Left for
 		// left-to-right, Right otherwise.
-		var textAlign = AnnotationEditorViewModel.GetDefultPropery<TextAlignment>(AnnotationEditorType.RedactAnnotation, "TextAlignment", FlowDirection == FlowDirection.LeftToRight ? TextAlignment.Left : TextAlignment.Right);
+		var textAlign = AnnotationEditorViewModel.GetDefaultProperty<TextAlignment>(AnnotationEditorType.RedactAnnotation, "TextAlignment", FlowDirection == FlowDirection.LeftToRight ? TextAlignment.Left : TextAlignment.Right);
 		annotation.Justification = RedactAnnotationEditorViewModel.GetJustification(textAlign);
 		var style = new RichTextStyle();
-		style.FontSize = AnnotationEditorViewModel.GetDefultPropery<double>(AnnotationEditorType.RedactAnnotation, nameof(style.FontSize), 0);
-		var fontColor = AnnotationEditorViewModel.GetDefultPropery<Color>(AnnotationEditorType.RedactAnnotation, "FontColor", Colors.Yellow);
+		style.FontSize = AnnotationEditorViewModel.GetDefaultProperty<double>(AnnotationEditorType.RedactAnnotation, nameof(style.FontSize), 0);
+		var fontColor = AnnotationEditorViewModel.GetDefaultProperty<Color>(AnnotationEditorType.RedactAnnotation, "FontColor", Colors.Yellow);
 		style.Color = new Rgb(fontColor.R, fontColor.G, fontColor.B);
-		style.FontFamily = AnnotationEditorViewModel.GetDefultPropery<string>(AnnotationEditorType.RedactAnnotation, nameof(style.FontFamily), "Arial");
+		style.FontFamily = AnnotationEditorViewModel.GetDefaultProperty<string>(AnnotationEditorType.RedactAnnotation, nameof(style.FontFamily), "Arial");
 		annotation.SetDefaultStyle(style);
 	}
 

@@ -26,7 +26,7 @@ namespace PDFCommon.ViewModels
 
         public AnnotationEditorType EditorType { get; protected set; }
 
-        public static T GetDefultPropery<T>(AnnotationEditorType editorType, string propertyName, T fallback)
+        public static T GetDefaultProperty<T>(AnnotationEditorType editorType, string propertyName, T fallback)
         {
             return defaultProperties.TryGetValue((editorType, propertyName), out var value) && value is T typed ? typed : fallback;
         }
@@ -80,12 +80,12 @@ namespace PDFCommon.ViewModels
 
         public virtual void ResetProperties()
         {
-            Opacity = GetDefultPropery(EditorType, OpacityPropertyName, 1.0);
+            Opacity = GetDefaultProperty(EditorType, OpacityPropertyName, 1.0);
         }
 
         protected Color GetDefaultColor(Color fallback)
         {
-            return GetDefultPropery(EditorType, ColorPropertyName, fallback);
+            return GetDefaultProperty(EditorType, ColorPropertyName, fallback);
         }
     }
 

@@ -29,7 +29,7 @@ namespace PDFCommon.ViewModels
         public override void ResetProperties()
         {
             base.ResetProperties();
-            IconName = GetDefultPropery(EditorType, IconNamePropertyName, defaultIconName);
+            IconName = GetDefaultProperty(EditorType, IconNamePropertyName, defaultIconName);
         }
     }
 }

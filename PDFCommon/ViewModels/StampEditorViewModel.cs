@@ -157,7 +157,7 @@ namespace PDFCommon.ViewModels
             // Transparent is only the fallback when no default colour is stored for this editor
             // type.
             Color = GetDefaultColor(Colors.Transparent);
-            BorderWidth = GetDefultPropery(this.EditorType, BorderWidthPropertyName, 0.0);
+            BorderWidth = GetDefaultProperty(this.EditorType, BorderWidthPropertyName, 0.0);
         }
 
         protected override void OnPropertyChanged(string name)
