@@ -127,7 +127,6 @@ using MSAppNS.TagManager.Providers.ITagManagerProxy;
 using QuareFen.Wpf;
 using QuareFen.Core;
 using QuareFen.Core.Contracts.Interfaces;
-using PDFCommon.Utils;
 using OfficeSuite.Settings;
 using Pdf.Localization.Resources;
 using QuareFen.Core.Contracts;
@@ -135,7 +134,6 @@ using System;
 using System.Collections.Generic;
 using MSAppNS.TagManager.Configurations.OneOffDownload;
 using PDFEditorApp.Banderols;
-using MSAppNS.TagManager.Providers.AppLinks;
 using PDF.Monetization.Purchases;
 // The Store registrations name the shared premium features and the Store's purchase verifier so.
 using UwpPdfEditorGeneralPremiumFeatures = PDFEditorApp.GoPremium.PdfEditorGeneralPremiumFeatures;
@@ -200,7 +198,7 @@ public static class DependencyConfig
         services.AddSingleton<IActivateKeyDialogService, PdfEditorDialogService>();
         services.AddSingleton<IPaymentDialogService, PdfEditorDialogService>();
 
-        services.AddTransient<IUpdateMessages, PdfExtraUpdateMassages>();
+        services.AddTransient<IUpdateMessages, PdfExtraUpdateMessages>();
 
         services.AddTransient<ShareMessageBodyProvider, PdfExtraShareMessageBodyProvider>();
 

@@ -29,7 +29,7 @@ namespace PDFEditorApp.CommandLine.Commands
             {
                 // Only a failed image result closes the window. Any other result type leaves it
                 // open.
-                if (ir is CreateFileFromImageResult result && !result.IsSuccesful)
+                if (ir is CreateFileFromImageResult result && !result.IsSuccessful)
                 {
                     window.Close();
                 }

@@ -66,7 +66,7 @@ namespace PDFEditorApp.CommandLine.Commands
         private void OnScannerDialogClosed(MSAppNS.DialogServices.IDialogResult ir)
         {
             // On failure the window closes and no recognition is tried.
-            if (ir is CreateFileFromImageResult result && !result.IsSuccesful)
+            if (ir is CreateFileFromImageResult result && !result.IsSuccessful)
             {
                 window.Close();
             }

@@ -10,12 +10,12 @@ namespace PDFEditorApp.Dialogs.Results
     /// </summary>
     public class CreateFileFromImageResult : IDialogResult
     {
-        public CreateFileFromImageResult(bool isSuccesful)
+        public CreateFileFromImageResult(bool isSuccessful)
         {
-            IsSuccesful = isSuccesful;
+            IsSuccessful = isSuccessful;
         }
 
-        public bool IsSuccesful { get; }
+        public bool IsSuccessful { get; }
     }
 
     /// <summary>

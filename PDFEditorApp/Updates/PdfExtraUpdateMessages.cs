@@ -6,7 +6,7 @@ namespace PDFEditorApp.Updates
     /// <summary>
     /// Update-check messages taken from the localized PDF string resources once per instance.
     /// </summary>
-    internal class PdfExtraUpdateMassages : IUpdateMessages
+    internal class PdfExtraUpdateMessages : IUpdateMessages
     {
         public string NoUpdateMessage { get; } = PdfStrings.NoUpdateMessage;
         public string NoUpdateMessageDays { get; } = PdfStrings.NoUpdateMessageDays;
