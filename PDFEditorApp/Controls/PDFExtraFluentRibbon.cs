@@ -13,22 +13,22 @@ namespace PDFEditorApp.Controls
     public class PDFExtraFluentRibbon : Fluent.Ribbon
     {
         public static readonly DependencyProperty SelectedTabIdProperty =
-            DependencyProperty.Register(nameof(SelectedTabId), typeof(PDfExtraTab), typeof(PDFExtraFluentRibbon),
-                new FrameworkPropertyMetadata(PDfExtraTab.Home, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
-                    (d, e) => ((PDFExtraFluentRibbon)d).SelectTab((PDfExtraTab)e.NewValue)));
+            DependencyProperty.Register(nameof(SelectedTabId), typeof(PdfExtraTab), typeof(PDFExtraFluentRibbon),
+                new FrameworkPropertyMetadata(PdfExtraTab.Home, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                    (d, e) => ((PDFExtraFluentRibbon)d).SelectTab((PdfExtraTab)e.NewValue)));
 
         public PDFExtraFluentRibbon()
         {
             SelectedTabChanged += OnSelectedTabChanged;
         }
 
-        public PDfExtraTab SelectedTabId
+        public PdfExtraTab SelectedTabId
         {
-            get => (PDfExtraTab)GetValue(SelectedTabIdProperty);
+            get => (PdfExtraTab)GetValue(SelectedTabIdProperty);
             set => SetValue(SelectedTabIdProperty, value);
         }
 
-        private void SelectTab(PDfExtraTab tabId)
+        private void SelectTab(PdfExtraTab tabId)
         {
             var tab = Items.OfType<PDFExtraFluentRibbonTabItem>().FirstOrDefault(t => t.TabId == tabId);
             if (tab != null && !ReferenceEquals(SelectedItem, tab))
@@ -57,7 +57,7 @@ namespace PDFEditorApp.Controls
             Loaded += (_, _) => ribbonView = ItemsControl.ItemsControlFromItemContainer(this) as PDFExtraFluentRibbon;
         }
 
-        public PDfExtraTab TabId { get; set; }
+        public PdfExtraTab TabId { get; set; }
 
         /// <summary>
         /// Runs each time the user picks this tab.

@@ -12,7 +12,7 @@ public class ClipboardContentChangedEvent : PubSubEvent
 {
 }
 
-public class TabSelectedEvent : PubSubEvent<PDfExtraTab>
+public class TabSelectedEvent : PubSubEvent<PdfExtraTab>
 {
 }
 

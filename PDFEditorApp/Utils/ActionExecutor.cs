@@ -13,29 +13,29 @@ namespace PDFEditorApp.Utils
 {
     public class ActionExecutor
     {
-        private static readonly Dictionary<ExtraAction, PDfExtraTab> Tabs = new()
+        private static readonly Dictionary<ExtraAction, PdfExtraTab> Tabs = new()
         {
-            [ExtraAction.EditTextAndImages] = PDfExtraTab.Edit,
-            [ExtraAction.HeadersAndFooters] = PDfExtraTab.Edit,
-            [ExtraAction.PageNumbers] = PDfExtraTab.Edit,
-            [ExtraAction.Watermark] = PDfExtraTab.Edit,
-            [ExtraAction.Background] = PDfExtraTab.Edit,
-            [ExtraAction.Flatten] = PDfExtraTab.Edit,
-            [ExtraAction.EditForms] = PDfExtraTab.Form,
-            [ExtraAction.FillAndSign] = PDfExtraTab.FillAndSign,
-            [ExtraAction.ReviewAndAnnotate] = PDfExtraTab.Comment,
-            [ExtraAction.Protect] = PDfExtraTab.Protect,
-            [ExtraAction.ShowOrganizePages] = PDfExtraTab.Pages,
-            [ExtraAction.ConvertToWord] = PDfExtraTab.Convert,
-            [ExtraAction.ConvertToExcel] = PDfExtraTab.Convert,
-            [ExtraAction.ConvertToPowerpoint] = PDfExtraTab.Convert,
-            [ExtraAction.ConvertToEPub] = PDfExtraTab.Convert,
-            [ExtraAction.ConvertToImage] = PDfExtraTab.Convert,
-            [ExtraAction.ConvertToHtml] = PDfExtraTab.Convert,
-            [ExtraAction.ConvertToRtf] = PDfExtraTab.Convert,
-            [ExtraAction.RecognizeText] = PDfExtraTab.Convert,
-            [ExtraAction.TranslatePDF] = PDfExtraTab.Convert,
-            [ExtraAction.ReadMode] = PDfExtraTab.View,
+            [ExtraAction.EditTextAndImages] = PdfExtraTab.Edit,
+            [ExtraAction.HeadersAndFooters] = PdfExtraTab.Edit,
+            [ExtraAction.PageNumbers] = PdfExtraTab.Edit,
+            [ExtraAction.Watermark] = PdfExtraTab.Edit,
+            [ExtraAction.Background] = PdfExtraTab.Edit,
+            [ExtraAction.Flatten] = PdfExtraTab.Edit,
+            [ExtraAction.EditForms] = PdfExtraTab.Form,
+            [ExtraAction.FillAndSign] = PdfExtraTab.FillAndSign,
+            [ExtraAction.ReviewAndAnnotate] = PdfExtraTab.Comment,
+            [ExtraAction.Protect] = PdfExtraTab.Protect,
+            [ExtraAction.ShowOrganizePages] = PdfExtraTab.Pages,
+            [ExtraAction.ConvertToWord] = PdfExtraTab.Convert,
+            [ExtraAction.ConvertToExcel] = PdfExtraTab.Convert,
+            [ExtraAction.ConvertToPowerpoint] = PdfExtraTab.Convert,
+            [ExtraAction.ConvertToEPub] = PdfExtraTab.Convert,
+            [ExtraAction.ConvertToImage] = PdfExtraTab.Convert,
+            [ExtraAction.ConvertToHtml] = PdfExtraTab.Convert,
+            [ExtraAction.ConvertToRtf] = PdfExtraTab.Convert,
+            [ExtraAction.RecognizeText] = PdfExtraTab.Convert,
+            [ExtraAction.TranslatePDF] = PdfExtraTab.Convert,
+            [ExtraAction.ReadMode] = PdfExtraTab.View,
         };
 
         private readonly IEventAggregator messenger;

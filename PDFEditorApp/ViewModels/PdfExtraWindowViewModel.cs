@@ -155,9 +155,9 @@ namespace PDFEditorApp.ViewModels
             set => SetProperty(ref showRibbon, value);
         }
 
-        PDfExtraTab initialTabId = PDfExtraTab.Home;
-        PDfExtraTab selectedTabId = PDfExtraTab.Home;
-        public PDfExtraTab SelectedTabId
+        PdfExtraTab initialTabId = PdfExtraTab.Home;
+        PdfExtraTab selectedTabId = PdfExtraTab.Home;
+        public PdfExtraTab SelectedTabId
         {
             get => selectedTabId;
             set => SetProperty(ref selectedTabId, value);

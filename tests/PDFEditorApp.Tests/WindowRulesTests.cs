@@ -34,8 +34,8 @@ namespace PDFEditorApp.Tests
         {
             var tabIds = Regex.Matches(Read("Views/NewRibbon/PDFExtraFluentRibbonView.xaml"), "TabId=\"(\\w+)\"").Select(m => m.Groups[1].Value).ToList();
 
-            Assert.All(tabIds, id => Assert.True(Enum.TryParse<PDfExtraTab>(id, out _), id));
-            Assert.Equal(Enum.GetNames<PDfExtraTab>().Order(), tabIds.Order());
+            Assert.All(tabIds, id => Assert.True(Enum.TryParse<PdfExtraTab>(id, out _), id));
+            Assert.Equal(Enum.GetNames<PdfExtraTab>().Order(), tabIds.Order());
         }
 
         [Fact]

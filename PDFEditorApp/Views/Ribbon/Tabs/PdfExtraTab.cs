@@ -3,7 +3,7 @@
  */
 namespace PDFEditorApp.Views.Ribbon.Tabs
 {
-    public enum PDfExtraTab
+    public enum PdfExtraTab
     {
         Home,
         Edit,
