@@ -13,16 +13,16 @@ namespace QuareFen.Services
     internal class ServiceRunner : IServiceRunner
     {
         private readonly ILogger logger;
-        private readonly IServiceExecutionWorker serviceExecutonWorker;
+        private readonly IServiceExecutionWorker serviceExecutionWorker;
         private readonly ServiceDescriptor serviceDescriptor;
         private CancellationTokenSource? cancellationTokenSource;
         private Thread? workerThread;
         private int ownerThreadId = -1;
 
-        public ServiceRunner(ILogger logger, IServiceExecutionWorker serviceExecutonWorker, ServiceDescriptor serviceDescriptor)
+        public ServiceRunner(ILogger logger, IServiceExecutionWorker serviceExecutionWorker, ServiceDescriptor serviceDescriptor)
         {
             this.logger = logger;
-            this.serviceExecutonWorker = serviceExecutonWorker;
+            this.serviceExecutionWorker = serviceExecutionWorker;
             this.serviceDescriptor = serviceDescriptor;
 
             this.ownerThreadId = Environment.CurrentManagedThreadId;
@@ -47,7 +47,7 @@ namespace QuareFen.Services
                 cancellationTokenSource = new();
                 // IsBackground means a worker still running after Stop's timeout does not keep the
                 // process alive.
-                workerThread = new Thread(serviceExecutonWorker.Run)
+                workerThread = new Thread(serviceExecutionWorker.Run)
                 {
                     IsBackground = true
                 };

@@ -20,9 +20,9 @@ namespace QuareFen.Services.Logging
 
         public ILogger CreateLogger(string logFilePath)
         {
-            var zerologLoggerFactory = new LoggerFactory();
-            var zLogggerFactory = zerologLoggerFactory.CreateZLogger(builder => builder.SetMinimumLevel(LogLevel.Debug).SetRollingFileName(logFilePath));
-            return new QuareFenLoggerAdapter(zLogggerFactory);
+            var loggerFactory = new LoggerFactory();
+            var zLoggerFactory = loggerFactory.CreateZLogger(builder => builder.SetMinimumLevel(LogLevel.Debug).SetRollingFileName(logFilePath));
+            return new QuareFenLoggerAdapter(zLoggerFactory);
         }
     }
 }
