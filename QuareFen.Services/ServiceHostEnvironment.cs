@@ -87,7 +87,7 @@ namespace QuareFen.Services
                 {
                     if (registerForRestart)
                     {
-                        uint hresult = applicationRecoveryAndRestart.RegisterApplicationRestartMode(null, (IApplicationRecoveryAndRestart.RestartFlags)0);
+                        uint hresult = applicationRecoveryAndRestart.RegisterApplicationRestartMode(null, IApplicationRecoveryAndRestart.RestartFlags.None);
 
                         if (hresult != 0)
                         {
