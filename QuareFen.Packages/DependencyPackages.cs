@@ -106,7 +106,7 @@ public class DependencyPackages(ILogger logger)
         // we select only one, since we cannot install an Appx package with same name multiple times
         // more than that when one is installed the other will be just skipped
         // => we will group them by their name and for each dependency package we will select the one with the highest version
-        List<AppxManifestDependency> distinctDapendencies = result.GroupBy(dep => dep.Name)
+        List<AppxManifestDependency> distinctDependencies = result.GroupBy(dep => dep.Name)
                                                 .Select(group => group.OrderByDescending(dep => dep.MinVersion).First())
                                                 .ToList();
 
@@ -114,12 +114,12 @@ public class DependencyPackages(ILogger logger)
         // optional package needs 'A' at 1.4, one 'A' entry at 1.4 is kept, and its Publisher and
         // Type come from that entry.
         logger.LogInfo($@"DependencyPackages: Identified distinct dependency packages with the highest required MinVersion:
-                {string.Join(",\n", distinctDapendencies.Select(x => $"Name: '{x.Name}', MinVersion: '{x.MinVersion}'"))}");
+                {string.Join(",\n", distinctDependencies.Select(x => $"Name: '{x.Name}', MinVersion: '{x.MinVersion}'"))}");
 
         var packageManager = new PackageManager();
 
         var missingDependencies = new List<AppxManifestDependency>();
-        foreach (var dependency in distinctDapendencies)
+        foreach (var dependency in distinctDependencies)
         {
             var name = dependency.Name;
             var publisher = dependency.Publisher;
