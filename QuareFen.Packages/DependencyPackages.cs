@@ -128,7 +128,7 @@ public class DependencyPackages(ILogger logger)
 
             // Every package type is requested for this name and publisher. Results can be of any
             // architecture and are filtered in the loop below.
-            var pkgs = packageManager.FindPackagesForUserWithPackageTypes(string.Empty, name, publisher, (PackageTypes)(PackageTypes.Main | PackageTypes.Framework | PackageTypes.Resource | PackageTypes.Bundle | PackageTypes.Xap | PackageTypes.Optional));
+            var pkgs = packageManager.FindPackagesForUserWithPackageTypes(string.Empty, name, publisher, PackageTypes.Main | PackageTypes.Framework | PackageTypes.Resource | PackageTypes.Bundle | PackageTypes.Xap | PackageTypes.Optional);
 
             var packagesList = pkgs.Select(p => $"Name: '{p.Id.Name}', Version: '{p.Id.Version.ToSystemVersion()}', Architecture: '{p.Id.Architecture}'").ToList();
 
@@ -291,9 +291,9 @@ public class DependencyPackages(ILogger logger)
                                    .Where(e => e.Name.LocalName == "PackageDependency" || e.Name == win32dependencies + "ExternalDependency")
                                    .Select(e =>
                                    {
-                                       int depType = e.Name.LocalName == "PackageDependency"
-                                                ? (int)DependencyType.PackageDependency
-                                                : (int)DependencyType.ExternalDependency;
+                                       DependencyType depType = e.Name.LocalName == "PackageDependency"
+                                                ? DependencyType.PackageDependency
+                                                : DependencyType.ExternalDependency;
 
                                        // Missing Name or Publisher attributes become empty
                                        // strings, so grouping and equality checks never meet null.
@@ -303,7 +303,7 @@ public class DependencyPackages(ILogger logger)
 
                                        Version minVersion = (Version.TryParse((string)e.Attribute("MinVersion"), out var v)) ? v : new Version();
 
-                                       return new AppxManifestDependency((DependencyType)depType, name, publisher, minVersion);
+                                       return new AppxManifestDependency(depType, name, publisher, minVersion);
                                    })
                                    .ToList();
 
