@@ -25,7 +25,7 @@ class CheckForUpdateStateHandler : ICheckForUpdateStateHandler
         // state in place, so the next Handle call checks again.
         if (result.UpdateResultType == UpdateResultType.Success)
         {
-            context.SetRegisterStagedUpdateState(result.Version, result.FirstAttempToShutdownPackageContainerDateTime);
+            context.SetRegisterStagedUpdateState(result.Version, result.FirstAttemptToShutdownPackageContainerDateTime);
         }
         else if (result.UpdateResultType == UpdateResultType.Failed &&
                  result.UpdateFailedReason == UpdateFailedReason.DeprecatedOptionalPackagesAreFound)

@@ -46,7 +46,7 @@ class FinalizePreviousPackageUpdateStateHandler : IFinalizePreviousPackageUpdate
     public void Handle(PackageUpdateContext context, CancellationToken cancellationToken)
     {
         // This value is only an out target; nothing after the read uses it.
-        var firstAttemportDateTime = new DateTimeOffset();
+        var firstAttemptDateTime = new DateTimeOffset();
         // Stays null if nothing was stored or an exception fires before the read, so the finally
         // block still records the current version.
         Version lastKnownVersion = null;
@@ -55,7 +55,7 @@ class FinalizePreviousPackageUpdateStateHandler : IFinalizePreviousPackageUpdate
         {
             // Process the first time we successfully register the new update. Only in this case
             // that we remove the log about first update attempt date.
-            if (packageUpdateRepository.TryReadFirstUninstallAttemptDate(out firstAttemportDateTime))
+            if (packageUpdateRepository.TryReadFirstUninstallAttemptDate(out firstAttemptDateTime))
             {
                 // Cleared before the download, so the deprecated-package check runs at most once
                 // per recorded date, even when the download fails.
@@ -72,14 +72,14 @@ class FinalizePreviousPackageUpdateStateHandler : IFinalizePreviousPackageUpdate
                      .DownloadAsync(packageUpdateUriProvider.GetUpdateUri(update), cancellationToken).GetAwaiter().GetResult();
                     // Lists optional packages still installed that the installer no longer names;
                     // empty means every deprecated one is gone.
-                    var uninstalledOptionalPackageNames = appInfoProvider.GetDeprecatedOptionalPackages(appInstaller);
-                    if (uninstalledOptionalPackageNames == null || !uninstalledOptionalPackageNames.Any())
+                    var deprecatedOptionalPackages = appInfoProvider.GetDeprecatedOptionalPackages(appInstaller);
+                    if (deprecatedOptionalPackages == null || !deprecatedOptionalPackages.Any())
                     {
                         logger.LogInfo($"Uninstall of deprecated optional packages completed succesfully");
                     }
                     else
                     {
-                        logger.LogInfo($"Uninstall of deprecated optional packages failed. Deprecated optional package names {string.Join(',', uninstalledOptionalPackageNames.Select(dp => dp.FamilyName))}");
+                        logger.LogInfo($"Uninstall of deprecated optional packages failed. Deprecated optional package names {string.Join(',', deprecatedOptionalPackages.Select(dp => dp.FamilyName))}");
                     }
                 }
                 catch (Exception e)

@@ -44,7 +44,7 @@ internal class PackageUpdateManager : IPackageUpdateManager
     public UpdateResult TryUpdateStagingArea(Version currentVersion, Version stagedVersion, CancellationToken cancellationToken)
     {
         Version? newVersion = null;
-        DateTimeOffset firstAttempToShutdownPackageContainerDateTime = DateTimeOffset.MinValue;
+        DateTimeOffset firstAttemptToShutdownPackageContainerDateTime = DateTimeOffset.MinValue;
         AppInstaller? appInstaller = updateDownloader.CheckForPackageUpdate(currentVersion, stagedVersion, cancellationToken);
         UpdateFailedReason failedReason = UpdateFailedReason.Unknown;
         UpdateResultType resultType = UpdateResultType.Failed;
@@ -69,11 +69,11 @@ internal class PackageUpdateManager : IPackageUpdateManager
                 throw new InvalidOperationException("The appinstaller does not contain a valid MainPackage or MainBundle. An update cannot be staged without one of these components.");
             }
 
-            IEnumerable<InstalledOptionalPackage>? deprectedInstalledOptionalPackages = appInfoProvider.GetDeprecatedOptionalPackages(appInstaller);
+            IEnumerable<InstalledOptionalPackage>? deprecatedInstalledOptionalPackages = appInfoProvider.GetDeprecatedOptionalPackages(appInstaller);
 
             // Staging is refused while any deprecated optional package is installed; a null or
             // empty list counts as none.
-            if (deprectedInstalledOptionalPackages == null || !deprectedInstalledOptionalPackages.Any())
+            if (deprecatedInstalledOptionalPackages == null || !deprecatedInstalledOptionalPackages.Any())
             {
                 var optionalPackageUrisAndFamilyNames = GetInstalledOptionalPackageUrisAndFamilyNames(appInstaller);
 
@@ -104,8 +104,8 @@ internal class PackageUpdateManager : IPackageUpdateManager
                     // A stored date is reused when one exists, so re-staging keeps the earliest
                     // one: staged first at 10:00 and again at 12:00, the value read and written
                     // back is still 10:00.
-                    firstAttempToShutdownPackageContainerDateTime = GetStagedUpdateDateTime();
-                    packageUpdateRepository.WriteLastStagedVersionDate(firstAttempToShutdownPackageContainerDateTime);
+                    firstAttemptToShutdownPackageContainerDateTime = GetStagedUpdateDateTime();
+                    packageUpdateRepository.WriteLastStagedVersionDate(firstAttemptToShutdownPackageContainerDateTime);
                     newVersion = appInstaller.Version;
                     resultType = UpdateResultType.Success;
                 }
@@ -116,7 +116,7 @@ internal class PackageUpdateManager : IPackageUpdateManager
             }
         }
 
-        return new UpdateResult(resultType, newVersion, firstAttempToShutdownPackageContainerDateTime, failedReason);
+        return new UpdateResult(resultType, newVersion, firstAttemptToShutdownPackageContainerDateTime, failedReason);
     }
 
     /// <summary>

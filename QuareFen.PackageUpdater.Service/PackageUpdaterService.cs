@@ -39,7 +39,7 @@ internal class PackageUpdaterService(IPackageUpdaterLogger logger,
 
         // The Local\ prefix puts the mutex in the session namespace, and the family name in it
         // means only one updater per package family in a session handles the context at a time.
-        using var withLocalName = mutexFactory.CreateCrossProcessSynchronizationMutex($"Local\\PackageUpdaterService_{appInfoProvider.GetAppFamilyName()}");
+        using var mutex = mutexFactory.CreateCrossProcessSynchronizationMutex($"Local\\PackageUpdaterService_{appInfoProvider.GetAppFamilyName()}");
         while (!cancellationToken.IsCancellationRequested)
         {
             // A missing or unreadable setting counts as updates enabled.
@@ -58,7 +58,7 @@ internal class PackageUpdaterService(IPackageUpdaterLogger logger,
                     {
                         // The assignment records whether the mutex was taken, so the finally block
                         // releases it only after a successful wait.
-                        if (mutexAcquired = withLocalName.WaitOne(cancellationToken))
+                        if (mutexAcquired = mutex.WaitOne(cancellationToken))
                         {
                             logger.LogDebug("Mutex Acquired");
                             context.Handle(cancellationToken);
@@ -76,7 +76,7 @@ internal class PackageUpdaterService(IPackageUpdaterLogger logger,
                     {
                         if (mutexAcquired)
                         {
-                            withLocalName.ReleaseMutex();
+                            mutex.ReleaseMutex();
                             this.logger.LogDebug("Mutex Released");
                         }
                     }

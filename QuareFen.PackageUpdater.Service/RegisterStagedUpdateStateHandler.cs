@@ -43,7 +43,7 @@ internal class RegisterStagedUpdateStateHandler(TimeProvider timeProvider,IPacka
             
             if(updateResult.UpdateResultType == UpdateResultType.Success)
             {
-                context.SetRegisterStagedUpdateState(updateResult.Version, updateResult.FirstAttempToShutdownPackageContainerDateTime);
+                context.SetRegisterStagedUpdateState(updateResult.Version, updateResult.FirstAttemptToShutdownPackageContainerDateTime);
             }
             else if(updateResult.UpdateResultType == UpdateResultType.Failed && updateResult.UpdateFailedReason == UpdateFailedReason.DeprecatedOptionalPackagesAreFound)
             {

@@ -76,18 +76,18 @@ internal class UninstallDeprecatedOptionalPackagesHandler : IUninstallDeprecated
             Uri updateUri = packageUpdateUriProvider.GetUpdateUri(applicationName);
             AppInstaller? appInstaller = appInstallerDownloader.DownloadAsync(updateUri, cancellationToken).GetAwaiter().GetResult();
 
-            var depreacatedOptionalPackages = appInfoProvider.GetDeprecatedOptionalPackages(appInstaller);
+            var deprecatedOptionalPackages = appInfoProvider.GetDeprecatedOptionalPackages(appInstaller);
 
             // A null or empty list takes the else branch.
-            if (depreacatedOptionalPackages?.Any() == true)
+            if (deprecatedOptionalPackages?.Any() == true)
             {
-                string message = $"Uninstall of the following deprecated optional packages has started {string.Join(',', depreacatedOptionalPackages.Select(p => p.FamilyName))}. On success the process will restart.";
+                string message = $"Uninstall of the following deprecated optional packages has started {string.Join(',', deprecatedOptionalPackages.Select(p => p.FamilyName))}. On success the process will restart.";
                 logger.LogInfo(message);
                 telemetry.SendMessage(message, SeverityLevel.Information);
 
                 PackageCatalog packageCatalog = PackageCatalog.OpenForCurrentPackage();
                 var task = Task.Run(() => packageCatalog.RemoveOptionalPackagesAsync(
-                    depreacatedOptionalPackages.Select(dop => dop.FamilyName)).AsTask().GetAwaiter().GetResult(), cancellationToken);
+                    deprecatedOptionalPackages.Select(dop => dop.FamilyName)).AsTask().GetAwaiter().GetResult(), cancellationToken);
 
                 // Cancelling the token ends this wait with an OperationCanceledException, which
                 // the empty catch below swallows.

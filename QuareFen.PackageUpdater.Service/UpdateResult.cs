@@ -8,7 +8,7 @@ namespace QuareFen.PackageUpdater.Service;
 internal record UpdateResult(
     UpdateResultType UpdateResultType,
     Version Version,
-    DateTimeOffset FirstAttempToShutdownPackageContainerDateTime,
+    DateTimeOffset FirstAttemptToShutdownPackageContainerDateTime,
     UpdateFailedReason UpdateFailedReason);
 
 /*
