@@ -23,7 +23,7 @@ internal class RegisterStagedUpdateStateHandler(TimeProvider timeProvider,IPacka
         {
             // Called with a null command line and zero flags before registration, which forces
             // running app instances to close.
-            applicationRecoveryAndRestart.RegisterApplicationRestartMode(null, 0);
+            applicationRecoveryAndRestart.RegisterApplicationRestartMode(null, IApplicationRecoveryAndRestart.RestartFlags.None);
             packageUpdateRegistered = packageUpdateRegistrar.TryRegisterPackageUpdate(cancellationToken);
             // Only a registration that went through moves the state on; a failed one stays here
             // to be tried again, and the re-staging block below can still set another state.
