@@ -18,9 +18,7 @@ internal class AppLauncher : IAppLauncher
     
     public bool Launch()
     {
-        var result = global::Windows.System.Launcher.LaunchUriAsync(new Uri(configuration["Product:ProtocolHandler"] +
+        return global::Windows.System.Launcher.LaunchUriAsync(new Uri(configuration["Product:ProtocolHandler"] +
             ":")).GetAwaiter().GetResult();
-
-        return result;
     }
 }
