@@ -1,5 +1,5 @@
 /*
- * The setup every service host composition depends on: the 001 host (application, environment,
+ * The setup every service host composition depends on: the host framework (application, environment,
  * host, the runner of each service it runs, executor, fault handling, loggers), the package updater
  * service's parts, and the Windows parts behind them. Each service logs to its own file in the
  * host's log folder; the host and the runners log to ServiceHost.log there.
